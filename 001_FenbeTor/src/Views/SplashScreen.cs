@@ -1,0 +1,7 @@
+namespace FenbeTor.Views {
+    public partial class SplashScreen {
+        public SplashScreen() {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Net;
+using System.Net.Mime;
+using FenbeTor.Logic;
+using FenbeTor.Presentation.Books;
+using FenbeTor.Presentation.Interfaces;
+
+namespace FenbeTor.Presentation
+{
+    /// <summary>
+    /// Class used for WebBrowser view support
+    /// </summary>
+    public class WebStorePresenter : IWebStore
+    {
+        private IApplication application;
+        /// <summary>
+        /// Maps each accepted content type to the extension given to the downloaded file when the
+        /// server sends no usable file name.
+        /// </summary>
+        private SortedList<string, string> allowedMimeTypes = new SortedList<string, string> 
+                                                                  {
+                                                                      {"application/vnd.adobe.adept+xml", ".acsm"},
+                                                                      {"application/pdf", ".pdf"},
+                                                                      {"application/epub+zip", ".epub"}
+                                                                  };
+
+        /// <summary>
+        /// Holds the state of the single download in flight; a second download replaces it, so only
+        /// one download at a time is tracked.
+        /// </summary>
+        private WebStorePresenter.DownloadingState downloadingState;
+        private IProgressDialog dialog;
+        private readonly string libraryPath;
+        /// <summary>
+        /// One shared client serves every download, so its progress and completion handlers are
+        /// wired once in the constructor.
+        /// </summary>
+        private WebClient client = new WebClient();
+
+        internal WebStorePresenter(IApplication app, string libraryPath)
+        {
+            application = app;
+            this.libraryPath = libraryPath;
+
+            client.DownloadProgressChanged += OnDownloadProgressChanged;
+            client.DownloadFileCompleted += new AsyncCompletedEventHandler(OnDownloadCompleted);
+        }
+
+        /// <summary>
+        /// Returns UnsupportedType when the response type is present and does not start with
+        /// "application", Success once a download has started, and DownloadFail when the URL is
+        /// malformed or the download could not start. Only UriFormatException is caught here; other
+        /// request failures propagate to the caller.
+        /// </summary>
+        public DownloadAttemptResult DownloadAttempt(string url)
+        {
+            var result = DownloadAttemptResult.UnsupportedType;
+            try
+            {
+
+            var request = WebRequest.Create(url) as HttpWebRequest;
+            // The response is only probed for its headers and disposed at once; the file itself is
+            // fetched again by the web client.
+            using (var response = request.GetResponse() as HttpWebResponse)
+            {
+                var mimeType = response.Headers["content-type"];
+
+                // A missing content type is still treated as a download, so servers that omit the
+                // header are not rejected.
+                if (string.IsNullOrEmpty(mimeType) || mimeType.StartsWith("application"))
+                    result = AddBookAndOpen(url, client, response) ? DownloadAttemptResult.Success : DownloadAttemptResult.DownloadFail;
+            }
+            }
+            catch (UriFormatException)
+            {
+                result = DownloadAttemptResult.DownloadFail;
+            }
+            return result;
+        }
+
+        public string HomePage
+        {
+            get { return application.Configuration.BookStoreUrl; }
+        }
+
+        /// <summary>
+        /// Starts an asynchronous download into a temporary file named by a new GUID in the library
+        /// folder; naming and adding the book happen later in OnDownloadCompleted.
+        /// </summary>
+        private bool AddBookAndOpen(string url, WebClient client, WebResponse response)
+        {
+            var contentDisposition = response.Headers["content-disposition"];
+            var mimeType = response.Headers["content-type"];
+            bool success = true;
+            try
+            {
+                var tmpFileName = Guid.NewGuid().ToString();
+                downloadingState = new DownloadingState
+                                       {
+                                           emptyFileName = contentDisposition == null,
+                                           currentTmpFileName = Path.Combine(libraryPath, tmpFileName),
+                                           contentType = mimeType,
+                                           contentDisposition = contentDisposition
+                                       };
+                // The dialog is created after the download starts, so a very early completion or
+                // progress event can find it unset or still pointing at the dialog of an earlier
+                // download.
+                client.DownloadFileAsync(new Uri(url), downloadingState.currentTmpFileName);
+
+                dialog = application.View.Dialogs.GetDownloadDialog();
+                dialog.Show();
+            }
+            catch (Exception)
+            {
+                success = false;
+
+                // If the failure happens before the dialog is assigned on the first download, the
+                // dialog is still null here.
+                dialog.Close();
+                application.View.Dialogs.MessageDialog(MessageDialogs.BookTypeWrong);
+            }
+            return success;
+        }
+
+        private void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs args)
+        {
+            dialog.Progress(args.ProgressPercentage);
+        }
+
+        /// <summary>
+        /// Picks the final name, moves the temporary file there and opens it; this runs even when
+        /// the download was cancelled or failed, since the event arguments are not checked.
+        /// </summary>
+        private void OnDownloadCompleted(object sender, EventArgs args)
+        {
+            dialog.Close();
+
+            var fileName = String.Empty;
+            // Only the file-name part of the disposition name is kept, so path parts sent by the
+            // server cannot move the file out of the library folder.
+            var suggestedName = downloadingState.emptyFileName
+                                    ? null
+                                    : Path.GetFileName(new ContentDisposition(downloadingState.contentDisposition).FileName);
+            // A name made only of dots counts as no name.
+            if (!string.IsNullOrEmpty(suggestedName) && suggestedName.Trim('.').Length > 0)
+            {
+                fileName = Path.Combine(libraryPath, suggestedName);
+                //is there file with such a name
+                var newFileName = fileName;
+                var i = 1;
+                while (File.Exists(newFileName))
+                {
+                    // Adds "-1", "-2" and so on before the last dot until no file has that name,
+                    // so "book.epub" becomes "book-1.epub". Without a dot in the name, LastIndexOf
+                    // returns -1 and Insert throws.
+                    newFileName = fileName.Insert(fileName.LastIndexOf("."), "-" + i);
+                    i++;
+                }
+                fileName = newFileName;
+            }
+            else
+            {
+                string extension = null;
+                var result = downloadingState.contentType != null && allowedMimeTypes.TryGetValue(downloadingState.contentType, out extension);
+                // Falls back to ".acsm" for unknown or missing types, e.g. the temporary GUID name
+                // plus ".pdf" for "application/pdf". The match is exact, so a type with parameters
+                // such as a charset also falls back.
+                fileName = downloadingState.currentTmpFileName + (result ? extension : ".acsm");
+            }
+            File.Move(downloadingState.currentTmpFileName, fileName);
+            application.Library.AddBookAndOpen(fileName);
+        }
+
+        /// <summary>
+        /// Snapshot of the headers and the temporary path taken when the download starts.
+        /// </summary>
+        private class DownloadingState
+        {
+            public string currentTmpFileName;
+            public bool emptyFileName;
+            public string contentType;
+            public string contentDisposition;
+        }
+    }
+}

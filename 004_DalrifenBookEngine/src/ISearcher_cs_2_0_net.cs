@@ -1,0 +1,107 @@
+namespace Dalrifen.BookEngine
+{
+	using System;
+	using System.Runtime.InteropServices;
+
+	/// <summary>
+	/// Event: search result found event
+	/// </summary>
+	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown), 
+		 ComVisible(false), Guid("611B014F-D8D4-443B-A929-CC009B329F78")]
+	public interface _ISearcherEvents
+	{
+		/// <summary>
+		/// One search " result" (i.e. single occurrence of the search string) has been found.
+		/// </summary>
+		/// <param name="count">Total # of the occurrences found</param>
+        /// <param name="result">New search result.</param>
+		[DispId(1)]
+		void ResultFound(int count, [In, MarshalAs(UnmanagedType.Interface)] SearchResult result);
+
+		/// <summary>
+		/// Event: no result has been found.
+		/// </summary>
+		[DispId(2)]
+		void ResultNotFound();
+
+		/// <summary>
+		/// Event: search completed.
+		/// </summary>
+		[DispId(3)]
+		void SearchCompleted();
+	}
+
+	/// <summary>
+	/// Searcher interface: object of this interface type performs search in the opened book 
+	/// 
+	/// To get a .Searcher you call Book->GetSearcher
+    /// </summary>
+	[ComImport, Guid("6C761A24-CFEE-4785-8CD0-C68C985E0935"), 
+		TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
+	public interface ISearcher
+	{
+		/// <summary>
+		/// Search result by index.
+		/// </summary>
+		/// <param name="index">
+		/// index could be in the range 0..Count-1
+		/// </param>
+		/// <returns>
+		/// An object that implements the ISearchResult interface.
+		/// </returns>
+        [DispId(1)]
+		[return: MarshalAs(UnmanagedType.Interface)]
+		SearchResult GetResultByIndex([In]int index);
+
+		/// <summary>
+		/// Starts asynchronous search or resumes search if Start is stopped.
+		/// </summary>
+		/// <param name="query">
+		/// The query string to find.
+		/// </param>
+		/// <param name="Start">
+		/// Allows to specify the start of search range.
+		/// </param>
+		/// <param name="end">
+		/// Allows to specify the end of search range.
+		/// </param>
+		/// <param name="searchFrom">
+		/// Allows to begin search of the specified string from the 
+		/// specified position.
+		/// </param>
+		[DispId(2)]
+		void Start([In, MarshalAs(UnmanagedType.BStr)]string query, [In]int Start, [In]int end, [In]int searchFrom);
+		
+		/// <summary>
+		/// Stops search.
+		/// </summary>
+		[DispId(3)]
+		void Stop();
+
+		/// <summary>
+		/// Provides support for searching on the active page.
+		/// 
+		/// This routine searches on the page the BaseRenderer is playing.
+		/// 
+		/// Disposes the previous list of search results. Resulting search highlight
+		/// results are drawn on this->renderScreen(). The caller should
+		/// then call bre->surface->show() on any necessary
+		/// presentation surfaces.
+		/// </summary>
+		/// <param name="renderer">
+		/// The renderer to use for this search.
+		/// </param>
+		/// <param name="Active">
+		/// Currently "selected" search result.
+		/// </param>
+		/// <param name="flags">
+		///	Determines searching type.
+		///	If flags != SearchFlags.HighlightAll
+		///	does nothing because the function is
+		///	intended to process search next/prev.
+		/// </param>
+		[DispId(4)]
+		void UpdateVisibleResults([In, MarshalAs(UnmanagedType.Interface)]BaseRenderer renderer, 
+		    [In, MarshalAs(UnmanagedType.Interface)]SearchResult Active, [In]SearchFlags flags);
+	}
+}

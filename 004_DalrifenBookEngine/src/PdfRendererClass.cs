@@ -1,0 +1,193 @@
+namespace Dalrifen.BookEngine
+{
+	using System;
+	using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Raw COM portion of the PdfRenderer interface.
+    /// </summary>
+    [ComImport, ComSourceInterfaces("Dalrifen.BookEngine._IRendererEvents\0\0"),
+     Guid("9E1430EA-0170-4A9B-B975-0048D329AD3E"),
+     ClassInterface(ClassInterfaceType.None)] // Class designed to be created during the app-load time
+	public class PdfRendererClass: IPdfRenderer, PdfRenderer, _IRendererEvents_Event, IDisposable
+	{
+		/// <summary>
+		/// Scrolls the screen.  A one page "page flip" can be effected by scrolling the
+		/// width of the rectangle obtained by IBook::PageRect(ref rect).  Smaller changes
+		/// are "facet rotations", though little support for this currently exists.
+		/// </summary>
+		/// <param name="delta">
+		/// The amount to scroll the screen.
+		/// </param>
+		[DispId(4)]
+        public virtual extern void ScrollBy([In]double delta);
+		
+		/// <summary>
+		/// In response to a change in the desired renderable screen area (the ISurface
+		/// passed to ISearcher.UpdateScreen) force the renderer to notice this change and
+		/// to internally recalculate the area by which it is now limited.  Examples of
+		/// when you may need to do this are: When the book is loaded, when the window is
+		/// resized, after a character, style or layout change, and after a style or
+		/// layout reset.
+		/// </summary>
+		[DispId(6)]
+        public virtual extern void UpdateScreenSize();
+
+		/// <summary>
+		/// Causes the renderer to render that content which has changed since the last
+		/// call to ISearcher.UpdateScreen into the screen surface.
+		/// </summary>
+		[DispId(7)]
+        public virtual extern void RenderScreen();
+
+		/// <summary>
+		/// Navigate to the specified navigatable location.  When the supplied
+		/// location comes from a character offset the precise navigatable location
+		/// will be guessed based on the character offset and the current layout.
+		/// When the location comes from a Bookmark, SearchResult or TOC Node
+		/// the renderer will do its best to join the internal navigatable
+		/// location after a change of any kind.
+		/// </summary>
+		/// <param name="_navigatable">
+		/// A navigatable location.
+		/// </param>
+		[DispId(9)]
+		public virtual extern void NavigateTo([In, MarshalAs(UnmanagedType.Interface)]INavigatable _navigatable);
+
+		/// <summary>
+		/// Handle a mouse event.  The renderer determines what kind of mouse event
+		/// to call when it is determined that the same mouse button was pushed down
+		/// on the left and this up on the right.
+		///
+		/// Mouse drag events also influence the renderer's current notion of where the
+		/// mouse is and what region is selected.
+		/// </summary>
+		/// <param name="evt">
+		/// MouseEvent structure contains x, y, button(MiddleBt, LeftBt, RightBt), event type(Move, Up, Down, Click), modifier flags.
+		/// </param>
+		[DispId(10)]
+		public virtual extern void OnMouseEvent([In, MarshalAs(UnmanagedType.Interface)]MouseEvent evt);
+
+		/// <summary>
+		/// Get the renderer's current setting for a specified highlight color.
+		/// </summary>
+		/// <param name="hlType">
+		/// The highlight type that the client wishes a number for.
+		/// </param>
+		/// <returns>
+		/// Integer representation of color for the specified highlight type. You can use
+		/// standard windows functions like GetRValue,GetGValue,GetBValue to obtain proper color.
+		/// </returns>
+		[DispId(11)]
+		public virtual extern uint getHighlightColor([In]HighlightType hlType);
+
+		/// <summary>
+		/// Set the color to be used for the specified highlight type.
+		/// </summary>
+		/// <param name="hlType">
+		/// The highlight type that the client wishes to set.
+		/// </param>
+		/// <param name="color">
+		/// Integer representation of color for the specified highlight type. You can use
+		/// standard windows functions like RGB,ARGB to manipulate with colors.
+		/// </param>
+		[DispId(12)]
+		public virtual extern void setHighlightColor([In]HighlightType hlType, [In]uint color);
+
+		/// <summary>
+		/// get text of the current page (that is rendered at given position)
+		/// This function shouldnt be used in normal program engine. Use IPDFNode::BoundingBox and IPDFNode::GetText
+		/// instead.
+		/// </summary>
+		/// <param name="pagePosition">
+		/// The viewer position that the page couldbe looked at.
+		/// </param>
+		/// <param name="length">
+		/// Length in characters of the text to be returned.
+		/// </param>
+		/// <returns>
+		/// The text of the current page.
+		/// </returns>
+		[DispId(15)]
+		[return: MarshalAs(UnmanagedType.BStr)]
+		public virtual extern string GetTextFromPage([In]double pagePosition, [In]int length = 80);
+
+		/// <summary>
+		/// This method is used to determine if the requested visual object
+		/// is visible.
+		/// 
+		/// For a visual object (such as an entrypoint) with variable sized highlight,
+		/// the method defaults to the top left corner of the highlight box.
+		/// </summary>
+		/// <param name="obj">
+		/// The visual object that we want to know if we can see.
+		/// </param>
+		/// <returns>
+		/// True if the supplied visual object is visible in this renderer's
+		/// current viewport, false otherwise.
+		/// </returns>
+		[DispId(16)]
+		public virtual extern bool IsObjectVisible([In, MarshalAs(UnmanagedType.Interface)]IVisualObject obj);
+
+		/// <summary>
+		/// Search for a visual object at a given point on the current viewer page. This method
+		/// looks for visual objects at the formed location. Currently the only visual objects
+		/// supported are EntryPoints' sign and HighlighBox hit detection. The first item found 
+		/// becomes selected. Use Ctrl key to discover other entries at the point.
+		/// </summary>
+		/// <param name="x">
+		/// X coordinate in the renderer's viewport at which to look for a visual object.
+		/// </param>
+		/// <param name="y">
+		/// Y coordinate in the renderer's viewport at which to look for a visual object.
+		/// </param>
+		/// <param name="types">
+		/// Allows for selection of the types of visual objects that clients might want hit-tested
+		/// for a point. The most common use would be VisualObjectTypes.Any much less common
+		/// would be like VisualObjectTypes.BookmarkSign.
+		/// </param>
+		/// <returns>
+		/// An object that implements IVisualObject interface.
+		/// </returns>
+		[DispId(17)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        public virtual extern IVisualObject GetVisualObject([In]int x, [In]int y, [In]VisualObjectTypes types);
+		
+		/// <summary>
+		/// This method detects whether visual objects can be merged. Visual objects can be merged
+		/// if they are on the same page and cover same textual element (highlighting can be only 
+		/// partial). Bookmarks: for bookmarks from same book testing destination(navigatable location) 
+		/// page and char offset.
+		/// </summary>
+		/// <param name="lhs">
+		/// Left-hand operand.
+		/// </param>
+		/// <param name="rhs">
+		/// Right-hand operand.
+		/// </param>
+		/// <returns>
+		/// If visual objects can be merged.
+		/// </returns>
+		[DispId(18)]
+		public virtual extern bool TryMerge([In, MarshalAs(UnmanagedType.Interface)]IVisualObject lhs, [In, MarshalAs(UnmanagedType.Interface)]IVisualObject rhs);
+
+		/// <summary>
+		/// Reduce the renderer's speed of updates to the associated surface(s) and it is up
+		/// to the renderer to determine when to make a full speed update.  This function
+		/// is intended primarily for use when loading a book.  Renderers may ignore it.
+		/// </summary>
+		[DispId(19)]
+        public virtual extern void Suspend();
+
+		/// <summary>
+		/// Resumes the renderer's updates after a call to Suspend.
+		/// </summary>
+		[DispId(20)]
+        public virtual extern void Resume();
+
+		/// <summary>
+		/// Disposes the COM object(explicit Release).
+		/// </summary>
+        public virtual extern void Dispose();
+	}
+}
