@@ -96,11 +96,11 @@ namespace FenbeTor.Logic
                 if (library != null)
                     library.ReplaceBook(this, ConvertUrlToPath(bookPath));
                 RemoveFile();
-                RaiseLoadReport(BookLoadState.LoadFinish);
+                RaiseLoadReport(BookLoadState.Succeeded);
             }
             else
             {
-                RaiseLoadReport(canceled ? BookLoadState.LoadCancelled : BookLoadState.LoadFailed);
+                RaiseLoadReport(canceled ? BookLoadState.Canceled : BookLoadState.Failed);
                 // The flag is reset so that a later Load is not reported as cancelled.
                 canceled = false;
             }
@@ -138,7 +138,7 @@ namespace FenbeTor.Logic
                 ProcessRequest(requestAsDRMRequest);
                 // When the ticket content cannot be read, the result stays null and lastError is
                 // left unchanged.
-                if (request.ErrorCode != Errors.CannotGetInfoFromAcsm)
+                if (request.ErrorCode != Errors.CANNOT_GET_INFO_FROM_ACSM)
                 {
                     ret = !(request.HasErrors);
                     UpdateErrorFromRequest(requestAsDRMRequest);
@@ -283,7 +283,7 @@ namespace FenbeTor.Logic
 
         private void OnRequestProgress(ProgressInfoType infoType, double progress)
         {
-            if (infoType == ProgressInfoType.Percent)
+            if (infoType == ProgressInfoType.Downloading)
             {
                 // Engine progress is a fraction; for example 0.456 becomes 45 because the cast
                 // truncates.

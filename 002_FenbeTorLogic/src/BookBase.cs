@@ -35,7 +35,7 @@ namespace FenbeTor.Logic
                 // Severities are compared as ints, so the two enums only need to share the numeric
                 // value of Warning.
                 return ((int)err.Severity != (int)ErrorSeverity.Warning &&
-                        !(err.Code == Errors.NoError));
+                        !(err.Code == Errors.NO_ERRORS));
             }
         }
 

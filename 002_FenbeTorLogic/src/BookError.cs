@@ -16,7 +16,7 @@ namespace FenbeTor.Logic
 
         public BookError()
         {
-            code = Errors.NoError;
+            code = Errors.NO_ERRORS;
             severity = ErrorSeverity.Warning;
         }
 

@@ -125,7 +125,7 @@ namespace FenbeTor.Logic
         /// <param name="path">path to file</param>
         public static bool IsBookSupported(string path)
         {
-            return Library.IsAcsmFile(path) || BookTypeByExtension(path) != BookTypes.btUnknown;
+            return Library.IsAcsmFile(path) || BookTypeByExtension(path) != BookTypes.None;
         }
 
         /// <summary>
@@ -147,8 +147,8 @@ namespace FenbeTor.Logic
 
         private static readonly Dictionary<string, BookTypes> bookTypes = new Dictionary<string, BookTypes>()
                                                                               {
-                                                                                  {".pdf", BookTypes.btPdf},
-                                                                                  {".epub", BookTypes.btEpub},
+                                                                                  {".pdf", BookTypes.Pdf},
+                                                                                  {".epub", BookTypes.Epub},
                                                                               };
 
         /// <summary>
@@ -166,7 +166,7 @@ namespace FenbeTor.Logic
             this.libraryInternal.Load(false);
 
             // add books that were loaded in internal library to external one
-            for (int i = 0; i < this.libraryInternal.BookCount; ++i)
+            for (int i = 0; i < this.libraryInternal.Count; ++i)
             {
                 BookDescription descr = this.libraryInternal.GetBook(i);
                 BookBase book = this.CreateBook(descr, false);
@@ -221,7 +221,7 @@ namespace FenbeTor.Logic
             // Throws on a null book before any removal is attempted.
             Logger.LogInfo(this, "RemoveBook: enter. Book={0}", book.GetType());
             // if it's a cloud book then we need to remove only media file
-            if (BookStorageType.bstCloud == book.Description.StorageType)
+            if (BookStorageType.Remote == book.Description.StorageType)
             {
                 // cannot remove non downloaded cloud book
                 CloudBookMetadata cbm = new CloudBookMetadataClass();
@@ -282,7 +282,7 @@ namespace FenbeTor.Logic
             }
             catch (KeyNotFoundException)
             {
-                type = BookTypes.btUnknown;
+                type = BookTypes.None;
             }
             return type;
         }
@@ -307,7 +307,7 @@ namespace FenbeTor.Logic
                 // if we have fulfilled a thumbnail book but fulfilled file is already in library - delete thumbnail book
                 libraryInternal.DeleteBook(index);
             }
-            else if (book is CloudBook || (book is LocalBook && book.Description.StorageType == BookStorageType.bstCloud))
+            else if (book is CloudBook || (book is LocalBook && book.Description.StorageType == BookStorageType.Remote))
             {
                 var newBook = this.CreateBook(book.Description, false);
                 // Added without BookAdded because BookReplaced below tells listeners about the
@@ -413,7 +413,7 @@ namespace FenbeTor.Logic
                 return false;
 
             // Cloud books raise no removal event; local books do.
-            RemoveBookItem(book, BookStorageType.bstCloud == book.Description.StorageType ? false : true);
+            RemoveBookItem(book, BookStorageType.Remote == book.Description.StorageType ? false : true);
             // Managed lists are updated before the engine delete, so engine callbacks fired by the
             // delete see them already changed.
             this.libraryInternal.DeleteBook(index);
@@ -425,7 +425,7 @@ namespace FenbeTor.Logic
             Logger.LogInfo(this, "CreateBook enter");
 
             BookBase book;
-            if (descr.StorageType == BookStorageType.bstCloud)
+            if (descr.StorageType == BookStorageType.Remote)
             {
                 CloudBookMetadata cbm = new CloudBookMetadataClass();
                 cbm.Init(descr);

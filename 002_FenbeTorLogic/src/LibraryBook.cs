@@ -36,7 +36,7 @@ namespace FenbeTor.Logic
         {
             // Thumbnail generation is tried only once loading has completed, and handlers are told
             // only if it produced one.
-            if (state == BookLoadState.LoadComplete && GenerateThumbnail(book))
+            if (state == BookLoadState.Succeeded && GenerateThumbnail(book))
                 RaiseThumbnailChanged();
 
             base.OnLoadReport(book, state);

@@ -49,7 +49,7 @@ namespace FenbeTor.Logic
             get
             {
                 if (!HasBookInternal)
-                    return new BookError((Errors)(-1), ErrorSeverity.esError, string.Empty);
+                    return new BookError((Errors)(-1), ErrorSeverity.Error, string.Empty);
 
                 var error = BookInternal.Error;
                 try
@@ -98,7 +98,7 @@ namespace FenbeTor.Logic
                 if (this.bookInternal.Opened)
                 {
                     // there is no LoadReport when book has been opened explicitly
-                    this.loadState = BookLoadState.LoadComplete;
+                    this.loadState = BookLoadState.Succeeded;
                 }
             }
         }
@@ -259,11 +259,11 @@ namespace FenbeTor.Logic
             }
 
             UploadToCloudState newState = UploadState;
-            if (Description.StorageType == BookStorageType.bstLocal)
+            if (Description.StorageType == BookStorageType.Local)
             {
                 newState = UploadToCloudState.UploadBookInfo;
             }
-            else if (Description.StorageType == BookStorageType.bstCloud)
+            else if (Description.StorageType == BookStorageType.Remote)
             {
                 CloudBookMetadata cbm = new CloudBookMetadataClass();
                 cbm.Init(Description);

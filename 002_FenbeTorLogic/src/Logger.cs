@@ -78,7 +78,7 @@ namespace FenbeTor.Logic
         /// <param name="line">String to log.</param>
         public static void LogInfo(string line)
         {
-            Log(MessageSeverity.mdsDEBUG, line);
+            Log(MessageSeverity.InfoMessage, line);
         }
 
         /// <summary>
@@ -94,9 +94,9 @@ namespace FenbeTor.Logic
 
             // This check comes before String.Format, so filtered messages cost no formatting work;
             // Log itself never filters by cachedMaxSeverity.
-            if (!IsSeverityValid(MessageSeverity.mdsDEBUG))
+            if (!IsSeverityValid(MessageSeverity.InfoMessage))
                 return;
-            Log(MessageSeverity.mdsDEBUG, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
+            Log(MessageSeverity.InfoMessage, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
         }
         /// <summary>
         /// Logs an informational message with sender (low-priority).
@@ -106,7 +106,7 @@ namespace FenbeTor.Logic
         /// <param name="list">substitution list - param name array</param>
 		public static void LogInfo (object sender, string line, params object[] list)
         {
-            if (!IsSeverityValid(MessageSeverity.mdsDEBUG))
+            if (!IsSeverityValid(MessageSeverity.InfoMessage))
                 return;
             // A null format string or a mismatched argument list throws out of this call.
             LogInfo(sender, String.Format(line, list));
@@ -118,7 +118,7 @@ namespace FenbeTor.Logic
         /// <param name="line">String to log.</param>
         public static void LogWarn(string line)
         {
-            Log(MessageSeverity.mdsWARN, line);
+            Log(MessageSeverity.WarningMessage, line);
         }
 
         /// <summary>
@@ -131,9 +131,9 @@ namespace FenbeTor.Logic
             if (sender == null)
                 return;
 
-            if (!IsSeverityValid(MessageSeverity.mdsWARN))
+            if (!IsSeverityValid(MessageSeverity.WarningMessage))
                 return;
-            Log(MessageSeverity.mdsWARN, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
+            Log(MessageSeverity.WarningMessage, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
         }
 
         /// <summary>
@@ -144,7 +144,7 @@ namespace FenbeTor.Logic
         /// <param name="list">substitution list - param name array</param>
 		public static void LogWarn (object sender, string line, params object[] list)
         {
-            if (!IsSeverityValid(MessageSeverity.mdsWARN))
+            if (!IsSeverityValid(MessageSeverity.WarningMessage))
                 return;
             LogWarn(sender, String.Format(line, list));
         }
@@ -155,7 +155,7 @@ namespace FenbeTor.Logic
         /// <param name="line">String to log.</param>
         public static void LogError(string line)
         {
-            Log(MessageSeverity.mdsERROR, line);
+            Log(MessageSeverity.ErrorMessage, line);
         }
 
         /// <summary>
@@ -168,9 +168,9 @@ namespace FenbeTor.Logic
             if (sender == null)
                 return;
 
-            if (!IsSeverityValid(MessageSeverity.mdsERROR))
+            if (!IsSeverityValid(MessageSeverity.ErrorMessage))
                 return;
-            Log(MessageSeverity.mdsERROR, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
+            Log(MessageSeverity.ErrorMessage, String.Format(LINE_WITH_SENDER_FORMAT, sender, line));
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace FenbeTor.Logic
         /// <param name="list">Format arguments list</param>
 		public static void LogError (object sender, string line, params object[] list)
         {
-            if (!IsSeverityValid(MessageSeverity.mdsERROR))
+            if (!IsSeverityValid(MessageSeverity.ErrorMessage))
                 return;
             LogError(sender, String.Format(line, list));
         }

@@ -20,7 +20,7 @@ namespace FenbeTor.Logic
 		{
 			// btNone is rejected because CustomLoad passes the type straight to OpenStandalone.
 			// The path is not checked here, so a bad path only shows up when loading.
-			if (type == BookTypes.btNone)
+			if (type == BookTypes.None)
 				throw new ArgumentException("Book type can not be None.");
 			this.path = path;
 	        this.type = type;

@@ -136,12 +136,12 @@ namespace FenbeTor.Presentation
         {
             get
             {
-                return Color.FromArgb((int)Renderer.getHighlightColor(Dalrifen.BookEngine.HighlightType.kHighlightTypeBookmark));
+                return Color.FromArgb((int)Renderer.getHighlightColor(Dalrifen.BookEngine.HighlightType.Annotation));
             }
             set
             {
                 Configuration.HighlightColor = value.ToArgb();
-                Renderer.setHighlightColor(Dalrifen.BookEngine.HighlightType.kHighlightTypeBookmark, (uint)value.ToArgb());
+                Renderer.setHighlightColor(Dalrifen.BookEngine.HighlightType.Annotation, (uint)value.ToArgb());
             }
         }
 
@@ -189,14 +189,14 @@ namespace FenbeTor.Presentation
         public void OnMouseDown(int x, int y)
         {
             // The returned event is only disposed; null is returned when input is ignored.
-            using (ProcessMouseEvent(MouseEventType.kMouseDown, x, y, ModifierFlags.kNone))
+            using (ProcessMouseEvent(MouseEventType.Down, x, y, ModifierFlags.NoModifier))
             {
             }
         }
 
         public void OnMouseUp(int x, int y)
         {
-            using (ProcessMouseEvent(MouseEventType.kMouseUp, x, y, ModifierFlags.kNone))
+            using (ProcessMouseEvent(MouseEventType.Up, x, y, ModifierFlags.NoModifier))
             {
             }
         }
@@ -204,10 +204,10 @@ namespace FenbeTor.Presentation
         public void OnMouseMove(int x, int y, bool leftButtonPressed)
         {
             using (MouseEvent me = ProcessMouseEvent(
-                MouseEventType.kMouseMove,
+                MouseEventType.Move,
                 x,
                 y,
-                leftButtonPressed ? ModifierFlags.kLeftButtonPressed : ModifierFlags.kNone))
+                leftButtonPressed ? ModifierFlags.MouseLeft : ModifierFlags.NoModifier))
             {
                 if (me == null)
                 {
@@ -221,7 +221,7 @@ namespace FenbeTor.Presentation
         public BookmarkPresentation GetHighlightAt(int x, int y)
         {
             IVisualObject visual = HasRenderer
-                ? Renderer.GetVisualObject(x, y, VisualObjectTypes.kVisualObjectHighlight)
+                ? Renderer.GetVisualObject(x, y, VisualObjectTypes.HighlightBox)
                 : null;
 
             if (visual == null)
@@ -244,7 +244,7 @@ namespace FenbeTor.Presentation
             return Renderer.GetVisualObject(
                     x,
                     y,
-                    VisualObjectTypes.kVisualObjectSelection) as Selection;
+                    VisualObjectTypes.SelectionBox) as Selection;
         }
 
         public int PageCount
@@ -426,7 +426,7 @@ namespace FenbeTor.Presentation
                 // Updates during dragging are postponed until the drag ends.
                 afterTracking = true;
             }
-            BookReaderView.CursorType = CursorType.kCursorArrow;
+            BookReaderView.CursorType = CursorType.Default;
             BookReaderView.Page = (int)newScroll;
         }
 
@@ -466,7 +466,7 @@ namespace FenbeTor.Presentation
             // ignored.
             acceptsEvents = false;
             MouseEvent me = new MouseEventClass();
-            me.Init(type, MouseButton.kMouseLeft, x, y, modifier);
+            me.Init(type, MouseButton.Left, x, y, modifier);
             Renderer.OnMouseEvent(me);
             acceptsEvents = true;
 

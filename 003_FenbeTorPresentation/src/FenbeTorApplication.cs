@@ -382,7 +382,7 @@ namespace FenbeTor.Presentation
                 ConfigureLogOutput();
 
                 init = new Initialize();
-                init.BookTypes = BookTypes.ET_BTAll;
+                init.BookTypes = BookTypes.All;
                 init.Product = GetProductName();
                 init.ClientVersion = Assembly.GetEntryAssembly() != null ? Assembly.GetEntryAssembly().GetName().Version.ToString() : string.Empty;
                 init.ClientOS = "Windows";

@@ -880,7 +880,7 @@ namespace FenbeTor.Presentation
                 ResetSelection();
             // Thumbnails of cloud-stored books are kept; others are removed before the library
             // entry.
-            if (book.Book.Description.StorageType != BookStorageType.Cloud)
+            if (book.Book.Description.StorageType != BookStorageType.Remote)
                 book.Book.RemoveThumbnail();
 
             library.RemoveBook(book.Book);

@@ -111,7 +111,7 @@ namespace FenbeTor.Presentation
                 // once per search and is not moved again by later batches.
                 if (!this.nearestSelected)
                 {
-                    options |= SearchFlags.SelectResults;
+                    options |= SearchFlags.HighlightActive;
                     result = this.searcher.GetResultByIndex(startResultIndex);
                     this.view.SelectResult(startResultIndex);
                     this.nearestSelected = true;
@@ -120,12 +120,12 @@ namespace FenbeTor.Presentation
                 // Adding highlighting all results.
                 if (this.HighlightAll)
                 {
-                    options |= SearchFlags.Highlight;
+                    options |= SearchFlags.HighlightAll;
                 }
 
                 // When a result is already selected and highlighting is off, no flags remain and
                 // the renderer is left untouched.
-                if (options != SearchFlags.None)
+                if (options != SearchFlags.HighlightErase)
                 {
                     // The searcher needs the concrete renderer, so this cast throws if the
                     // renderer is not a BaseRenderer.
@@ -164,10 +164,10 @@ namespace FenbeTor.Presentation
             this.renderer.NavigateTo(result as INavigatable);
 
             // Selecting navigated to result.
-            SearchFlags flags = SearchFlags.SelectResults;
+            SearchFlags flags = SearchFlags.HighlightActive;
             if (this.HighlightAll)
             {
-                flags |= SearchFlags.Highlight;
+                flags |= SearchFlags.HighlightAll;
             }
 
             this.searcher.UpdateVisibleResults((BaseRenderer)this.renderer, result, flags);

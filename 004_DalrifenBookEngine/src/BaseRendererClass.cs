@@ -11,6 +11,9 @@ namespace Dalrifen.BookEngine
     public partial class BaseRendererClass : IRenderer, BaseRenderer, _IRendererEvents_Event, IDisposable
     {
         
+        public virtual extern double Scroll { [System.Runtime.InteropServices.DispIdAttribute(1)] get; [System.Runtime.InteropServices.DispIdAttribute(1)] set; }
+        public virtual extern double EndPosition { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern double ScreenExtent { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         /// <summary>
         /// Dispatch ID the native renderer matches this call by; changing it sends the call to a
         /// different COM method.
@@ -18,6 +21,7 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(4)]
         public virtual extern void ScrollBy([System.Runtime.InteropServices.In()] double delta);
         
+        public virtual extern int PageCount { [System.Runtime.InteropServices.DispIdAttribute(5)] get; }
         /// <summary>
         /// Takes no size arguments, so the renderer reads the new screen size itself; call it
         /// before RenderScreen after a resize.
@@ -28,6 +32,7 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(7)]
         public virtual extern void RenderScreen();
         
+        public virtual extern int CurrentPage { [System.Runtime.InteropServices.DispIdAttribute(8)] get; }
         /// <summary>
         /// The target is passed as a COM interface pointer, so any object implementing INavigatable
         /// can be a destination.
@@ -47,6 +52,8 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(12)]
         public virtual extern void setHighlightColor([System.Runtime.InteropServices.In()] HighlightType hlType, [System.Runtime.InteropServices.In()] uint color);
         
+        public virtual extern Selection Selection { [System.Runtime.InteropServices.DispIdAttribute(13)] get; }
+        public virtual extern ISurface Surface { [System.Runtime.InteropServices.DispIdAttribute(14)] set; }
         /// <summary>
         /// Returns the text as a BSTR that the marshaller turns into a managed string; length
         /// defaults to 80 when omitted.
@@ -82,6 +89,13 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(20)]
         public virtual extern void Resume();
         
+        public virtual extern int BookmarkIcon { [System.Runtime.InteropServices.DispIdAttribute(21)] set; }
+        public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
+        public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
+        public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
+        public virtual extern event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
+        public virtual extern event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
+        public virtual extern event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
         /// <summary>
         /// Carries no DispId because it belongs to IDisposable, not to the renderer's COM
         /// interface.

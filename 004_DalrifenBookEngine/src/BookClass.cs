@@ -26,6 +26,7 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(2)]
         public virtual extern void ProvidePassword([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] int password);
         
+        public virtual extern bool Opened { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         /// <summary>
         /// The renderer comes back as a COM interface; this wrapper does not release it.
         /// </summary>
@@ -33,9 +34,14 @@ namespace Dalrifen.BookEngine
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
         public virtual extern BaseRenderer CreateRenderer();
         
+        public virtual extern bool Protected { [System.Runtime.InteropServices.DispIdAttribute(5)] get; }
+        public virtual extern BookError Error { [System.Runtime.InteropServices.DispIdAttribute(6)] get; }
+        public virtual extern BookDescription Description { [System.Runtime.InteropServices.DispIdAttribute(7)] get; }
+        public virtual extern TOCNode TOCRoot { [System.Runtime.InteropServices.DispIdAttribute(8)] get; }
         [System.Runtime.InteropServices.DispIdAttribute(9)]
         public virtual extern void OpenFromLibrary([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] BookDescription descr);
         
+        public virtual extern PageProgressionDirection ProgressionDirection { [System.Runtime.InteropServices.DispIdAttribute(10)] get; }
         [System.Runtime.InteropServices.DispIdAttribute(11)]
         public virtual extern void LoadBookmarks();
         
@@ -71,6 +77,12 @@ namespace Dalrifen.BookEngine
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)]
         public virtual extern Searcher CreateSearcher();
         
+        public virtual extern event _IBookEvents_OnOpenReportEventHandler OnOpenReport;
+        public virtual extern event _IBookEvents_OnPasswordRequestEventHandler OnPasswordRequest;
+        public virtual extern event _IBookEvents_OnProgressNotificationEventHandler OnProgressNotification;
+        public virtual extern event _IBookEvents_OnReportErrorEventHandler OnReportError;
+        public virtual extern event _IBookEvents_OnBookmarkAddedEventHandler OnBookmarkAdded;
+        public virtual extern event _IBookEvents_OnBookmarkRemovingEventHandler OnBookmarkRemoving;
         public virtual extern void Dispose();
     }
 }

@@ -10,6 +10,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IBookError
 	{
+		Errors Code { [DispId(1)] get; } // the DispId must come from the engine's type library
+		ErrorSeverity ErrorSeverity { [DispId(2)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///The <code>Message</code> and <code>Code</code> fields if present, are
 		///the first two items in the list of parameters. The rest are list items
@@ -68,6 +70,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(5)]
 		void Close();
+		bool IsExist { [DispId(6)] get; } // the DispId must come from the engine's type library
 	}
 
 	/// <summary>
@@ -78,6 +81,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudAdjustBooksRequest : Dalrifen.BookEngine.ICloudRequest
 	{
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -105,6 +110,12 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(1)]
 		void Init([In, MarshalAs(UnmanagedType.Interface)] BookDescription Description);
+		bool IsValid { [DispId(2)] get; } // the DispId must come from the engine's type library
+		string BookPath { [DispId(3)] get; } // the DispId must come from the engine's type library
+		bool IsMetadataUploaded { [DispId(4)] get; } // the DispId must come from the engine's type library
+		bool IsThumbnailUploaded { [DispId(5)] get; } // the DispId must come from the engine's type library
+		bool IsMediaUploaded { [DispId(6)] get; } // the DispId must come from the engine's type library
+		int ReadingLocationCount { [DispId(7)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use the return value of <code>CloudReadingLocation</code> and pass it to
 		///<code>ICloudReadingLocation.AsNavigatable</code> to create a
@@ -124,6 +135,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudGetBookDataRequest : Dalrifen.BookEngine.ICloudRequest
 	{
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -146,6 +159,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudGetDistributorsRequest : Dalrifen.BookEngine.ICloudRequest
 	{
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -167,6 +182,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudGetFulfilledBooksRequest : Dalrifen.BookEngine.ICloudRequest
 	{
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -191,6 +208,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudPutBookDataRequest : Dalrifen.BookEngine.ICloudRequest
 	{
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -214,6 +233,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudReadingLocation
 	{
+		DateTime LastReadTime { [DispId(1)] get; } // the DispId must come from the engine's type library
+		double PageNumber { [DispId(2)] get; } // the DispId must come from the engine's type library
+		bool IsOurs { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>AsNavigatable</code> to return a
 		///<code>Dalrifen.BookEngine.INavigatable</code> object to pass to
@@ -233,6 +255,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ICloudRequest
 	{
+		bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -270,6 +294,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMRequest
 	{
+		bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -286,6 +313,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMAccountJoinRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -304,6 +334,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(10)]
 		void Init([In, MarshalAs(UnmanagedType.BStr)] string userID, [In, MarshalAs(UnmanagedType.BStr)] string operatorURL, [In, Optional, MarshalAs(UnmanagedType.BStr), DefaultParameterValue("")] string titleBook);
+		string FollowUpURL { [DispId(11)] get; } // the DispId must come from the engine's type library
 	}
 
 	/// <summary>
@@ -314,6 +345,8 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMActivation
 	{
+		bool IsValid { [DispId(1)] get; } // the DispId must come from the engine's type library
+		string UserName { [DispId(2)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///After an activation request is successfully processed, advance to the next
 		///authentication provider.
@@ -336,6 +369,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMActivationRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -369,6 +405,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMCheckJoiningResultRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -391,6 +430,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMDeactivationRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -412,6 +454,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMFulfillmentRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -424,6 +469,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(10)]
 		void Init([In, MarshalAs(UnmanagedType.BStr)] string acsm);
+		string FulfilledBookUrl { [DispId(11)] get; } // the DispId must come from the engine's type library
 	}
 
 	/// <summary>
@@ -454,6 +500,9 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IDRMSyncAccountInfoRequest : Dalrifen.BookEngine.IDRMRequest
 	{
+		new bool Synchronous { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new bool HasErrors { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new Errors ErrorCode { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Use <code>Cancel</code> to stop the request and wait for an asynchronous request to
 		///complete.
@@ -474,6 +523,10 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IEngine
 	{
+		Library Library { [DispId(1)] get; } // the DispId must come from the engine's type library
+		DRMScheduler DRMScheduler { [DispId(2)] get; } // the DispId must come from the engine's type library
+		CloudScheduler CloudScheduler { [DispId(3)] get; } // the DispId must come from the engine's type library
+		DRMActivation CurrentActivation { [DispId(4)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Dispatch a background task
 		/// </summary>
@@ -490,11 +543,15 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IEpubRenderer : Dalrifen.BookEngine.IRenderer
 	{
+		new double Scroll { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new double EndPosition { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new double ScreenExtent { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Scroll
 		/// </summary>
 		[DispId(4)]
 		new void ScrollBy([In] double delta);
+		new int PageCount { [DispId(5)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Call this after the host window is resized and before RenderScreen, so the page is laid
 		/// out for the new size.
@@ -506,6 +563,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(7)]
 		new void RenderScreen();
+		new int CurrentPage { [DispId(8)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// The target usually comes from ICloudReadingLocation.AsNavigatable.
 		/// </summary>
@@ -527,6 +585,8 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(12)]
 		void setHighlightColor([In] HighlightType hlType, [In] uint color);
+		new Selection Selection { [DispId(13)] get; } // the DispId must come from the engine's type library
+		new ISurface Surface { [DispId(14)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Get Text From Current Page
 		/// </summary>
@@ -561,6 +621,8 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		void Resume();
+		new int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
+		double FontSize { [DispId(24)] get; [DispId(24)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// The argument order is top, right, bottom, left, which is clockwise and not the usual
 		/// left-first order.
@@ -576,6 +638,12 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IInitialize
 	{
+		BookTypes BookTypes { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		string Product { [DispId(2)] get; [DispId(2)] set; } // the DispId must come from the engine's type library
+		string ClientVersion { [DispId(3)] get; [DispId(3)] set; } // the DispId must come from the engine's type library
+		string ClientOS { [DispId(4)] get; [DispId(4)] set; } // the DispId must come from the engine's type library
+		string ClientLocale { [DispId(5)] get; [DispId(5)] set; } // the DispId must come from the engine's type library
+		string LibraryPath { [DispId(6)] get; [DispId(6)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Returns false when initialization fails.
 		/// </summary>
@@ -602,6 +670,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(2)]
 		void ProcessEvents();
+		int Count { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		///Add a Book object to the library
 		/// </summary>
@@ -648,11 +717,13 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface ILibraryLog
 	{
+		string OutputFile { [DispId(1)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Text is sent as a BSTR. A null string arrives as a null BSTR.
 		/// </summary>
 		[DispId(2)]
 		void Write([In, MarshalAs(UnmanagedType.BStr)] string Text, [In] MessageSeverity severity);
+		MessageSeverity MaxSeverity { [DispId(3)] set; } // the DispId must come from the engine's type library
 	}
 
 	/// <summary>
@@ -662,6 +733,7 @@ namespace Dalrifen.BookEngine
 	InterfaceType(ComInterfaceType.InterfaceIsDual)]
 	public interface IMouseEvent
 	{
+		MouseInfo MouseInfo { [DispId(1)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Sets every field in one call. It must be called before the event is passed to
 		/// OnMouseEvent.

@@ -190,11 +190,11 @@ namespace Dalrifen.BookEngine {
         }
 
         /// <summary>
-        /// Finalize is invoked directly. SuppressFinalize then keeps the runtime from running the
-        /// finalizer a second time for this object.
+        /// Cleanup unadvises the sinks; SuppressFinalize then keeps the runtime from finalizing
+        /// this object.
         /// </summary>
         public void Dispose() {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
     }
@@ -414,7 +414,7 @@ namespace Dalrifen.BookEngine {
         }
 
         public void Dispose() {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
     }
@@ -792,10 +792,10 @@ namespace Dalrifen.BookEngine {
         }
 
         /// <summary>
-        /// SuppressFinalize follows the direct Finalize call so that cleanup is not queued again.
+        /// SuppressFinalize follows the Cleanup call so that cleanup is not queued again.
         /// </summary>
         public void Dispose() {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
     }

@@ -10,6 +10,8 @@ namespace Dalrifen.BookEngine
     public partial class BookErrorClass : IBookError, BookError, IDisposable
     {
         
+        public virtual extern Errors Code { [System.Runtime.InteropServices.DispIdAttribute(1)] get; }
+        public virtual extern ErrorSeverity ErrorSeverity { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
         /// <summary>
         /// The count is unsigned, and getParameterItem takes the same unsigned index type, valid
         /// from 0 to count minus 1.

@@ -38,5 +38,6 @@ namespace Dalrifen.BookEngine
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(5)]
         public virtual extern void Close();
+        public virtual extern bool IsExist { [System.Runtime.InteropServices.DispIdAttribute(6)] get; }
     }
 }

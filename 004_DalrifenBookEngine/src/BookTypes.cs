@@ -19,5 +19,11 @@ namespace Dalrifen.BookEngine
         /// ePub book
         /// </summary>
         Epub = 2,
+
+        /// <summary>
+        /// Every type the engine reads, for Initialize.BookTypes; the value must come from the
+        /// engine's type library
+        /// </summary>
+        All = 3,
     }
 }

@@ -12,6 +12,8 @@ namespace Dalrifen.BookEngine
     public partial class CloudAdjustBooksRequestClass : ICloudAdjustBooksRequest, CloudAdjustBooksRequest, _ICloudRequestEvents_Event, IDisposable
     {
         
+        public virtual extern bool HasErrors { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern Errors ErrorCode { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         /// <summary>
         /// Cancel uses DispId 6 in every cloud and DRM request class, which keeps the request
         /// interfaces consistent.
@@ -26,6 +28,8 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(10)]
         public virtual extern void Init();
         
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
         public virtual extern void Dispose();
     }
 }

@@ -17,6 +17,12 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         public virtual extern void Init([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] BookDescription Description);
         
+        public virtual extern bool IsValid { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern string BookPath { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
+        public virtual extern bool IsMetadataUploaded { [System.Runtime.InteropServices.DispIdAttribute(4)] get; }
+        public virtual extern bool IsThumbnailUploaded { [System.Runtime.InteropServices.DispIdAttribute(5)] get; }
+        public virtual extern bool IsMediaUploaded { [System.Runtime.InteropServices.DispIdAttribute(6)] get; }
+        public virtual extern int ReadingLocationCount { [System.Runtime.InteropServices.DispIdAttribute(7)] get; }
         /// <summary>
         /// Reading locations are fetched one at a time by int index.
         /// </summary>

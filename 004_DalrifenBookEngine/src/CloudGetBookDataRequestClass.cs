@@ -12,6 +12,8 @@ namespace Dalrifen.BookEngine
     public partial class CloudGetBookDataRequestClass : ICloudGetBookDataRequest, CloudGetBookDataRequest, _ICloudRequestEvents_Event, IDisposable
     {
         
+        public virtual extern bool HasErrors { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern Errors ErrorCode { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         [System.Runtime.InteropServices.DispIdAttribute(6)]
         public virtual extern void Cancel();
         
@@ -22,6 +24,8 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(10)]
         public virtual extern void Init([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] BookDescription Description, [System.Runtime.InteropServices.In()] CloudBookInfo infoType);
         
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
         public virtual extern void Dispose();
     }
 }

@@ -12,6 +12,8 @@ namespace Dalrifen.BookEngine
     public partial class CloudGetDistributorsRequestClass : ICloudGetDistributorsRequest, CloudGetDistributorsRequest, _ICloudRequestEvents_Event, IDisposable
     {
         
+        public virtual extern bool HasErrors { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern Errors ErrorCode { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         [System.Runtime.InteropServices.DispIdAttribute(6)]
         public virtual extern void Cancel();
         
@@ -21,6 +23,8 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(10)]
         public virtual extern void Init();
         
+        public virtual extern event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
         public virtual extern void Dispose();
     }
 }

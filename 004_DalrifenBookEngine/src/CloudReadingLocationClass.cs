@@ -10,6 +10,9 @@ namespace Dalrifen.BookEngine
     public partial class CloudReadingLocationClass : ICloudReadingLocation, CloudReadingLocation
     {
         
+        public virtual extern System.DateTime LastReadTime { [System.Runtime.InteropServices.DispIdAttribute(1)] get; }
+        public virtual extern double PageNumber { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern bool IsOurs { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         /// <summary>
         /// A cloud location means nothing on its own; it becomes a navigation target only against a
         /// specific opened Book, and the result is what NavigateTo takes.

@@ -12,6 +12,9 @@ namespace Dalrifen.BookEngine
     public partial class DRMAccountJoinRequestClass : IDRMAccountJoinRequest, DRMAccountJoinRequest, _IDRMRequestEvents_Event, IDisposable
     {
         
+        public virtual extern bool Synchronous { [System.Runtime.InteropServices.DispIdAttribute(1)] get; [System.Runtime.InteropServices.DispIdAttribute(1)] set; }
+        public virtual extern bool HasErrors { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
+        public virtual extern Errors ErrorCode { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         [System.Runtime.InteropServices.DispIdAttribute(6)]
         public virtual extern void Cancel();
         
@@ -22,6 +25,9 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(10)]
         public virtual extern void Init([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string userID, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string operatorURL, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string titleBook = "");
         
+        public virtual extern string FollowUpURL { [System.Runtime.InteropServices.DispIdAttribute(11)] get; }
+        public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
         public virtual extern void Dispose();
     }
 }

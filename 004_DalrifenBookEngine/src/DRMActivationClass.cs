@@ -10,6 +10,8 @@ namespace Dalrifen.BookEngine
     public partial class DRMActivationClass : IDRMActivation, DRMActivation, IDisposable
     {
         
+        public virtual extern bool IsValid { [System.Runtime.InteropServices.DispIdAttribute(1)] get; }
+        public virtual extern string UserName { [System.Runtime.InteropServices.DispIdAttribute(2)] get; }
         /// <summary>
         /// Steps through the activations one at a time; Reset goes back to the start.
         /// </summary>

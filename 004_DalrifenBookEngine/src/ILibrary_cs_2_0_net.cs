@@ -4,25 +4,24 @@ namespace Dalrifen.BookEngine
 	using System.Runtime.InteropServices;
 
 	/// <summary>
-	/// Event: library asynchronous load completed.
+	/// Library events, in the shape the event glue advises: its connection point IID and its sink's
+	/// members. The DispIds must come from the engine's type library; they follow the sink's order.
 	/// </summary>
-	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComVisible(false), 
-		 Guid("44B6533A-3655-4A27-99EB-596C3471D1C5")]
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable),
+		 Guid("FF6BD475-66A8-4668-B642-B473AEA6DC7F")]
 	public interface _ILibraryEvents
 	{
 		/// <summary>
-		/// Asynchronous load operation complete.
+		/// A book was added to the library; added is true when it came from a fulfilment.
 		/// </summary>
-		/// <param name="_Library">The library that was loaded.</param>
 		[DispId(1)]
-		void AsyncLoadCompleted([In, MarshalAs(UnmanagedType.Interface)] Library _Library);
+		void OnBookAdded([In, MarshalAs(UnmanagedType.Interface)] Library lib, [In, MarshalAs(UnmanagedType.Interface)] BookDescription bkDesc, [In] bool added);
 
-		/// <summary>
-		/// The book library was modified(since the last time the recent books list was checked).
-		/// </summary>
-		/// <param name="_Library">The library that was modified.</param>
-		[DispId(5)]
-		void Modified([In, MarshalAs(UnmanagedType.Interface)] Library _Library);
+		[DispId(2)]
+		void OnBookRemoved([In, MarshalAs(UnmanagedType.Interface)] Library lib, [In, MarshalAs(UnmanagedType.Interface)] BookDescription bkDesc);
+
+		[DispId(3)]
+		void OnProgressLoading([In, MarshalAs(UnmanagedType.Interface)] Library lib, [In] bool ended);
 	}
 
 	/// <summary>

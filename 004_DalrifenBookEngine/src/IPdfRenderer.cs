@@ -10,6 +10,9 @@ namespace Dalrifen.BookEngine
      TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
     public interface IPdfRenderer: IRenderer
 	{
+		new double Scroll { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		new double EndPosition { [DispId(2)] get; } // the DispId must come from the engine's type library
+		new double ScreenExtent { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Scrolls the screen.  A one page "page flip" can be effected by scrolling the
 		/// width of the rectangle obtained by IBook::PageRect(ref rect).  Smaller changes
@@ -21,6 +24,7 @@ namespace Dalrifen.BookEngine
 		[DispId(4)]
 		new void ScrollBy([In]double delta);
 		
+		new int PageCount { [DispId(5)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// In response to a change in the desired renderable screen area (the ISurface
 		/// passed to ISearcher.UpdateScreen) force the renderer to notice this change and
@@ -39,6 +43,7 @@ namespace Dalrifen.BookEngine
 		[DispId(7)]
 		new void RenderScreen();
 
+		new int CurrentPage { [DispId(8)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Navigate to the specified navigatable location.  When the supplied
 		/// location comes from a character offset the precise navigatable location
@@ -93,6 +98,8 @@ namespace Dalrifen.BookEngine
 		[DispId(12)]
 		new void setHighlightColor([In]HighlightType hlType, [In]uint color);
 
+		new Selection Selection { [DispId(13)] get; } // the DispId must come from the engine's type library
+		new ISurface Surface { [DispId(14)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// get text of the current page (that is rendered at given position)
 		/// This function shouldnt be used in normal program engine. Use IPDFNode::BoundingBox and IPDFNode::GetText
@@ -183,5 +190,8 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		new void Resume();
+		new int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
+		Fit Fit { [DispId(22)] get; [DispId(22)] set; } // the DispId must come from the engine's type library
+		uint BkColor { [DispId(23)] get; [DispId(23)] set; } // the DispId must come from the engine's type library
 	}
 }

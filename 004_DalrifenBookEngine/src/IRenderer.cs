@@ -12,6 +12,9 @@ namespace Dalrifen.BookEngine
      TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
 	public interface IRenderer
 	{
+		double Scroll { [DispId(1)] get; [DispId(1)] set; } // the DispId must come from the engine's type library
+		double EndPosition { [DispId(2)] get; } // the DispId must come from the engine's type library
+		double ScreenExtent { [DispId(3)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Scrolls the screen.  A one page "page flip" can be effected by scrolling the
 		/// width of the rectangle obtained by IBook::PageRect(ref rect).  Smaller changes
@@ -23,6 +26,7 @@ namespace Dalrifen.BookEngine
 		[DispId(4)]
 		void ScrollBy([In]double delta);
 		
+		int PageCount { [DispId(5)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// In response to a change in the desired renderable screen area (the ISurface
 		/// passed to ISearcher.UpdateScreen) force the renderer to notice this change and
@@ -41,6 +45,7 @@ namespace Dalrifen.BookEngine
 		[DispId(7)]
 		void RenderScreen();
 
+		int CurrentPage { [DispId(8)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Navigate to the specified navigatable location.  When the supplied
 		/// location comes from a character offset the precise navigatable location
@@ -95,6 +100,8 @@ namespace Dalrifen.BookEngine
 		[DispId(12)]
 		void setHighlightColor([In]HighlightType hlType, [In]uint color);
 
+		Selection Selection { [DispId(13)] get; } // the DispId must come from the engine's type library
+		ISurface Surface { [DispId(14)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// get text of the current page (that is rendered at given position)
 		/// This function shouldnt be used in normal program engine. Use IPDFNode::BoundingBox and IPDFNode::GetText
@@ -185,5 +192,6 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		void Resume();
+		int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
 	}
 }

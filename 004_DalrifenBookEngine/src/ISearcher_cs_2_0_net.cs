@@ -4,31 +4,19 @@ namespace Dalrifen.BookEngine
 	using System.Runtime.InteropServices;
 
 	/// <summary>
-	/// Event: search result found event
+	/// Search progress event, in the shape the event glue advises: its connection point IID and its
+	/// sink's member. The DispId must come from the engine's type library.
 	/// </summary>
-	[InterfaceType(ComInterfaceType.InterfaceIsIUnknown), 
-		 ComVisible(false), Guid("611B014F-D8D4-443B-A929-CC009B329F78")]
+	[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable),
+		 Guid("5059A779-17E0-4C10-807A-520E1574E144")]
 	public interface _ISearcherEvents
 	{
 		/// <summary>
-		/// One search " result" (i.e. single occurrence of the search string) has been found.
+		/// Results from uHitCount to uProcessedCount were found; percentDone is the part of the book
+		/// searched so far.
 		/// </summary>
-		/// <param name="count">Total # of the occurrences found</param>
-        /// <param name="result">New search result.</param>
 		[DispId(1)]
-		void ResultFound(int count, [In, MarshalAs(UnmanagedType.Interface)] SearchResult result);
-
-		/// <summary>
-		/// Event: no result has been found.
-		/// </summary>
-		[DispId(2)]
-		void ResultNotFound();
-
-		/// <summary>
-		/// Event: search completed.
-		/// </summary>
-		[DispId(3)]
-		void SearchCompleted();
+		void OnReportSearchProgress([In] int uHitCount, [In] int uProcessedCount, [In] double percentDone);
 	}
 
 	/// <summary>

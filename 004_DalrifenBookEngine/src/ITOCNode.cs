@@ -10,6 +10,8 @@ namespace Dalrifen.BookEngine
      TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FNonExtensible | TypeLibTypeFlags.FDispatchable)]
 	public interface ITOCNode
 	{
+		string Title { [DispId(1)] get; } // the DispId must come from the engine's type library
+		int ChildCount { [DispId(2)] get; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// Child node with the supplied index.
 		/// </summary>

@@ -33,6 +33,7 @@ namespace Dalrifen.BookEngine
 		[DispId(2)]
 		public virtual extern void ProcessEvents();
 		
+        public virtual extern int Count { [DispId(3)] get; }
 		/// <summary>
 		/// Add an existing book to the library
 		/// </summary>
@@ -106,5 +107,8 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(11)]
         public virtual extern void Clear();
+        public virtual extern event _ILibraryEvents_OnBookAddedEventHandler OnBookAdded;
+        public virtual extern event _ILibraryEvents_OnBookRemovedEventHandler OnBookRemoved;
+        public virtual extern event _ILibraryEvents_OnProgressLoadingEventHandler OnProgressLoading;
 	};
 }

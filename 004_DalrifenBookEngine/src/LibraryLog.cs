@@ -6,7 +6,7 @@ namespace Dalrifen.BookEngine
 	/// <summary>
 	/// LibraryLog interface: static log class to trace events
 	/// </summary>
-	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch), 
+	[ComImport, CoClass(typeof(LibraryLogClass)), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), 
 		 Guid("99A9ED8C-6F1C-455D-983D-E7F01A1013CC")]
 	public interface LibraryLog
 	{	

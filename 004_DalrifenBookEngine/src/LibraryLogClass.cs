@@ -9,6 +9,7 @@ namespace Dalrifen.BookEngine
     [ComImport, Guid("1669FAE8-3F73-4CF8-A79F-D9EF00958A55"), TypeLibType(TypeLibTypeFlags.FCanCreate), ClassInterface(ClassInterfaceType.None)]
 	public class LibraryLogClass : ILibraryLog, LibraryLog // Class designed to be created during the app-load time
 	{
+		public virtual extern string OutputFile { [DispId(1)] set; }
         /// <summary>
 		/// Writes the supplied text to the log.
 		/// </summary>
@@ -16,5 +17,6 @@ namespace Dalrifen.BookEngine
 		/// <param name="severity">severity (message or warning or error)</param>
 		[DispId(2)]
         public virtual extern void Write([In, MarshalAs(UnmanagedType.BStr)]string Text, [In]MessageSeverity severity);
+		public virtual extern MessageSeverity MaxSeverity { [DispId(3)] set; }
 	};
 }

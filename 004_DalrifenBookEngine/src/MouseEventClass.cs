@@ -9,6 +9,7 @@ namespace Dalrifen.BookEngine
     [ComImport, Guid("1F4EA8A3-FAE7-430E-9B4A-5067C867F6DC"), ClassInterface(ClassInterfaceType.None), TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	public class MouseEventClass : IMouseEvent, MouseEvent, IDisposable // Class designed to be created during the app-load time
 	{
+		public virtual extern MouseInfo MouseInfo { [DispId(1)] get; }
         /// <summary>
 		/// Set the values of the MouseEvent.
 		/// </summary>

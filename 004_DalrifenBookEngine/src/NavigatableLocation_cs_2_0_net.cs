@@ -24,6 +24,10 @@ namespace Dalrifen.BookEngine
      ClassInterface(ClassInterfaceType.None)]
 	public class SearchResultClass: ISearchResult, SearchResult, IDisposable, INavigatable
 	{
+        public virtual extern int PageIndex { [DispId(1)] get; }
+        public virtual extern int IndexBegin { [DispId(2)] get; }
+        public virtual extern int IndexEnd { [DispId(3)] get; }
+        public virtual extern string Text { [DispId(4)] get; }
 		/// <summary>
 		/// Disposes the COM object(explicit Release).
 		/// </summary>

@@ -11,6 +11,9 @@ namespace Dalrifen.BookEngine
      ClassInterface(ClassInterfaceType.None)] // Class designed to be created during the app-load time
 	public class PdfRendererClass: IPdfRenderer, PdfRenderer, _IRendererEvents_Event, IDisposable
 	{
+		public virtual extern double Scroll { [DispId(1)] get; [DispId(1)] set; }
+		public virtual extern double EndPosition { [DispId(2)] get; }
+		public virtual extern double ScreenExtent { [DispId(3)] get; }
 		/// <summary>
 		/// Scrolls the screen.  A one page "page flip" can be effected by scrolling the
 		/// width of the rectangle obtained by IBook::PageRect(ref rect).  Smaller changes
@@ -22,6 +25,7 @@ namespace Dalrifen.BookEngine
 		[DispId(4)]
         public virtual extern void ScrollBy([In]double delta);
 		
+		public virtual extern int PageCount { [DispId(5)] get; }
 		/// <summary>
 		/// In response to a change in the desired renderable screen area (the ISurface
 		/// passed to ISearcher.UpdateScreen) force the renderer to notice this change and
@@ -40,6 +44,7 @@ namespace Dalrifen.BookEngine
 		[DispId(7)]
         public virtual extern void RenderScreen();
 
+		public virtual extern int CurrentPage { [DispId(8)] get; }
 		/// <summary>
 		/// Navigate to the specified navigatable location.  When the supplied
 		/// location comes from a character offset the precise navigatable location
@@ -94,6 +99,8 @@ namespace Dalrifen.BookEngine
 		[DispId(12)]
 		public virtual extern void setHighlightColor([In]HighlightType hlType, [In]uint color);
 
+		public virtual extern Selection Selection { [DispId(13)] get; }
+		public virtual extern ISurface Surface { [DispId(14)] set; }
 		/// <summary>
 		/// get text of the current page (that is rendered at given position)
 		/// This function shouldnt be used in normal program engine. Use IPDFNode::BoundingBox and IPDFNode::GetText
@@ -185,6 +192,15 @@ namespace Dalrifen.BookEngine
 		[DispId(20)]
         public virtual extern void Resume();
 
+		public virtual extern int BookmarkIcon { [DispId(21)] set; }
+		public virtual extern Fit Fit { [DispId(22)] get; [DispId(22)] set; }
+		public virtual extern uint BkColor { [DispId(23)] get; [DispId(23)] set; }
+		public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
+		public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
+		public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
+		public virtual extern event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
+		public virtual extern event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
+		public virtual extern event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
 		/// <summary>
 		/// Disposes the COM object(explicit Release).
 		/// </summary>

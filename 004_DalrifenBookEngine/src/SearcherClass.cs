@@ -74,6 +74,7 @@ namespace Dalrifen.BookEngine
 		public virtual extern void UpdateVisibleResults([In, MarshalAs(UnmanagedType.Interface)] BaseRenderer renderer, 
 			[In, MarshalAs(UnmanagedType.Interface)]SearchResult Active, [In]SearchFlags flags);
         
+        public virtual extern event _ISearcherEvents_OnReportSearchProgressEventHandler OnReportSearchProgress;
 		/// <summary>
 		/// Disposes the COM object(explicit Release).
 		/// </summary>

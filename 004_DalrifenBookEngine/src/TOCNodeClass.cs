@@ -10,6 +10,8 @@ namespace Dalrifen.BookEngine
      ClassInterface(ClassInterfaceType.None)]
 	public class TOCNodeClass : ITOCNode, TOCNode
 	{
+		public virtual extern string Title { [DispId(1)] get; }
+		public virtual extern int ChildCount { [DispId(2)] get; }
 		/// <summary>
 		/// Child node with the supplied index.
 		/// </summary>

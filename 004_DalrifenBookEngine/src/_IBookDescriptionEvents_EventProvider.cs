@@ -107,11 +107,11 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// SuppressFinalize stops the runtime from calling Finalize again after this direct call.
+        /// SuppressFinalize stops the runtime from finalizing this object after Cleanup.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
         private IConnectionPointContainer m_ConnectionPointContainer;

@@ -374,12 +374,12 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// Finalize is called directly, and SuppressFinalize keeps the runtime from calling it
-        /// again.
+        /// Cleanup unadvises the sinks, and SuppressFinalize keeps the runtime from finalizing
+        /// this object.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
         private IConnectionPointContainer m_ConnectionPointContainer;

@@ -133,9 +133,9 @@ namespace Dalrifen.BookEngine
 
         public void Dispose()
         {
-            // Finalize is called directly, so SuppressFinalize keeps the runtime from running it a
-            // second time.
-            Finalize();
+            // Cleanup unadvises the sinks, so SuppressFinalize keeps the runtime from finalizing
+            // this object.
+            Cleanup();
             GC.SuppressFinalize(this);
         }
         private IConnectionPointContainer m_ConnectionPointContainer;

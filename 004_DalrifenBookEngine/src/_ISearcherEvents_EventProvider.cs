@@ -106,11 +106,11 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// SuppressFinalize keeps the runtime from calling Finalize again after this direct call.
+        /// SuppressFinalize keeps the runtime from finalizing this object after Cleanup.
         /// </summary>
         public void Dispose()
         {
-            Finalize();
+            Cleanup();
             GC.SuppressFinalize(this);
         }
         private IConnectionPointContainer m_ConnectionPointContainer;

@@ -130,7 +130,7 @@ namespace FenbeTor.ViewModels
 			{
 				System.Windows.Input.Cursor cursor;
 				// Any CursorType missing from cursorDict falls back to the arrow.
-				Cursor = cursorDict.TryGetValue( value, out cursor ) ? cursor : cursorDict[CursorType.Pointer];
+				Cursor = cursorDict.TryGetValue( value, out cursor ) ? cursor : cursorDict[CursorType.Default];
 				RaisePropertyChanged( "Cursor" );
 			}
 		}
@@ -354,12 +354,12 @@ namespace FenbeTor.ViewModels
 		// Maps the CursorType to Mouse's cursor type
 		static Dictionary<CursorType, System.Windows.Input.Cursor> cursorDict = new System.Collections.Generic.Dictionary<CursorType, System.Windows.Input.Cursor>()
 			{
-				{ CursorType.Hand, System.Windows.Input.Cursors.Hand },
-				{ CursorType.Pointer, System.Windows.Input.Cursors.Arrow },
-				{ CursorType.Pan, System.Windows.Input.Cursors.Arrow },
-				{ CursorType.Select, System.Windows.Input.Cursors.Arrow },
-				{ CursorType.VerticalSelect, System.Windows.Input.Cursors.IBeam },
-				{ CursorType.HorizontalSelect, System.Windows.Input.Cursors.IBeam }
+				{ CursorType.Pointer, System.Windows.Input.Cursors.Hand },
+				{ CursorType.Default, System.Windows.Input.Cursors.Arrow },
+				{ CursorType.Auto, System.Windows.Input.Cursors.Arrow },
+				{ CursorType.NoCursor, System.Windows.Input.Cursors.Arrow },
+				{ CursorType.Text, System.Windows.Input.Cursors.IBeam },
+				{ CursorType.VerticalText, System.Windows.Input.Cursors.IBeam }
 			};
 	}
 }

@@ -79,7 +79,7 @@ namespace FenbeTor.Presentation.Books
 
         protected override void OnLoad(BookBase book, BookLoadState state)
         {
-            if (state == BookLoadState.FufillmentFailed)
+            if (state == BookLoadState.Failed)
             {
                 application.View.Dialogs.EngineErrorDialog(EngineDialogTitles.Fulfillment, acsmBook.Error.Code);
             }

@@ -39,7 +39,7 @@ namespace FenbeTor.Presentation.Books
         { 
             get
             {
-                if (Book.Description.StorageType == BookStorageType.kStorageCloud)
+                if (Book.Description.StorageType == BookStorageType.Remote)
                 {
                     var metadata = new CloudBookMetadataClass();
                     metadata.Init(Book.Description);
@@ -75,7 +75,7 @@ namespace FenbeTor.Presentation.Books
         {
             get
             {
-                if (Book.Description.StorageType == BookStorageType.kStorageCloud)
+                if (Book.Description.StorageType == BookStorageType.Remote)
                 {
                     CloudBookMetadata metadata = new CloudBookMetadataClass();
                     metadata.Init(Book.Description);
@@ -93,7 +93,7 @@ namespace FenbeTor.Presentation.Books
         {
             get
             {
-                if (Book.Description.StorageType == BookStorageType.kStorageLocal)
+                if (Book.Description.StorageType == BookStorageType.Local)
                 {
                     return true;
                 }

@@ -89,7 +89,7 @@ namespace FenbeTor.Presentation.Books
                 var path = book.Description.Url;
                 // For cloud books the stored URL is not shown; the metadata path is used, or an
                 // empty string when metadata is invalid or has no path.
-                if (book.Description.StorageType == BookStorageType.BookStorage_Cloud)
+                if (book.Description.StorageType == BookStorageType.Remote)
                 {
                     var cloudData = new CloudBookMetadataClass();
                     cloudData.Init(book.Description);
@@ -197,9 +197,9 @@ namespace FenbeTor.Presentation.Books
         {
             switch (description.Type)
             {
-                case BookTypes.kBookTypePdf:
+                case BookTypes.Pdf:
                     return "PDF";
-                case BookTypes.kBookTypeEpub:
+                case BookTypes.Epub:
                     return "ePub";
                 default:
                     // Unknown types show "ACSM" for ACSM URLs and an empty string otherwise.

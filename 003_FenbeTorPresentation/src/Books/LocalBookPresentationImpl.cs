@@ -83,7 +83,7 @@ namespace FenbeTor.Presentation.Books
         /// </summary>
         private LoadAction DetermineLoadAction(BookError error)
         {
-            if (error.Code == Errors.DrmUserNotLinked)
+            if (error.Code == Errors.DRM_USER_NOT_LINKED)
             {
                 if (!application.Activation.IsActivated)
                 {
@@ -137,7 +137,7 @@ namespace FenbeTor.Presentation.Books
                 case LoadAction.ShowErrorAfterLoad:
                     action = LoadAction.ShowError;
                     // Focus returns to the open book afterwards unless the error is critical.
-                    resetFocusAfterModalDialog = Book.Error.Severity != ErrorSeverity.Critical;
+                    resetFocusAfterModalDialog = Book.Error.Severity != ErrorSeverity.FatalError;
                     break;
             }
 

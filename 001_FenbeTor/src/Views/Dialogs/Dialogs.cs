@@ -112,7 +112,7 @@ namespace FenbeTor.Views.Dialogs
             CloseAllDialogs();
 
             // No message box is shown when the engine library failed to load.
-            if (error == Errors.kECoreEngineLibraryLoadError)
+            if (error == Errors.CORE_ENGINE_LIBRARY_LOAD_ERROR)
             {
                 return;
             }
@@ -120,15 +120,15 @@ namespace FenbeTor.Views.Dialogs
             string translationKey;
             switch (error)
             {
-                case Errors.kEUnknownError:
+                case Errors.UNKNOWN_ERROR:
                     translationKey = "general_error";
                     break;
-                case Errors.kEActivationError:
-                case Errors.kEActivationServerError:
+                case Errors.ADEPT_SIGNIN_ERROR:
+                case Errors.AUTH_BAD_SERVER_RESPONSE:
                     translationKey = "general_activation_error";
                     break;
                 default:
-                    // Every other error is looked up by its enum name, e.g. "kEUnknownError" style
+                    // Every other error is looked up by its enum name, e.g. "ADEPT_DOCUMENT_TYPE_UNKNOWN" style
                     // names.
                     translationKey = error.ToString();
                     break;
