@@ -91,9 +91,9 @@ namespace FenbeTor.Logic
                 var passwordPointer = Marshal.SecureStringToCoTaskMemUnicode(password);
                 try
                 {
-                    // The pointer is passed narrowed to 32 bits.
+                    // The pointer is passed at its full width.
                     request.Init(userId,
-                        passwordPointer.ToInt32(),
+                        passwordPointer,
                         provider,
                         // Don't know why in the original DL Reader code it was set to true.
                         // Let it be false by default

@@ -118,7 +118,7 @@ namespace FenbeTor.Logic
             try
             {
                 // The handle is narrowed to 32 bits for the engine call.
-                return Description.Thumbnail.Set(hBitmap.ToInt32());
+                return Description.Thumbnail.Set(hBitmap);
             }
             finally
             {

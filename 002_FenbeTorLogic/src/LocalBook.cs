@@ -147,8 +147,8 @@ namespace FenbeTor.Logic
                 var pBstr = System.Runtime.InteropServices.Marshal.SecureStringToCoTaskMemUnicode(password);
                 try
                 {
-                    // ToInt32 truncates the pointer, which only holds in a 32-bit process.
-                    this.BookInternal.ProvidePassword(pBstr.ToInt32());
+                    // The pointer is passed at its full width.
+                    this.BookInternal.ProvidePassword(pBstr);
                 }
                 finally
                 {

@@ -337,7 +337,7 @@ namespace FenbeTor.Presentation
                 {
                     // Hands the engine a raw GDI bitmap handle made from the icon each time a
                     // renderer activates.
-                    BookRenderer.Renderer.BookmarkIcon = BookmarkIcon.GetHbitmap().ToInt32();
+                    BookRenderer.Renderer.BookmarkIcon = BookmarkIcon.GetHbitmap();
                 }
                 BookmarkHighlightColor = Color.FromArgb(Configuration.HighlightColor);
                 ChangeBkColor(Color.FromArgb(Configuration.BackgroundColor));

@@ -89,7 +89,7 @@ namespace Dalrifen.BookEngine
         [System.Runtime.InteropServices.DispIdAttribute(20)]
         public virtual extern void Resume();
         
-        public virtual extern int BookmarkIcon { [System.Runtime.InteropServices.DispIdAttribute(21)] set; }
+        public virtual extern System.IntPtr BookmarkIcon { [System.Runtime.InteropServices.DispIdAttribute(21)] set; }
         public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
         public virtual extern event _IRendererEvents_OnScrollChangedEventHandler OnScrollChanged;
         public virtual extern event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;

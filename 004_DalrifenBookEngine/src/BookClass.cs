@@ -20,11 +20,11 @@ namespace Dalrifen.BookEngine
         public virtual extern void OpenStandalone([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string path, [System.Runtime.InteropServices.In()] BookTypes typeOfBook);
         
         /// <summary>
-        /// The password is not a string: it is an INT_PTR alias marshalled as a 32-bit int, so a
-        /// pointer-sized handle is truncated in a 64-bit process.
+        /// The password is not a string: it is an INT_PTR alias, a pointer-sized handle to the
+        /// Unicode password.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(2)]
-        public virtual extern void ProvidePassword([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] int password);
+        public virtual extern void ProvidePassword([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] System.IntPtr password);
         
         public virtual extern bool Opened { [System.Runtime.InteropServices.DispIdAttribute(3)] get; }
         /// <summary>

@@ -48,18 +48,17 @@ namespace Dalrifen.BookEngine
 		[DispId(1)]
 		bool Generate([In, MarshalAs(UnmanagedType.Interface)] Book openedBook);
 		/// <summary>
-		/// The handle comes back as a 32-bit int because the alias is mapped to int here. Callers
-		/// must not widen or reinterpret it on their own.
+		/// The handle comes back as the pointer-sized INT_PTR alias.
 		/// </summary>
 		[DispId(2)]
 		[return: ComAliasName("Dalrifen.BookEngine.INT_PTR")]
-		int Load();
+		IntPtr Load();
 		/// <summary>
-		/// Takes the same int-typed handle that Load returns, so a value from Load can be passed
+		/// Takes the same handle type that Load returns, so a value from Load can be passed
 		/// straight back.
 		/// </summary>
 		[DispId(3)]
-		bool Set([In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] int thumbnailBitmap);
+		bool Set([In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] IntPtr thumbnailBitmap);
 		/// <summary>
 		/// Returns the engine's success flag, the same as Generate and Set.
 		/// </summary>
@@ -394,7 +393,7 @@ namespace Dalrifen.BookEngine
 		///activation credentials. Set to <code>false</code> to use the first credential.
 		/// </summary>
 		[DispId(10)]
-		void Init([In, MarshalAs(UnmanagedType.BStr)] string user, [In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] int password, [In, Optional, MarshalAs(UnmanagedType.BStr), DefaultParameterValue("AdobeID")] string authProvider, [In, Optional, DefaultParameterValue(false)] bool allCredentials);
+		void Init([In, MarshalAs(UnmanagedType.BStr)] string user, [In, ComAliasName("Dalrifen.BookEngine.INT_PTR")] IntPtr password, [In, Optional, MarshalAs(UnmanagedType.BStr), DefaultParameterValue("AdobeID")] string authProvider, [In, Optional, DefaultParameterValue(false)] bool allCredentials);
 	}
 
 	/// <summary>
@@ -621,7 +620,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		void Resume();
-		new int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
+		new IntPtr BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
 		double FontSize { [DispId(24)] get; [DispId(24)] set; } // the DispId must come from the engine's type library
 		/// <summary>
 		/// The argument order is top, right, bottom, left, which is clockwise and not the usual

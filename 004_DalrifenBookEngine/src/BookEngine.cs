@@ -220,7 +220,7 @@ namespace Dalrifen.BookEngine {
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(20)]
         public virtual extern void Resume();
-        public virtual extern int BookmarkIcon { [DispId(21)] set; }
+        public virtual extern System.IntPtr BookmarkIcon { [DispId(21)] set; }
         public virtual extern double FontSize { [DispId(24)] get; [DispId(24)] set; }
         /// <summary>
         /// Arguments run clockwise from the top: top, right, bottom, left. Swapping them mixes up

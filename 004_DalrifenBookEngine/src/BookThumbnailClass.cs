@@ -17,18 +17,17 @@ namespace Dalrifen.BookEngine
         public virtual extern bool Generate([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] Book openedBook);
         
         /// <summary>
-        /// Returns the bitmap as an INT_PTR alias marshalled to int, so a pointer-sized handle is
-        /// truncated in a 64-bit process.
+        /// Returns the bitmap as an INT_PTR alias, a pointer-sized handle.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(2)]
         [return: System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")]
-        public virtual extern int Load();
+        public virtual extern System.IntPtr Load();
         
         /// <summary>
-        /// Takes the bitmap handle in the same int form that Load returns.
+        /// Takes the bitmap handle in the same form that Load returns.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(3)]
-        public virtual extern bool Set([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] int thumbnailBitmap);
+        public virtual extern bool Set([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] System.IntPtr thumbnailBitmap);
         
         [System.Runtime.InteropServices.DispIdAttribute(4)]
         public virtual extern bool Remove();

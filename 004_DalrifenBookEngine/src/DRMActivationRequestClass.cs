@@ -19,11 +19,11 @@ namespace Dalrifen.BookEngine
         public virtual extern void Cancel();
         
         /// <summary>
-        /// The password crosses as an INT_PTR alias marshalled to int, not as a string.
+        /// The password crosses as an INT_PTR alias, a pointer-sized handle, not as a string.
         /// authProvider defaults to "AdobeID" and allCredentials defaults to false.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(10)]
-        public virtual extern void Init([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string user, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] int password, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string authProvider = "AdobeID", [System.Runtime.InteropServices.In()] bool allCredentials = false);
+        public virtual extern void Init([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string user, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.ComAliasNameAttribute("Dalrifen.BookEngine.INT_PTR")] System.IntPtr password, [System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string authProvider = "AdobeID", [System.Runtime.InteropServices.In()] bool allCredentials = false);
         
         public virtual extern event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
         public virtual extern event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;

@@ -16,7 +16,7 @@ namespace Dalrifen.BookEngine {
         void OpenStandalone([In, MarshalAs(UnmanagedType.BStr)]  string path, [In]  BookTypes typeOfBook);
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(2)]
-        void ProvidePassword([In, ComAliasName("Dalrifen.BookEngine.INT_PTR")]  int password);
+        void ProvidePassword([In, ComAliasName("Dalrifen.BookEngine.INT_PTR")]  IntPtr password);
         bool Opened { [DispId(3)] get; } // the DispId must come from the engine's type library
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(4)]

@@ -190,7 +190,7 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		new void Resume();
-		new int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
+		new IntPtr BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
 		Fit Fit { [DispId(22)] get; [DispId(22)] set; } // the DispId must come from the engine's type library
 		uint BkColor { [DispId(23)] get; [DispId(23)] set; } // the DispId must come from the engine's type library
 	}

@@ -192,6 +192,6 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		[DispId(20)]
 		void Resume();
-		int BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
+		IntPtr BookmarkIcon { [DispId(21)] set; } // the DispId must come from the engine's type library
 	}
 }

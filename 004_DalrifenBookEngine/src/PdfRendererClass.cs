@@ -192,7 +192,7 @@ namespace Dalrifen.BookEngine
 		[DispId(20)]
         public virtual extern void Resume();
 
-		public virtual extern int BookmarkIcon { [DispId(21)] set; }
+		public virtual extern System.IntPtr BookmarkIcon { [DispId(21)] set; }
 		public virtual extern Fit Fit { [DispId(22)] get; [DispId(22)] set; }
 		public virtual extern uint BkColor { [DispId(23)] get; [DispId(23)] set; }
 		public virtual extern event _IRendererEvents_OnScreenChangedEventHandler OnScreenChanged;
