@@ -19,6 +19,21 @@ namespace Dalrifen.BookEngine
 		/// </summary>
 		string Path { [DispId(2)] get; }
 		/// <summary>
+		/// The book's properties; Url is the escaped absolute URI of the book's file.
+		/// </summary>
+		string Title { [DispId(3)] get; [DispId(3)] set; } // the DispId must come from the engine's type library
+		string Author { [DispId(4)] get; [DispId(4)] set; } // the DispId must come from the engine's type library
+		string Description { [DispId(5)] get; [DispId(5)] set; } // the DispId must come from the engine's type library
+		string Publisher { [DispId(6)] get; [DispId(6)] set; } // the DispId must come from the engine's type library
+		string Language { [DispId(7)] get; [DispId(7)] set; } // the DispId must come from the engine's type library
+		string CreationDate { [DispId(8)] get; [DispId(8)] set; } // the DispId must come from the engine's type library
+		BookTypes Type { [DispId(9)] get; [DispId(9)] set; } // the DispId must come from the engine's type library
+		string Url { [DispId(10)] get; } // the DispId must come from the engine's type library
+		BookStorageType StorageType { [DispId(11)] get; } // the DispId must come from the engine's type library
+		BookThumbnail Thumbnail { [DispId(12)] get; } // the DispId must come from the engine's type library
+		DateTime LastOpenDate { [DispId(13)] get; } // the DispId must come from the engine's type library
+		DateTime AdditionDate { [DispId(14)] get; } // the DispId must come from the engine's type library
+		/// <summary>
 		/// Generates a string for the book's title.  This is our best guess as to what the book's
 		/// title might be.
 		/// </summary>

@@ -10,6 +10,16 @@ namespace Dalrifen.BookEngine
 		 Guid("99A9ED8C-6F1C-455D-983D-E7F01A1013CC")]
 	public interface LibraryLog
 	{	
+		/// <summary>
+		/// The file the log is written to; null closes it.
+		/// </summary>
+		string OutputFile { [DispId(1)] set; } // the DispId must come from the engine's type library
+
+		/// <summary>
+		/// Messages more severe than or as severe as this are written.
+		/// </summary>
+		MessageSeverity MaxSeverity { [DispId(3)] set; } // the DispId must come from the engine's type library
+
         /// <summary>
         /// Writes the supplied text to the log.
         /// </summary>
