@@ -28,7 +28,7 @@ namespace FenbeTor.Logic
         private DRMFulfillmentRequest fulfillmentRequest;
         private bool canceled;
         private BookDescription description;
-        private BookError lastError;
+        private BookError lastError = new BookError();
         #endregion
 
         /// <summary>
@@ -39,6 +39,19 @@ namespace FenbeTor.Logic
         {
             this.path = ConvertUrlToPath(path);
             this.library = library;
+        }
+
+        /// <summary>
+        /// A voucher that is an entry of the library; one just added takes its properties from
+        /// the voucher's content.
+        /// </summary>
+        internal ACSMBook(BookDescription description, Library library, bool justAdded)
+            : this(description.Url, library)
+        {
+            this.description = description;
+            ((_IBookDescriptionEvents_Event)description).OnPropertiesChange += OnDescriptionPropertyChanged;
+            if (justAdded)
+                LoadProperties(this.path);
         }
 
         public override BookDescription Description
@@ -145,6 +158,29 @@ namespace FenbeTor.Logic
                 }
             }
             return ret;
+        }
+
+        /// <summary>
+        /// Fulfils the voucher through the DRM server; returns the fulfilled book's URL, or null
+        /// when the fulfilment failed or was cancelled.
+        /// </summary>
+        private string FulfillBook()
+        {
+            this.fulfillmentRequest = new DRMFulfillmentRequestClass();
+            var events = (_IDRMRequestEvents_Event)this.fulfillmentRequest;
+            events.OnRequestProgress += OnRequestProgress;
+            try
+            {
+                this.fulfillmentRequest.Init(ReadAcsmFile(path) ?? String.Empty);
+                DRMRequest request = this.fulfillmentRequest as DRMRequest;
+                ProcessRequest(request);
+                UpdateErrorFromRequest(request);
+                return request.HasErrors || this.canceled ? null : this.fulfillmentRequest.FulfilledBookUrl;
+            }
+            finally
+            {
+                events.OnRequestProgress -= OnRequestProgress;
+            }
         }
 
         public void RemoveFile()

@@ -25,6 +25,26 @@ namespace FenbeTor.Logic
         /// <summary>
         /// book is found in the library
         /// </summary>
-        RemoteAvailable
+        RemoteAvailable,
+        /// <summary>
+        /// the book is only in the cloud; no state change leads here
+        /// </summary>
+        Remote = 5,
+        /// <summary>
+        /// a cloud book whose media is not downloaded yet
+        /// </summary>
+        NotReady = 6,
+        /// <summary>
+        /// a cloud book that the cloud has just added to the library
+        /// </summary>
+        AddToCollection = 7,
+        /// <summary>
+        /// a local book being uploaded to the cloud
+        /// </summary>
+        Uploading = 8,
+        /// <summary>
+        /// a book that is being read on another device
+        /// </summary>
+        OpenOnOtherDevice = 9
     };
 }

@@ -12,8 +12,20 @@ namespace FenbeTor.Logic
         private bool canceled;
         private bool pendingMediaDownload;
         private BookDescription description;
-        private BookError lastError;
+        private BookError lastError = new BookError();
         #endregion
+
+        /// <summary>
+        /// A library entry whose media is in the cloud only; one that the cloud has just added is
+        /// marked as such.
+        /// </summary>
+        internal CloudBook(BookDescription description, Library library, bool justAdded)
+        {
+            this.description = description;
+            this.library = library;
+            ((_IBookDescriptionEvents_Event)description).OnPropertiesChange += OnDescriptionPropertyChanged;
+            State = justAdded ? BookState.AddToCollection : BookState.NotReady;
+        }
 
         public override BookDescription Description
         {
@@ -92,6 +104,60 @@ namespace FenbeTor.Logic
                 cloudThumbnailRequest.Cancel();
             // The flag is set even when there was no request to cancel.
             canceled = true;
+        }
+
+        private void DownloadAndSetThumbnail()
+        {
+            this.cloudThumbnailRequest = ScheduleGetRequest(CloudBookInfo.Thumbnail, OnThumbnailRequestComplete);
+        }
+
+        private void DownloadBookMedia()
+        {
+            this.cloudMediaRequest = ScheduleGetRequest(CloudBookInfo.Media, OnMediaRequestComplete);
+        }
+
+        private CloudGetBookDataRequest ScheduleGetRequest(CloudBookInfo info, _ICloudRequestEvents_OnRequestCompleteEventHandler onComplete)
+        {
+            CloudGetBookDataRequest request = new CloudGetBookDataRequestClass();
+            request.Init(description, info);
+            ((_ICloudRequestEvents_Event)request).OnRequestComplete += onComplete;
+            ScheduleRequest((CloudRequest)request);
+            return request;
+        }
+
+        /// <summary>
+        /// The engine has stored the thumbnail with the description; the media download that
+        /// Load asked for follows.
+        /// </summary>
+        private void OnThumbnailRequestComplete(CloudRequest request, Errors error)
+        {
+            cloudThumbnailRequest = null;
+            UpdateErrorFromRequest(request);
+            RaiseThumbnailChanged();
+            if (pendingMediaDownload)
+            {
+                pendingMediaDownload = false;
+                if (canceled)
+                    OnMediaRequestComplete(request, error);
+                else
+                    DownloadBookMedia();
+            }
+        }
+
+        /// <summary>
+        /// A downloaded book replaces this cloud book in the library.
+        /// </summary>
+        private void OnMediaRequestComplete(CloudRequest request, Errors error)
+        {
+            cloudMediaRequest = null;
+            UpdateErrorFromRequest(request);
+            bool downloaded = !request.HasErrors && !canceled;
+            State = downloaded ? BookState.RemoteAvailable : BookState.RemoteFailed;
+            RaiseErrorReport();
+            RaiseLoadReport(downloaded ? BookLoadState.Succeeded : (canceled ? BookLoadState.Canceled : BookLoadState.Failed));
+            canceled = false;
+            if (downloaded && library != null)
+                library.ReplaceBook(this, description.Url);
         }
 
         private void ScheduleRequest(CloudRequest request)

@@ -179,6 +179,23 @@ namespace FenbeTor.Logic
         }
 
         /// <summary>
+        /// Reverse of Load: the engine events are detached and the wrappers dropped. The books
+        /// must have been closed before.
+        /// </summary>
+        public void Finish()
+        {
+            if (!this.isLoaded)
+                return;
+
+            var events = (_ILibraryEvents_Event)this.libraryInternal;
+            events.OnBookAdded -= BookAddedInternal;
+            events.OnBookRemoved -= BookRemovedInternal;
+            this.books.Clear();
+            this.descrMap.Clear();
+            this.isLoaded = false;
+        }
+
+        /// <summary>
         /// Add book and return corresponding IBook object that is wrapper around C++ counterpart 
         /// </summary>
         /// <param name="url">path or url to file</param>
@@ -203,16 +220,18 @@ namespace FenbeTor.Logic
         /// </summary>
         public BookBase GetBook(string url)
         {
-            // The engine index is used directly as an index into books, which assumes both lists
-            // keep the same order.
+            // The engine index points into the engine's list, whose order differs from books after
+            // replacements and removals, so the wrapper is found by its description.
+            BookBase book;
             int index = this.libraryInternal.GetBookByPath(url);
-            if (index < 0)
+            if (index >= 0 && this.descrMap.TryGetValue(this.libraryInternal.GetBook(index), out book))
             {
-                // Falls back to the normalised URL match when the engine does not recognise the
-                // path.
-                index = FindBookByUrl(url);
+                return book;
             }
 
+            // Falls back to the normalised URL match when the engine does not recognise the
+            // path.
+            index = FindBookByUrl(url);
             return index >= 0 ? this.books[index] : null;
         }
 
@@ -431,7 +450,7 @@ namespace FenbeTor.Logic
                 cbm.Init(descr);
                 // An empty BookPath means nothing has been downloaded yet, so the book is shown as
                 // cloud-only.
-                if (cbm.BookPath == string.Empty)
+                if (String.IsNullOrEmpty(cbm.BookPath))
                 {
                     Logger.LogInfo(this, "CreateBook:  creating CloudBook");
                     book = new CloudBook(descr, this, justAdded);
@@ -474,6 +493,13 @@ namespace FenbeTor.Logic
             var handlers = this.bookReplaced;
             if (handlers != null)
                 handlers(oldBook, newBook);
+        }
+
+        private void Subscribe()
+        {
+            var events = (_ILibraryEvents_Event)this.libraryInternal;
+            events.OnBookAdded += BookAddedInternal;
+            events.OnBookRemoved += BookRemovedInternal;
         }
 
         private void BookAddedInternal(Dalrifen.BookEngine.Library sender, BookDescription bookDescr, bool fromFulfillment)

@@ -10,6 +10,12 @@ namespace FenbeTor.Logic
     {
         private readonly BookDescription description;
 
+        internal LibraryBook(BookDescription description)
+        {
+            this.description = description;
+            ((_IBookDescriptionEvents_Event)description).OnPropertiesChange += OnPropertiesChange;
+        }
+
         internal LibraryBook(BookDescription description, Dalrifen.BookEngine.Book internalBook)
             : this(description)
         {

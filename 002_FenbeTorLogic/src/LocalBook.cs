@@ -4,12 +4,6 @@ using Dalrifen.BookEngine;
 
 namespace FenbeTor.Logic
 {
-    public delegate void DelBookPasswordRequest(BookBase book);
-
-    public delegate void DelProgressNotification(BookBase book, bool inProgress);
-
-    internal delegate void CloudRequestCompleteDelegate(LocalBook.UploadToCloudState state, Dalrifen.BookEngine.Errors errorCode);
-
     public abstract partial class LocalBook : BookBase, IBookmarkList, ISearchableBook
     {
         private readonly List<Bookmark> bookmarks = new List<Bookmark>();
@@ -304,6 +298,60 @@ namespace FenbeTor.Logic
                 }
             }
             return scheduled;
+        }
+
+        /// <summary>
+        /// Uploads the part of the book that UploadState names. When the request completes the
+        /// next missing part follows, until nothing is left or a request fails.
+        /// </summary>
+        private void SchedulePutBookRequest()
+        {
+            CloudBookInfo info = UploadState == UploadToCloudState.UploadBookThumbnail ? CloudBookInfo.Thumbnail
+                : UploadState == UploadToCloudState.UploadBookMedia ? CloudBookInfo.Media : CloudBookInfo.Metadata;
+            Logger.LogInfo(this, "SchedulePutBookRequest: UploadState={0}; Info={1}", UploadState, info);
+            State = BookState.Uploading;
+            this.putBookRequest = new CloudPutBookDataRequestClass();
+            this.putBookRequest.Init(Description, info);
+            ((_ICloudRequestEvents_Event)this.putBookRequest).OnRequestComplete += OnPutBookRequestComplete;
+            new Engine().CloudScheduler.ScheduleRequest((CloudRequest)this.putBookRequest);
+        }
+
+        private void OnPutBookRequestComplete(CloudRequest request, Dalrifen.BookEngine.Errors errorCode)
+        {
+            ((_ICloudRequestEvents_Event)this.putBookRequest).OnRequestComplete -= OnPutBookRequestComplete;
+            this.putBookRequest = null;
+            RaiseCloudRequestComplete(UploadState, errorCode);
+            // UploadToCloud schedules the next missing part; when it schedules nothing the
+            // process is over.
+            if (request.HasErrors || !UploadToCloud())
+            {
+                Logger.LogInfo(this, "OnPutBookRequestComplete: upload finished. Error={0}", errorCode);
+                UploadState = UploadToCloudState.Idle;
+                State = BookState.Ok;
+                RaiseUploadToCloudProcessComplete();
+            }
+        }
+
+        private void Subscribe()
+        {
+            var events = (_IBookEvents_Event)this.bookInternal;
+            events.OnOpenReport += OnLoadReport;
+            events.OnPasswordRequest += OnPasswordRequest;
+            events.OnProgressNotification += OnProgressNotification;
+            events.OnReportError += ReportError;
+            events.OnBookmarkAdded += OnBookmarkAdded;
+            events.OnBookmarkRemoving += OnBookmarkRemoving;
+        }
+
+        private void Unsubscribe()
+        {
+            var events = (_IBookEvents_Event)this.bookInternal;
+            events.OnOpenReport -= OnLoadReport;
+            events.OnPasswordRequest -= OnPasswordRequest;
+            events.OnProgressNotification -= OnProgressNotification;
+            events.OnReportError -= ReportError;
+            events.OnBookmarkAdded -= OnBookmarkAdded;
+            events.OnBookmarkRemoving -= OnBookmarkRemoving;
         }
 
         protected void RaiseBookmarkAdded(Bookmark bookmark, int index)
