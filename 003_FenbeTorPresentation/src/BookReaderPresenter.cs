@@ -366,6 +366,26 @@ namespace FenbeTor.Presentation
             }
         }
 
+        private void SubscribeRenderer()
+        {
+            var events = (_IRendererEvents_Event)BookRenderer.Renderer;
+            events.OnScrollChanged += OnRendererScrollChanged;
+            events.OnPageChanged += OnRendererPageChanged;
+            events.OnFitChanged += OnRendererFitChanged;
+            events.OnScreenChanged += OnRendererScreenChanged;
+            events.OnLinkRequested += OnLinkRequested;
+        }
+
+        private void UnsubscribeRenderer()
+        {
+            var events = (_IRendererEvents_Event)BookRenderer.Renderer;
+            events.OnScrollChanged -= OnRendererScrollChanged;
+            events.OnPageChanged -= OnRendererPageChanged;
+            events.OnFitChanged -= OnRendererFitChanged;
+            events.OnScreenChanged -= OnRendererScreenChanged;
+            events.OnLinkRequested -= OnLinkRequested;
+        }
+
         private void OnLinkRequested(string url)
         {
             if (MainView.Dialogs.GetUrlRequestedDialog(url))
@@ -394,6 +414,7 @@ namespace FenbeTor.Presentation
 
         private void OnRendererPageChanged(int newPage)
         {
+            BookReaderView.Page = newPage;
         }
         
         private void OnRendererScrollChanged(double newEndPoint, double newScroll, double newScreenExtent)

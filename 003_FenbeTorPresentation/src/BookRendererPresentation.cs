@@ -60,6 +60,28 @@ namespace FenbeTor.Presentation
             Renderer = null;
         }
 
+        /// <summary>
+        /// Sends the reading location of a book kept in the cloud while the device is activated.
+        /// When the application is closing, the request is carried out at once.
+        /// </summary>
+        internal void UploadReadLocationToCloud()
+        {
+            if (book.Description.StorageType != BookStorageType.Remote || !application.Activation.IsActivated)
+            {
+                return;
+            }
+
+            CloudPutBookDataRequest request = new CloudPutBookDataRequestClass();
+            request.Init(book.Description, CloudBookInfo.ReadingLocations);
+            ((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => postReadLocationsInProgress.Remove(sender);
+            postReadLocationsInProgress.Add((CloudRequest)request);
+            cloudScheduler.ScheduleRequest((CloudRequest)request);
+            if (deinitializing)
+            {
+                cloudScheduler.ProcessRequests();
+            }
+        }
+
         internal IRenderer Renderer { get; private set; }
         internal PageProgressionDirection PageProgressinDirection
         {

@@ -25,6 +25,41 @@ namespace FenbeTor.Presentation
         }
 
         /// <summary>
+        /// Shows the bookmarks of the opened book; the book reports each stored bookmark while
+        /// they are loaded.
+        /// </summary>
+        internal void Init(IBookmarkList bookmarkList, IRenderer renderer, IBookmarkListView view)
+        {
+            Deinit();
+            this.bookmarkList = bookmarkList;
+            this.renderer = (BaseRenderer)renderer;
+            this.view = view;
+            view.Clear();
+            bookmarkList.BookmarkAdded += OnBookmarkAdded;
+            bookmarkList.BookmarkDeleting += OnBookmarkDeleting;
+            ((_IRendererEvents_Event)renderer).OnScrollChanged += OnScrollChanged;
+            bookmarkList.LoadBookmarks();
+            UpdateBookmarkPresence();
+        }
+
+        internal void Deinit()
+        {
+            if (bookmarkList == null)
+            {
+                return;
+            }
+
+            bookmarkList.BookmarkAdded -= OnBookmarkAdded;
+            bookmarkList.BookmarkDeleting -= OnBookmarkDeleting;
+            ((_IRendererEvents_Event)renderer).OnScrollChanged -= OnScrollChanged;
+            bookmarks.Clear();
+            view.Clear();
+            bookmarkList = null;
+            renderer = null;
+            view = null;
+        }
+
+        /// <summary>
         /// Scroll is a fractional page position; the cast truncates, so 4.7 gives page index 4.
         /// </summary>
         private int TopmostVisiblePage

@@ -8,6 +8,7 @@ using FenbeTor.Logic;
 using FenbeTor.Presentation.Books;
 using FenbeTor.Presentation.Books.Comparers;
 using FenbeTor.Presentation.Interfaces;
+using ILibrary = FenbeTor.Presentation.Interfaces.ILibrary;
 using FenbeTor.Presentation.Startup;
 using FenbeTor.Presentation.Extensions;
 

@@ -3,19 +3,14 @@ using System.Collections.Generic;
 using System.IO;
 using FenbeTor.Presentation.Books;
 using FenbeTor.Presentation.Interfaces;
-using Dalrifen.Activation;
-using Dalrifen.Activation.Impl;
 using Dalrifen.BookEngine;
-using FenbeTor.Presentation.Exceptions;
 using FenbeTor.Logic;
-using FenbeTor.Logic.Exceptions;
 using FenbeTor.Presentation.Extensions;
+using ILibrary = FenbeTor.Presentation.Interfaces.ILibrary;
+using Library = FenbeTor.Logic.Library;
 				
 namespace FenbeTor.Presentation
 {
-	public delegate void BookOpenedDelegate(BookBase book);
-	public delegate void OpenedBookChangedDelegate(BookPresentation oldBook, BookPresentation newBook);
-
 	public partial class LibraryPresenter : ILibrary
 	{
 		private enum BooksUploadsState
@@ -503,8 +498,90 @@ namespace FenbeTor.Presentation
             filteredBooks.ForEach(book => book.Close());
 		}
 
+		/// <summary>
+		/// Asks the cloud for the books fulfilled since the last sync and for the distributors;
+		/// once the distributors are known the local books are uploaded, and the sync ends in
+		/// FinalizeSyncWithCloud. Unless silent, a device that is not activated is asked to
+		/// activate and a failed request is reported.
+		/// </summary>
 		public void SyncWithCloud(bool silent = false)
 		{
+			Logger.LogInfo(this, "SyncWithCloud: enter. silent={0}", silent);
+			if (!application.Activation.IsActivated)
+			{
+				SyncState = CloudSyncState.ErrorNotActivated;
+				if (!silent)
+				{
+					application.Activation.TryActivate();
+				}
+				return;
+			}
+			if (SynchronizationInProgress)
+			{
+				Logger.LogInfo(this, "SyncWithCloud: synchronization is already in progress");
+				return;
+			}
+			SyncState = CloudSyncState.InProgress;
+			DateTime since = application.Configuration.LastSyncDate > SYNC_SINCE_DEF_DATETIME
+				? application.Configuration.LastSyncDate : SYNC_SINCE_DEF_DATETIME;
+			CloudGetFulfilledBooksRequest booksRequest = new CloudGetFulfilledBooksRequestClass();
+			booksRequest.Init(new Engine().CurrentActivation, since, DEFAULT_CLOUD_LIMIT, DEFAULT_CLOUD_SKIP);
+			ScheduleSyncRequest((CloudRequest)booksRequest, silent);
+
+			booksUploadState = booksUploadState == BooksUploadsState.NoDistributors
+				? BooksUploadsState.ObtainingDistributors : BooksUploadsState.UpdatingDistributors;
+			getDistributorsRequest = new CloudGetDistributorsRequestClass();
+			getDistributorsRequest.Init();
+			ScheduleSyncRequest((CloudRequest)getDistributorsRequest, silent);
+		}
+
+		private void ScheduleSyncRequest(CloudRequest request, bool silent)
+		{
+			syncRequestsInProgress.Add(request);
+			((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => OnSyncRequestComplete(sender, silent);
+			new Engine().CloudScheduler.ScheduleRequest(request);
+		}
+
+		private void OnSyncRequestComplete(CloudRequest request, bool silent)
+		{
+			syncRequestsInProgress.Remove(request);
+			bool isDistributorsRequest = request == getDistributorsRequest;
+			if (request.HasErrors)
+			{
+				Logger.LogWarn(this, "OnSyncRequestComplete: request failed. ErrorCode=" + request.ErrorCode);
+				SyncState = CloudSyncState.Error;
+				if (isDistributorsRequest)
+				{
+					booksUploadState = BooksUploadsState.NoDistributors;
+				}
+				if (!silent)
+				{
+					application.View.Dialogs.MessageDialog(MessageDialogs.InternetProblem);
+				}
+			}
+			else if (isDistributorsRequest)
+			{
+				booksUploadState = BooksUploadsState.DistributorsAvailable;
+				UploadLocalBooksToCloud();
+				return;
+			}
+			if (!SynchronizationInProgress)
+			{
+				FinalizeSyncWithCloud();
+			}
+		}
+
+		/// <summary>
+		/// While the device is not activated the engine takes the books that are only in the cloud
+		/// out of the library.
+		/// </summary>
+		private void AdjustCloudBooks()
+		{
+			CloudAdjustBooksRequest request = new CloudAdjustBooksRequestClass();
+			request.Init();
+			adjustBooksRequestsInProgress.Add((CloudRequest)request);
+			((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => adjustBooksRequestsInProgress.Remove(sender);
+			new Engine().CloudScheduler.ScheduleRequest((CloudRequest)request);
 		}
 
 		private void UploadLocalBooksToCloud()
@@ -905,10 +982,14 @@ namespace FenbeTor.Presentation
 
 			try
 			{
-				// A path that GetFullPath rejects with ArgumentException is compared as given.
+				// A path that GetFullPath rejects, such as an http URL, is compared as given.
 				fullPath = Path.GetFullPath(filePath);
 			}
 			catch (ArgumentException)
+			{
+				fullPath = filePath;
+			}
+			catch (NotSupportedException)
 			{
 				fullPath = filePath;
 			}

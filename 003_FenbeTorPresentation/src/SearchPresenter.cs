@@ -74,6 +74,57 @@ namespace FenbeTor.Presentation
             this.searcher.Stop();
         }
 
+        /// <summary>
+        /// Starts searching the whole book for the text, from the current page on; results come
+        /// through the progress reports.
+        /// </summary>
+        /// <param name="text">The text to find.</param>
+        public void StartSearch(string text)
+        {
+            ReleaseSearcher();
+            this.searcher = this.searchableBook.CreateSearcher();
+            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress += OnReportSearchProgress;
+            this.inSearch = true;
+            this.nearestSelected = false;
+            this.view.Reset();
+            this.searcher.Start(text, 0, this.renderer.PageCount, this.renderer.CurrentPage);
+        }
+
+        /// <summary>
+        /// Stops a running search and releases the searcher and the view.
+        /// </summary>
+        internal void Deinit()
+        {
+            ReleaseSearcher();
+            if (this.view != null)
+            {
+                this.view.ClearResults();
+                this.view.Reset();
+            }
+
+            this.searchableBook = null;
+            this.renderer = null;
+            this.view = null;
+        }
+
+        private void ReleaseSearcher()
+        {
+            if (this.searcher == null)
+            {
+                return;
+            }
+
+            if (this.inSearch)
+            {
+                this.searcher.Stop();
+                this.inSearch = false;
+            }
+
+            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress -= OnReportSearchProgress;
+            ((IDisposable)this.searcher).Dispose();
+            this.searcher = null;
+        }
+
         private void OnReportSearchProgress(int startResultIndex, int endResultIndex, double progress)
         {
             // The visible window spans whole pages, from the floor of the scroll position to the

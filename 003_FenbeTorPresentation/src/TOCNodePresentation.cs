@@ -1,5 +1,6 @@
 using Dalrifen.BookEngine;
 using FenbeTor.Presentation.Interfaces;
+using ITOCNode = FenbeTor.Presentation.Interfaces.ITOCNode;
 
 namespace FenbeTor.Presentation
 {

@@ -1,5 +1,6 @@
 using FenbeTor.Logic;
 using FenbeTor.Presentation.Interfaces;
+using BookError = FenbeTor.Logic.BookError;
 using Dalrifen.BookEngine;
 
 namespace FenbeTor.Presentation.Books

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using Dalrifen.BookEngine;
 using FenbeTor.Logic;
 using FenbeTor.Presentation.Interfaces;
+using IBookThumbnail = FenbeTor.Presentation.Interfaces.IBookThumbnail;
 
 namespace FenbeTor.Presentation.Books
 {

@@ -3,6 +3,9 @@ using System.Drawing;
 using Dalrifen.BookEngine;
 using FenbeTor.Logic;
 using FenbeTor.Presentation.Interfaces;
+using Library = FenbeTor.Logic.Library;
+using IBookThumbnail = FenbeTor.Presentation.Interfaces.IBookThumbnail;
+using BookError = FenbeTor.Logic.BookError;
 
 namespace FenbeTor.Presentation.Books
 {

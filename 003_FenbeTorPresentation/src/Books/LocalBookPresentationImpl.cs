@@ -5,6 +5,7 @@ using Dalrifen.BookEngine;
 
 using FenbeTor.Logic;
 using FenbeTor.Presentation.Interfaces;
+using BookError = FenbeTor.Logic.BookError;
 
 namespace FenbeTor.Presentation.Books
 {
@@ -144,6 +145,38 @@ namespace FenbeTor.Presentation.Books
             if (action == LoadAction.ShowError)
             {
                 application.View.Dialogs.EngineErrorDialog(EngineDialogTitles.BookOpen, book.Error.Code, resetFocusAfterModalDialog);
+            }
+        }
+
+        /// <summary>
+        /// An opened book goes to the reader; for a book kept in the cloud the reading locations
+        /// are fetched, so that the newest one of another device can be offered.
+        /// </summary>
+        protected override void OnLoad(BookBase book, BookLoadState state)
+        {
+            if (state != BookLoadState.Succeeded)
+            {
+                return;
+            }
+
+            application.Library.RegisterOpenedBook(book);
+            if (book.Description.StorageType == BookStorageType.Remote && application.Activation.IsActivated)
+            {
+                CloudGetBookDataRequest request = new CloudGetBookDataRequestClass();
+                request.Init(book.Description, CloudBookInfo.ReadingLocations);
+                ((_ICloudRequestEvents_Event)request).OnRequestComplete += OnReadingLocationsReceived;
+                getReadingLocationRequests.Add((CloudRequest)request);
+                new Engine().CloudScheduler.ScheduleRequest((CloudRequest)request);
+            }
+        }
+
+        private void OnReadingLocationsReceived(CloudRequest request, Errors error)
+        {
+            getReadingLocationRequests.Remove(request);
+            CloudReadingLocation location = request.HasErrors ? null : getNewestLocation(localBook.Description);
+            if (location != null && localBook.IsOpened)
+            {
+                TryNavigateToLocation(location);
             }
         }
 
