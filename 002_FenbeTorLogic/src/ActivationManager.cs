@@ -161,9 +161,9 @@ namespace FenbeTor.Logic
             }
         }
 
-        public void RequestVendorIdListAsync()
+        public void RequestVendorIdListAsync(string serverUri)
         {
-            InitVendorIdProvider();
+            InitVendorIdProvider(serverUri);
         }
 
         #endregion
@@ -214,9 +214,9 @@ namespace FenbeTor.Logic
         /// Each call replaces the previous provider; events from the old provider stay wired to
         /// this manager.
         /// </summary>
-        private void InitVendorIdProvider()
+        private void InitVendorIdProvider(string serverUri)
         {
-            vendorIdListProvider = new VendorIdListProvider();
+            vendorIdListProvider = new VendorIdListProvider(serverUri);
             vendorIdListProvider.VendorIdListChanged += () =>
                                {
                                    // The handler is read when the provider fires, so subscribers

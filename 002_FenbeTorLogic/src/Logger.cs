@@ -212,8 +212,8 @@ namespace FenbeTor.Logic
         private static bool IsSeverityValid(MessageSeverity severity)
         {
             // Smaller enum values pass, so the ordering of MessageSeverity members decides the
-            // filter; for example, with a maximum of mdsWARN, mdsERROR passes only if its value is
-            // lower.
+            // filter; for example, with a maximum of WarningMessage, ErrorMessage passes only if its
+            // value is lower.
             if (logger == null)
                 return false;
             else if (cachedMaxSeverity == null)

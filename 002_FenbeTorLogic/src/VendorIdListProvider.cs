@@ -12,11 +12,14 @@ namespace FenbeTor.Logic
     /// </summary>
     internal sealed class VendorIdListProvider
     {
-        static readonly string serverUri = "http://adeactivate.adobe.com/adept/AuthenticationServiceInfo";
+        static readonly string defaultServerUri = "http://adeactivate.adobe.com/adept/AuthenticationServiceInfo";
         System.Timers.Timer timer;
         bool loaded;
 
-        public VendorIdListProvider()
+        /// <summary>
+        /// Fetches the list from the given server, or from the default one when none is given.
+        /// </summary>
+        public VendorIdListProvider(string serverUri)
         {
             timer = new System.Timers.Timer()
             {
@@ -49,7 +52,7 @@ namespace FenbeTor.Logic
                     //When not available, the default behavior will be invoked
                 };
 
-                client.DownloadDataAsync(new Uri(serverUri));
+                client.DownloadDataAsync(new Uri(string.IsNullOrEmpty(serverUri) ? defaultServerUri : serverUri));
                 timer.Enabled = true;
             }
             catch (UriFormatException)

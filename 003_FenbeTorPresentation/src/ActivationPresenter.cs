@@ -115,7 +115,7 @@ namespace FenbeTor.Presentation
             // held.
             if (!UseSingleVendor && (activationManager.VendorIdList == null))
             {
-                activationManager.RequestVendorIdListAsync();
+                activationManager.RequestVendorIdListAsync(application.Configuration.VendorIdListUrl);
             }
         }
 

@@ -26,7 +26,7 @@ namespace FenbeTor.Presentation.Associations
         private readonly string explorerExtensionUserChoiceKeyPath;
 
         [DllImport("shell32.dll")]
-        private static extern void SHChangeNotify(long wEventId, uint uFlags, uint dwItem1, uint dwItem2);
+        private static extern void SHChangeNotify(int wEventId, uint uFlags, IntPtr dwItem1, IntPtr dwItem2);
 
         private static string[] supportedFileTypes = new string[0];
         private static string[] fileTypesToRegister = new string[0];
@@ -173,7 +173,7 @@ namespace FenbeTor.Presentation.Associations
         private static void NotifyAboutAssociationsChanging()
         {
             const int SHCNE_ASSOCCHANGED = 0x08000000;
-            SHChangeNotify(SHCNE_ASSOCCHANGED, 0, 0, 0);
+            SHChangeNotify(SHCNE_ASSOCCHANGED, 0, IntPtr.Zero, IntPtr.Zero);
         }
 
         private static bool HasUserChoiceSubkey()

@@ -35,5 +35,9 @@ namespace FenbeTor.Presentation.Interfaces
         /// Flag for use single vendor mode
         /// </summary>
         bool UseSingleVendor { get; }
+        /// <summary>
+        /// Where the list of sign-in vendors is fetched from; empty for the default server.
+        /// </summary>
+        string VendorIdListUrl { get; }
 	}
 }
