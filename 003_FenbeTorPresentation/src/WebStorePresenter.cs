@@ -78,6 +78,11 @@ namespace FenbeTor.Presentation
             {
                 result = DownloadAttemptResult.DownloadFail;
             }
+            catch (WebException)
+            {
+                result = DownloadAttemptResult.DownloadFail;
+                application.View.Dialogs.MessageDialog(MessageDialogs.InternetProblem);
+            }
             return result;
         }
 
@@ -105,20 +110,17 @@ namespace FenbeTor.Presentation
                                            contentType = mimeType,
                                            contentDisposition = contentDisposition
                                        };
-                // The dialog is created after the download starts, so a very early completion or
-                // progress event can find it unset or still pointing at the dialog of an earlier
-                // download.
-                client.DownloadFileAsync(new Uri(url), downloadingState.currentTmpFileName);
-
+                // The dialog is shown before the download starts, so that its completion and
+                // progress events find it.
                 dialog = application.View.Dialogs.GetDownloadDialog();
                 dialog.Show();
+
+                client.DownloadFileAsync(new Uri(url), downloadingState.currentTmpFileName);
             }
             catch (Exception)
             {
                 success = false;
 
-                // If the failure happens before the dialog is assigned on the first download, the
-                // dialog is still null here.
                 dialog.Close();
                 application.View.Dialogs.MessageDialog(MessageDialogs.BookTypeWrong);
             }
@@ -134,9 +136,15 @@ namespace FenbeTor.Presentation
         /// Picks the final name, moves the temporary file there and opens it; this runs even when
         /// the download was cancelled or failed, since the event arguments are not checked.
         /// </summary>
-        private void OnDownloadCompleted(object sender, EventArgs args)
+        private void OnDownloadCompleted(object sender, AsyncCompletedEventArgs args)
         {
             dialog.Close();
+            // A download that failed or was cancelled leaves no book to add.
+            if (args.Error != null || args.Cancelled)
+            {
+                application.View.Dialogs.MessageDialog(MessageDialogs.InternetProblem);
+                return;
+            }
 
             var fileName = String.Empty;
             // Only the file-name part of the disposition name is kept, so path parts sent by the
