@@ -51,10 +51,10 @@ namespace FenbeTor
         private static readonly Dictionary<StartupFailure, string> startupErrors =
             new Dictionary<StartupFailure, string>
             {
-                {StartupFailure.PluginWrongVersion, "com_class_wrong_version"},
-                {StartupFailure.PluginAbsent, "com_module_absent"},
-                {StartupFailure.PluginNotRegistered, "com_not_registered"},
-                {StartupFailure.EngineInitializationFailed, "engine_init_failed"},
+                {StartupFailure.ComClassVersionWrong, "com_class_wrong_version"},
+                {StartupFailure.ComModuleAbsent, "com_module_absent"},
+                {StartupFailure.ComNotRegistered, "com_not_registered"},
+                {StartupFailure.EngineInitFailed, "engine_init_failed"},
             };
 
         public static readonly string[] SupportedFileTypes = { "pdf", "epub", "acsm" };

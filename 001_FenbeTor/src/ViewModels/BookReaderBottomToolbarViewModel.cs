@@ -172,7 +172,7 @@ namespace FenbeTor.ViewModels
         /// </summary>
         public string AccountUserName
         {
-            private get => accountUserName;
+            get => accountUserName;
             set
             {
                 accountUserName = value;
@@ -186,7 +186,7 @@ namespace FenbeTor.ViewModels
         /// </summary>
         public bool IsActivated
         {
-            private get => isActivated;
+            get => isActivated;
             set
             {
                 isActivated = value;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using Dalrifen.BookEngine;
+using CursorType = Dalrifen.BookEngine.CursorType;
 using FenbeTor.Presentation;
 using FenbeTor.Presentation.Interfaces;
 using FenbeTor.Views;
@@ -86,7 +87,7 @@ namespace FenbeTor.ViewModels
 		{
 			private get
 			{
-				return BottomToolbarViewModel.CurrentPage;
+				return BottomToolbarViewModel.TotalPages;
 			}
 			set
 			{
@@ -98,12 +99,13 @@ namespace FenbeTor.ViewModels
 		{
 			get
 			{
-				return BottomToolbarViewModel.CurrentPage;
+				return BottomToolbarViewModel.CurrentPage - 1;
 			}
 			set
 			{
-				// Setting Page = 4 shows page 5, and reading Page then returns 5.
-				BottomToolbarViewModel.CurrentPage = value + 1; // Indexing is 0-based at front-end, 1-based at back-end
+				// The presenter gives the 0-based page index; the bottom toolbar shows the 1-based
+				// page number, so setting Page = 4 shows page 5.
+				BottomToolbarViewModel.CurrentPage = value + 1;
 			}
 		}
 

@@ -6,11 +6,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using FenbeTor.Controls;
-using FenbeTor.Controls.Dialogs;
 using FenbeTor.Extensions;
 using FenbeTor.Localization;
 using FenbeTor.Logic;
-using FenbeTor.Logic.Controls.Util;
 using FenbeTor.Presentation;
 using FenbeTor.Presentation.Interfaces;
 
@@ -192,7 +190,7 @@ namespace FenbeTor.ViewModels
 
 		public string AccountUserName
 		{
-			private get
+			get
 			{
 				return accountUserName;
 			}
@@ -205,7 +203,7 @@ namespace FenbeTor.ViewModels
 
 		public bool IsActivated
 		{
-			private get { return isActivated; }
+			get { return isActivated; }
 			set
 			{
 				// IsActivated, SyncState and LastSyncDate notify only on change. IsPopupOpen and
@@ -224,7 +222,7 @@ namespace FenbeTor.ViewModels
 			IsPopupOpen = true;
 		}
 
-		public string UserName { private get; set; }
+		public string UserName { get; set; }
 
 		public string AccountTypeIndex
 		{
@@ -233,9 +231,9 @@ namespace FenbeTor.ViewModels
 			{
 				accountTypeIndex = value;
 				var OtherTypeString = Localizer.GetTranslation( "other" );
-				// Only the derived visibility properties are raised, not AccountTypeIndex itself.
 				isProviderPanelVisible = accountTypeIndex == OtherTypeString;
 
+				RaisePropertyChanged( "AccountTypeIndex" );
 				RaisePropertyChanged( "IsSignupMessageVisible" );
 				RaisePropertyChanged( "IsProviderPanelVisible" );
 			}
@@ -262,7 +260,7 @@ namespace FenbeTor.ViewModels
 
 		public ILibrary LibraryPresenter { get; internal set; }
 
-		public string Provider { private get; set; }
+		public string Provider { get; set; }
 
 		public bool IsSignupMessageVisible { get { return !isProviderPanelVisible; } }
 

@@ -80,7 +80,7 @@ namespace FenbeTor.ViewModels
         {
             {BookSortProperty.Title, Localizer.GetTranslation("title")},
             {BookSortProperty.Author, Localizer.GetTranslation("author")},
-            {BookSortProperty.Recent, Localizer.GetTranslation("recent")},            
+            {BookSortProperty.AccessDate, Localizer.GetTranslation("recent")},            
         };
        
         #region Notify injector

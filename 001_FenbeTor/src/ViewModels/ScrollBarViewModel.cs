@@ -65,9 +65,7 @@ namespace FenbeTor.ViewModels
         bool visible;
         public bool Visible
         {
-            // The getter is private, so outside code can only set visibility. Changes still raise
-            // PropertyChanged.
-            private get { return visible; }
+            get { return visible; }
             set
             {
                 if(visible == value)

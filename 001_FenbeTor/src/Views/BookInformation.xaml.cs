@@ -4,8 +4,6 @@ using FenbeTor.Presentation.Interfaces;
 using System.IO;
 using System.Windows.Media.Imaging;
 using FenbeTor.Presentation.Books;
-using FenbeTor.Presentation.Shelf;
-using FenbeTor.Presentation.Presenters;
 using FenbeTor.Localization;
 
 namespace FenbeTor.Views

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using FenbeTor.Presentation.Extensions;
-using FenbeTor.Settings;
 using FenbeTor.ViewModels;
 using System.ComponentModel;
 using System.Windows;
@@ -69,7 +68,7 @@ namespace FenbeTor.Views
 
         public BookmarkType ItemsType
         {
-            private get
+            get
             {
                 return itemsType;
             }

@@ -30,8 +30,8 @@ namespace FenbeTor.Views
 			};
 			this.DataContext = this;
 			this.controls = new Dictionary<FitTypes, RadioButton>();
-			this.controls.Add(FitTypes.Actual, this.fitActual);
-			this.controls.Add(FitTypes.Page, this.fitPage);
+			this.controls.Add(FitTypes.None, this.fitActual);
+			this.controls.Add(FitTypes.OnePage, this.fitPage);
 			this.controls.Add(FitTypes.TwoPages, this.fit2Pages);
 			this.controls.Add(FitTypes.Width, this.fitWidth);
 		}

@@ -129,12 +129,12 @@ namespace FenbeTor.Views.Dialogs
                     break;
                 default:
                     // Every other error is looked up by its enum name, e.g. "ADEPT_DOCUMENT_TYPE_UNKNOWN" style
-                    // names.
+                    // names; a name without a text of its own shows the general error text.
                     translationKey = error.ToString();
                     break;
             }
 
-            var errorMessage = Localizer.GetTranslation(translationKey);
+            var errorMessage = Localizer.GetTranslation(translationKey) ?? Localizer.GetTranslation("general_error");
 
             var message = Localizer.GetTranslation("app_name");
             var dialogHelper = new MessageBoxHelper(errorMessage, message, MessageBoxButton.OK, warning ? MessageBoxImage.Warning : MessageBoxImage.Error);
@@ -182,7 +182,7 @@ namespace FenbeTor.Views.Dialogs
         {
             CloseAllDialogs();
 
-            return true;
+            return PromptDialog(new UrlRequestedDialog { Url = url });
         }
 
         public void OpenUrl(string url, bool tryOpenInExternal)
@@ -371,37 +371,37 @@ namespace FenbeTor.Views.Dialogs
         /// not reach them, nor progressDialogMessages.
         /// </summary>
         private readonly static IDictionary<MessageDialogs, DialogData> messageDialogData = new Dictionary<MessageDialogs, DialogData> {
-            {MessageDialogs.WrongPassword, new DialogData {
+            {MessageDialogs.PasswordFailed, new DialogData {
                 Message = Localizer.GetTranslation("wrong_password"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.OK,
                 Image = MessageBoxImage.Error
             }},
-            {MessageDialogs.WrongDocType, new DialogData {
+            {MessageDialogs.BookTypeWrong, new DialogData {
                 Message = Localizer.GetTranslation("ADEPT_DOCUMENT_TYPE_UNKNOWN"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.OK,
                 Image =  MessageBoxImage.Error
             }},
-            {MessageDialogs.AddBookQuery, new DialogData {
+            {MessageDialogs.AskBookOpen, new DialogData {
                 Message = Localizer.GetTranslation("book_add_query"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.YesNo,
                 Image = MessageBoxImage.Question
             }},
-            {MessageDialogs.AppActivateQuery, new DialogData {
+            {MessageDialogs.NeedActivation, new DialogData {
                 Message = Localizer.GetTranslation("activate_app_query"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.YesNo,
                 Image = MessageBoxImage.Warning
             }},
-            {MessageDialogs.AccountJoinSuccess, new DialogData {
+            {MessageDialogs.AccountJoiningSuccess, new DialogData {
                 Message = Localizer.GetTranslation("account_joining_success"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.OK,
                 Image = MessageBoxImage.Information
             }},
-            {MessageDialogs.NoConnection, new DialogData {
+            {MessageDialogs.InternetProblem, new DialogData {
                 Message = Localizer.GetTranslation("INTERNET_ERROR"),
                 Title = Localizer.GetTranslation("app_name"),
                 Buttons = MessageBoxButton.OK,
@@ -424,8 +424,8 @@ namespace FenbeTor.Views.Dialogs
         }
 
         private readonly static IDictionary<ProgressDialogs, string> progressDialogMessages = new Dictionary<ProgressDialogs, string> {
-            {ProgressDialogs.WaitDialog, Localizer.GetTranslation("waiting")},
-            {ProgressDialogs.ActivateDialog, Localizer.GetTranslation("activating")}
+            {ProgressDialogs.BookDownload, Localizer.GetTranslation("waiting")},
+            {ProgressDialogs.Activating, Localizer.GetTranslation("activating")}
         };
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Gui.Layout;
 using FenbeTor.Presentation.Interfaces;
 
 namespace FenbeTor.Views.Dialogs

@@ -1,0 +1,71 @@
+using System;
+using System.Net;
+using System.Windows.Navigation;
+using FenbeTor.Presentation.Interfaces;
+
+namespace FenbeTor.Views
+{
+    /// <summary>
+    /// The web store: the in-app browser opened on the store's home page. Every link is first
+    /// offered to the store as a download; only what the store does not take as a book is shown.
+    /// </summary>
+    public class WebStoreView : InternalBrowserControl, IWebStoreView
+    {
+        private readonly IWebStore webStore;
+
+        public WebStoreView(INavigationProvider mainWindow, IWebStore webStore)
+            : base(mainWindow)
+        {
+            this.webStore = webStore;
+            Frame.Navigating += this.OnNavigating;
+        }
+
+        /// <summary>
+        /// Opens the store's home page.
+        /// </summary>
+        public void OpenHomePage()
+        {
+            Url = this.webStore.HomePage;
+            TryNavigateToCurrent();
+        }
+
+        #region IWebStoreView
+
+        public bool CanGoBack
+        {
+            get { return Frame.CanGoBack; }
+        }
+
+        public void GoBack()
+        {
+            Frame.GoBack();
+        }
+
+        public void Stop()
+        {
+            Frame.StopLoading();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// A link the store downloads as a book is not shown. A link that cannot be reached is
+        /// left to the browser, which shows the failure.
+        /// </summary>
+        private void OnNavigating(object sender, NavigatingCancelEventArgs e)
+        {
+            if (e.Uri == null || !e.Uri.Scheme.StartsWith(Uri.UriSchemeHttp))
+            {
+                return;
+            }
+
+            try
+            {
+                e.Cancel = this.webStore.DownloadAttempt(e.Uri.AbsoluteUri) != DownloadAttemptResult.UnsupportedType;
+            }
+            catch (WebException)
+            {
+            }
+        }
+    }
+}
