@@ -42,9 +42,9 @@ namespace FenbeTor.Views
         /// </summary>
         public MainWindow(FenbeTorApplication application)
         {
-            InitializeComponent();
+            this.InitializeComponent();
             this.application = application;
-            Title = Localizer.GetTranslation("app_name");
+            this.Title = Localizer.GetTranslation("app_name");
             this.dialogs = new Dialogs.Dialogs(this, application);
 
             // Library view with its tool bars.
@@ -139,7 +139,7 @@ namespace FenbeTor.Views
         /// </summary>
         public bool DragAndDropEnabled
         {
-            set { AllowDrop = value; }
+            set { this.AllowDrop = value; }
         }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace FenbeTor.Views
         /// </summary>
         public string BookAuthor
         {
-            set { Title = string.Format("{0} - {1}", this.bookToolbarViewModel.Title, value); }
+            set { this.Title = string.Format("{0} - {1}", this.bookToolbarViewModel.Title, value); }
         }
 
         /// <summary>
@@ -179,12 +179,12 @@ namespace FenbeTor.Views
         /// </summary>
         public void ActivateWindow()
         {
-            Show();
-            if (WindowState == WindowState.Minimized)
+            this.Show();
+            if (this.WindowState == WindowState.Minimized)
             {
-                WindowState = WindowState.Normal;
+                this.WindowState = WindowState.Normal;
             }
-            Activate();
+            this.Activate();
         }
 
         public void Shutdown()
@@ -205,7 +205,7 @@ namespace FenbeTor.Views
 
             if (viewType != ApplicationViewType.Book)
             {
-                Title = Localizer.GetTranslation("app_name");
+                this.Title = Localizer.GetTranslation("app_name");
             }
             this.navigator.Visibility = viewType == ApplicationViewType.Book ? Visibility.Visible : Visibility.Collapsed;
 

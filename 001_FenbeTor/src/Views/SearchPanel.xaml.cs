@@ -17,8 +17,8 @@ namespace FenbeTor.Views
 
         public SearchPanel()
         {
-            InitializeComponent();
-            DataContext = this.viewModel;
+            this.InitializeComponent();
+            this.DataContext = this.viewModel;
         }
 
         public SearchPresenter Presenter { get; set; }

@@ -17,7 +17,7 @@ namespace FenbeTor.Views
             : base(mainWindow)
         {
             this.webStore = webStore;
-            Frame.Navigating += this.OnNavigating;
+            this.Frame.Navigating += this.OnNavigating;
         }
 
         /// <summary>
@@ -25,25 +25,25 @@ namespace FenbeTor.Views
         /// </summary>
         public void OpenHomePage()
         {
-            Url = this.webStore.HomePage;
-            TryNavigateToCurrent();
+            this.Url = this.webStore.HomePage;
+            this.TryNavigateToCurrent();
         }
 
         #region IWebStoreView
 
         public bool CanGoBack
         {
-            get { return Frame.CanGoBack; }
+            get { return this.Frame.CanGoBack; }
         }
 
         public void GoBack()
         {
-            Frame.GoBack();
+            this.Frame.GoBack();
         }
 
         public void Stop()
         {
-            Frame.StopLoading();
+            this.Frame.StopLoading();
         }
 
         #endregion
