@@ -1,0 +1,49 @@
+// Stands in for the native book engine: a DRM request; the DRM requests below are DRMRequests too.
+using System;
+
+namespace Dalrifen.BookEngine
+{
+    /// <summary>
+    /// Not done yet: every member throws NotSupportedException.
+    /// </summary>
+    public class DRMRequestClass : IDRMRequest, DRMRequest, _IDRMRequestEvents_Event, IDisposable
+    {
+        public bool Synchronous
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
+
+        public bool HasErrors
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public Errors ErrorCode
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        public void Cancel()
+        {
+            throw new NotSupportedException();
+        }
+
+        public event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress
+        {
+            add { throw new NotSupportedException(); }
+            remove { throw new NotSupportedException(); }
+        }
+
+        public event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete
+        {
+            add { throw new NotSupportedException(); }
+            remove { throw new NotSupportedException(); }
+        }
+
+        public void Dispose()
+        {
+            throw new NotSupportedException();
+        }
+    }
+}
