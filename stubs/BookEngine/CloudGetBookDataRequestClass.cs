@@ -4,44 +4,12 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: every member throws NotSupportedException. It is also a CloudRequest, as the
-    /// native request is through QueryInterface.
+    /// Not done yet: its own members throw NotSupportedException, and so do the request members
+    /// it has from CloudRequestClass.
     /// </summary>
-    public class CloudGetBookDataRequestClass : ICloudGetBookDataRequest, CloudGetBookDataRequest, CloudRequest, _ICloudRequestEvents_Event, IDisposable
+    public class CloudGetBookDataRequestClass : CloudRequestClass, ICloudGetBookDataRequest, CloudGetBookDataRequest, IDisposable
     {
-        public bool HasErrors
-        {
-            get { throw new NotSupportedException(); }
-        }
-
-        public Errors ErrorCode
-        {
-            get { throw new NotSupportedException(); }
-        }
-
-        public void Cancel()
-        {
-            throw new NotSupportedException();
-        }
-
-        public event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
-
-        public event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
-
         public void Init(BookDescription Description, CloudBookInfo infoType)
-        {
-            throw new NotSupportedException();
-        }
-
-        public void Dispose()
         {
             throw new NotSupportedException();
         }

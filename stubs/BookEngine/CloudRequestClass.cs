@@ -1,10 +1,12 @@
-// Stands in for the native book engine: a cloud request; the cloud requests below are CloudRequests too.
+// Stands in for the native book engine: what every cloud request has.
 using System;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: every member throws NotSupportedException.
+    /// The base of the cloud request classes, so each of them is a CloudRequest, as the native
+    /// request is through QueryInterface. Not done yet: every member throws
+    /// NotSupportedException.
     /// </summary>
     public class CloudRequestClass : ICloudRequest, CloudRequest, _ICloudRequestEvents_Event, IDisposable
     {

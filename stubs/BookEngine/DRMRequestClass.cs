@@ -1,10 +1,12 @@
-// Stands in for the native book engine: a DRM request; the DRM requests below are DRMRequests too.
+// Stands in for the native book engine: what every DRM request has.
 using System;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: every member throws NotSupportedException.
+    /// The base of the DRM request classes, so each of them is a DRMRequest, as the native
+    /// request is through QueryInterface. Not done yet: every member throws
+    /// NotSupportedException.
     /// </summary>
     public class DRMRequestClass : IDRMRequest, DRMRequest, _IDRMRequestEvents_Event, IDisposable
     {

@@ -4,50 +4,12 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: every member throws NotSupportedException. It is also a DRMRequest, as the
-    /// native request is through QueryInterface.
+    /// Not done yet: its own members throw NotSupportedException, and so do the request members
+    /// it has from DRMRequestClass.
     /// </summary>
-    public class DRMSyncAccountInfoRequestClass : IDRMSyncAccountInfoRequest, DRMSyncAccountInfoRequest, DRMRequest, _IDRMRequestEvents_Event, IDisposable
+    public class DRMSyncAccountInfoRequestClass : DRMRequestClass, IDRMSyncAccountInfoRequest, DRMSyncAccountInfoRequest, IDisposable
     {
-        public bool Synchronous
-        {
-            get { throw new NotSupportedException(); }
-            set { throw new NotSupportedException(); }
-        }
-
-        public bool HasErrors
-        {
-            get { throw new NotSupportedException(); }
-        }
-
-        public Errors ErrorCode
-        {
-            get { throw new NotSupportedException(); }
-        }
-
-        public void Cancel()
-        {
-            throw new NotSupportedException();
-        }
-
-        public event _IDRMRequestEvents_OnRequestProgressEventHandler OnRequestProgress
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
-
-        public event _IDRMRequestEvents_OnRequestCompleteEventHandler OnRequestComplete
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
-
         public void Init()
-        {
-            throw new NotSupportedException();
-        }
-
-        public void Dispose()
         {
             throw new NotSupportedException();
         }
