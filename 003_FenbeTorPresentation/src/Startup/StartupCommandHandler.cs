@@ -504,7 +504,15 @@ namespace FenbeTor.Presentation.Startup
         private string GetCurrentUserSid()
         {
             WindowsIdentity identity = WindowsIdentity.GetCurrent();
-            return identity.User.Value;
+            try
+            {
+                return identity.User.Value;
+            }
+            catch (NotImplementedException)
+            {
+                // Mono has no security identifiers; there the account name tells the users apart.
+                return identity.Name;
+            }
         }
     }
 }
