@@ -446,6 +446,7 @@ namespace Dalrifen.BookEngine
 
         private void RaiseScrollChanged()
         {
+            ((LibraryEntry)Book.Description).ReadingPosition = Scroll;
             var handler = OnScrollChanged;
             if (handler != null)
                 handler(EndPosition, Scroll, ScreenExtent);

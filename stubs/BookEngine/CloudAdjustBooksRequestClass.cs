@@ -1,17 +1,22 @@
-// Stands in for the native book engine: the request that adjusts the library to the cloud.
+// Stands in for the native book engine: the request that adjusts the library to the account.
 using System;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from CloudRequestClass.
+    /// While nobody is signed in, the books that are only in the cloud leave the library.
     /// </summary>
     public class CloudAdjustBooksRequestClass : CloudRequestClass, ICloudAdjustBooksRequest, CloudAdjustBooksRequest, IDisposable
     {
         public void Init()
         {
-            throw new NotSupportedException();
+        }
+
+        internal override Errors Run()
+        {
+            if (!EngineState.CurrentActivation.IsValid)
+                CloudStore.RemoveCloudOnlyBooks();
+            return Errors.NO_ERRORS;
         }
     }
 }

@@ -1,24 +1,26 @@
 // Stands in for the native book engine: what the cloud keeps of a library entry.
-using System;
+using System.Collections.Generic;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// The cloud keeps nothing yet: after Init, IsValid is false and BookPath "". The other
-    /// members throw NotSupportedException.
+    /// Valid for a book kept in the cloud; tells which of its parts the signed-in user's cloud
+    /// holds, and its reading locations.
     /// </summary>
     public class CloudBookMetadataClass : ICloudBookMetadata, CloudBookMetadata
     {
-        private BookDescription description;
+        private LibraryEntry entry;
+        private IList<CloudReadingLocationClass> locations;
 
         public void Init(BookDescription Description)
         {
-            this.description = Description;
+            this.entry = Description as LibraryEntry;
+            this.locations = null;
         }
 
         public bool IsValid
         {
-            get { return false; }
+            get { return this.entry != null && this.entry.StorageType == BookStorageType.Remote; }
         }
 
         /// <summary>
@@ -26,32 +28,42 @@ namespace Dalrifen.BookEngine
         /// </summary>
         public string BookPath
         {
-            get { return string.Empty; }
+            get { return IsValid ? this.entry.Path : string.Empty; }
         }
 
         public bool IsMetadataUploaded
         {
-            get { throw new NotSupportedException(); }
+            get { return IsValid && CloudStore.HasMetadata(this.entry); }
         }
 
         public bool IsThumbnailUploaded
         {
-            get { throw new NotSupportedException(); }
+            get { return IsValid && CloudStore.HasThumbnail(this.entry); }
         }
 
         public bool IsMediaUploaded
         {
-            get { throw new NotSupportedException(); }
+            get { return IsValid && CloudStore.HasMedia(this.entry); }
         }
 
         public int ReadingLocationCount
         {
-            get { throw new NotSupportedException(); }
+            get { return Locations.Count; }
         }
 
         public CloudReadingLocation GetReadingLocation(int index)
         {
-            throw new NotSupportedException();
+            return Locations[index];
+        }
+
+        private IList<CloudReadingLocationClass> Locations
+        {
+            get
+            {
+                if (this.locations == null)
+                    this.locations = IsValid ? CloudStore.ReadingLocations(this.entry) : new List<CloudReadingLocationClass>();
+                return this.locations;
+            }
         }
     }
 }

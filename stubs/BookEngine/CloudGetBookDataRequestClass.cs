@@ -4,14 +4,23 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from CloudRequestClass.
+    /// Brings back the metadata, the thumbnail or the book's file (into the library folder) of a
+    /// book in the signed-in user's cloud; its reading locations stay there for CloudBookMetadata.
     /// </summary>
     public class CloudGetBookDataRequestClass : CloudRequestClass, ICloudGetBookDataRequest, CloudGetBookDataRequest, IDisposable
     {
+        private LibraryEntry entry;
+        private CloudBookInfo info;
+
         public void Init(BookDescription Description, CloudBookInfo infoType)
         {
-            throw new NotSupportedException();
+            this.entry = (LibraryEntry)Description;
+            this.info = infoType;
+        }
+
+        internal override Errors Run()
+        {
+            return EngineState.WhenActivated(() => CloudStore.Get(this.entry, this.info));
         }
     }
 }

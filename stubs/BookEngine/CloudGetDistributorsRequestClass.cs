@@ -1,17 +1,21 @@
-// Stands in for the native book engine: the request that fetches the distributors.
+// Stands in for the native book engine: the request that asks the cloud for the distributors.
 using System;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from CloudRequestClass.
+    /// The cloud here has no distributors to tell of: the request succeeds while the device is
+    /// signed in.
     /// </summary>
     public class CloudGetDistributorsRequestClass : CloudRequestClass, ICloudGetDistributorsRequest, CloudGetDistributorsRequest, IDisposable
     {
         public void Init()
         {
-            throw new NotSupportedException();
+        }
+
+        internal override Errors Run()
+        {
+            return EngineState.WhenActivated(() => Errors.NO_ERRORS);
         }
     }
 }

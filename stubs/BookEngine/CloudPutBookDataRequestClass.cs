@@ -4,14 +4,23 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from CloudRequestClass.
+    /// Stores the metadata (the entry becomes a book kept in the cloud), the thumbnail, the book's
+    /// file or this device's reading location in the signed-in user's cloud.
     /// </summary>
     public class CloudPutBookDataRequestClass : CloudRequestClass, ICloudPutBookDataRequest, CloudPutBookDataRequest, IDisposable
     {
+        private LibraryEntry entry;
+        private CloudBookInfo info;
+
         public void Init(BookDescription Description, CloudBookInfo infoType, bool overwriteData = false)
         {
-            throw new NotSupportedException();
+            this.entry = (LibraryEntry)Description;
+            this.info = infoType;
+        }
+
+        internal override Errors Run()
+        {
+            return EngineState.WhenActivated(() => CloudStore.Put(this.entry, this.info));
         }
     }
 }

@@ -4,28 +4,29 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: every member throws NotSupportedException.
+    /// Where a device was reading a book and when; PageNumber is on the renderer's Scroll scale.
     /// </summary>
     public class CloudReadingLocationClass : ICloudReadingLocation, CloudReadingLocation
     {
-        public DateTime LastReadTime
+        internal CloudReadingLocationClass(DateTime lastReadTime, double pageNumber, bool isOurs)
         {
-            get { throw new NotSupportedException(); }
+            LastReadTime = lastReadTime;
+            PageNumber = pageNumber;
+            IsOurs = isOurs;
         }
 
-        public double PageNumber
-        {
-            get { throw new NotSupportedException(); }
-        }
+        public DateTime LastReadTime { get; private set; }
 
-        public bool IsOurs
-        {
-            get { throw new NotSupportedException(); }
-        }
+        public double PageNumber { get; private set; }
+
+        /// <summary>
+        /// True for the location this device uploaded.
+        /// </summary>
+        public bool IsOurs { get; private set; }
 
         public INavigatable AsNavigatable(Book Book)
         {
-            throw new NotSupportedException();
+            return new NavigatableLocationClass(PageNumber);
         }
     }
 }

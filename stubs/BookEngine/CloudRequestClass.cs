@@ -5,41 +5,53 @@ namespace Dalrifen.BookEngine
 {
     /// <summary>
     /// The base of the cloud request classes, so each of them is a CloudRequest, as the native
-    /// request is through QueryInterface. Not done yet: every member throws
-    /// NotSupportedException.
+    /// request is through QueryInterface. The cloud scheduler runs the request: Run gives its
+    /// result, and OnRequestComplete tells it.
     /// </summary>
     public class CloudRequestClass : ICloudRequest, CloudRequest, _ICloudRequestEvents_Event, IDisposable
     {
+        private bool canceled;
+
         public bool HasErrors
         {
-            get { throw new NotSupportedException(); }
+            get { return ErrorCode != Errors.NO_ERRORS; }
         }
 
-        public Errors ErrorCode
-        {
-            get { throw new NotSupportedException(); }
-        }
+        public Errors ErrorCode { get; private set; }
 
         public void Cancel()
         {
-            throw new NotSupportedException();
+            this.canceled = true;
         }
 
-        public event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
+        public event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
 
-        public event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete
-        {
-            add { throw new NotSupportedException(); }
-            remove { throw new NotSupportedException(); }
-        }
+        public event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
 
         public void Dispose()
         {
-            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Carries the request out and raises its completion.
+        /// </summary>
+        internal void Complete()
+        {
+            ErrorCode = this.canceled ? Errors.USER_BREAK : Run();
+            var progress = OnRequestProgress;
+            if (progress != null && !HasErrors)
+                progress(this, ProgressInfoType.Downloading, 1.0);
+            var complete = OnRequestComplete;
+            if (complete != null)
+                complete(this, ErrorCode);
+        }
+
+        /// <summary>
+        /// What the request does; its result.
+        /// </summary>
+        internal virtual Errors Run()
+        {
+            return Errors.NO_ERRORS;
         }
     }
 }

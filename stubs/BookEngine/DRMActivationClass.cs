@@ -1,23 +1,25 @@
 // Stands in for the native book engine: the signed-in DRM account.
 using System;
+using System.IO;
+using System.Xml.Linq;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Nobody is signed in yet: IsValid is false and UserName "". The other members throw
+    /// The account the device is signed in with; kept in Activation.xml in the library folder, so
+    /// it lasts across runs. Next and Reset (the providers of several credentials) throw
     /// NotSupportedException.
     /// </summary>
     public class DRMActivationClass : IDRMActivation, DRMActivation, IDisposable
     {
+        private const string FileName = "Activation.xml";
+
         public bool IsValid
         {
-            get { return false; }
+            get { return UserName.Length > 0; }
         }
 
-        public string UserName
-        {
-            get { return string.Empty; }
-        }
+        public string UserName { get; private set; } = string.Empty;
 
         public void Next()
         {
@@ -31,7 +33,27 @@ namespace Dalrifen.BookEngine
 
         public void Dispose()
         {
-            throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// Takes the account that the library folder keeps, if any.
+        /// </summary>
+        internal void Load()
+        {
+            string file = Path.Combine(EngineState.LibraryFolder, FileName);
+            UserName = File.Exists(file) ? (string)XDocument.Load(file).Root.Attribute("User") : string.Empty;
+        }
+
+        internal void SignIn(string user)
+        {
+            UserName = user;
+            new XDocument(new XElement("Activation", new XAttribute("User", user))).Save(Path.Combine(EngineState.LibraryFolder, FileName));
+        }
+
+        internal void SignOut()
+        {
+            UserName = string.Empty;
+            File.Delete(Path.Combine(EngineState.LibraryFolder, FileName));
         }
     }
 }

@@ -1,17 +1,19 @@
-// Stands in for the native book engine: the request that signs the user out.
-using System;
-
+// Stands in for the native book engine: the request that signs the device out.
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from DRMRequestClass.
+    /// Forgets the signed-in account.
     /// </summary>
     public class DRMDeactivationRequestClass : DRMRequestClass, IDRMDeactivationRequest, DRMDeactivationRequest
     {
         public void Init()
         {
-            throw new NotSupportedException();
+        }
+
+        internal override Errors Run()
+        {
+            EngineState.CurrentActivation.SignOut();
+            return Errors.NO_ERRORS;
         }
     }
 }

@@ -4,19 +4,23 @@ using System;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from DRMRequestClass.
+    /// Fulfilment asks a licence server, and there is none to ask: it always refuses, with
+    /// CANT_CONNECT (ADEPT_NOT_ACTIVATED while nobody is signed in), and no book comes of it.
     /// </summary>
-    public class DRMFulfillmentRequestClass : DRMRequestClass, IDRMFulfillmentRequest, DRMFulfillmentRequest
+    public class DRMFulfillmentRequestClass : DRMRequestClass, IDRMFulfillmentRequest, DRMFulfillmentRequest, IDisposable
     {
         public void Init(string acsm)
         {
-            throw new NotSupportedException();
         }
 
         public string FulfilledBookUrl
         {
-            get { throw new NotSupportedException(); }
+            get { return null; }
+        }
+
+        internal override Errors Run()
+        {
+            return EngineState.WhenActivated(() => Errors.CANT_CONNECT);
         }
     }
 }

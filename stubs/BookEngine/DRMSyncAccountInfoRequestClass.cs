@@ -1,17 +1,20 @@
-// Stands in for the native book engine: the request that updates the account information.
+// Stands in for the native book engine: the request that refreshes the account's details.
 using System;
 
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Not done yet: its own members throw NotSupportedException, and so do the request members
-    /// it has from DRMRequestClass.
+    /// The account has nothing to refresh here: it succeeds while the device is signed in.
     /// </summary>
     public class DRMSyncAccountInfoRequestClass : DRMRequestClass, IDRMSyncAccountInfoRequest, DRMSyncAccountInfoRequest, IDisposable
     {
         public void Init()
         {
-            throw new NotSupportedException();
+        }
+
+        internal override Errors Run()
+        {
+            return EngineState.WhenActivated(() => Errors.NO_ERRORS);
         }
     }
 }

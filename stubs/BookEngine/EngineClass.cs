@@ -35,11 +35,15 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// Nothing runs in the background yet: opening, loading and searching finish inside
+        /// Carries out the queued cloud requests and the DRM requests that are not synchronous,
+        /// and searches the next page of each running search. Opening and loading finish inside
         /// their calls.
         /// </summary>
         public void DispatchBackgroundTasks()
         {
+            EngineState.CloudScheduler.ProcessRequests();
+            EngineState.DRMScheduler.DispatchBackgroundTasks();
+            SearcherClass.SearchNextPages();
         }
     }
 }

@@ -45,6 +45,29 @@ namespace Dalrifen.BookEngine
         internal static MessageSeverity LogMaxSeverity = MessageSeverity.InfoMessage;
 
         /// <summary>
+        /// This library's device, as the cloud tells devices apart: an id kept in Device.id in the
+        /// library folder.
+        /// </summary>
+        internal static string DeviceId
+        {
+            get
+            {
+                string file = Path.Combine(LibraryFolder, "Device.id");
+                if (!File.Exists(file))
+                    File.WriteAllText(file, Guid.NewGuid().ToString());
+                return File.ReadAllText(file);
+            }
+        }
+
+        /// <summary>
+        /// The result of a request that needs a signed-in account: ADEPT_NOT_ACTIVATED without one.
+        /// </summary>
+        internal static Errors WhenActivated(Func<Errors> run)
+        {
+            return CurrentActivation.IsValid ? run() : Errors.ADEPT_NOT_ACTIVATED;
+        }
+
+        /// <summary>
         /// The library folder, for objects that keep files there.
         /// </summary>
         internal static string LibraryFolder

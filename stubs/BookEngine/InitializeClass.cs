@@ -80,6 +80,17 @@ namespace Dalrifen.BookEngine
                 EngineState.LibraryPath = folder;
                 EngineState.Library = new LibraryClass(folder);
             }
+            EngineState.CurrentActivation.Load();
+            // A library file that cannot be read leaves the engine without a library.
+            try
+            {
+                EngineState.Library.Load(false);
+            }
+            catch (System.Xml.XmlException)
+            {
+                Dispose();
+                return false;
+            }
             return true;
         }
 

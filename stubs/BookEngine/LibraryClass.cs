@@ -123,12 +123,21 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// Removes the entry and the bookmarks and thumbnail kept for it.
+        /// Removes the entry and the bookmarks and thumbnail kept for it. Of a book kept in the
+        /// cloud only the downloaded file goes; the entry stays, as a book in the cloud.
         /// </summary>
         public void DeleteBook(int index)
         {
             EnsureLoaded();
-            Remove(this.entries[index]);
+            var entry = this.entries[index];
+            if (entry.StorageType == BookStorageType.Remote && entry.Path.Length > 0)
+            {
+                File.Delete(entry.Path);
+                entry.Path = string.Empty;
+                Save();
+                return;
+            }
+            Remove(entry);
         }
 
         public void Clear()

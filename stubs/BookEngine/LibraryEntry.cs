@@ -31,6 +31,12 @@ namespace Dalrifen.BookEngine
         /// </summary>
         internal static LibraryEntry ForFile(string pathOrFileUrl)
         {
+            Uri uri;
+            if (Uri.TryCreate(pathOrFileUrl, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            {
+                string downloaded = Download(uri);
+                return new LibraryEntry(KeyOfPath(downloaded), downloaded, uri.AbsoluteUri, BookStorageType.Local);
+            }
             string fullPath = FullPath(pathOrFileUrl);
             return new LibraryEntry(KeyOfPath(fullPath), fullPath, new Uri(fullPath).AbsoluteUri, BookStorageType.Local);
         }
@@ -55,7 +61,7 @@ namespace Dalrifen.BookEngine
         /// <summary>
         /// The full local path of the book's file ("" for a book that has none).
         /// </summary>
-        public string Path { get; private set; }
+        public string Path { get; internal set; }
 
         /// <summary>
         /// The escaped absolute URI of the book, e.g. file:///home/me/My%20Books/a.epub.
@@ -127,6 +133,12 @@ namespace Dalrifen.BookEngine
         /// When the entry joined the library; DateTime.MinValue for a book that is not in it.
         /// </summary>
         public DateTime AdditionDate { get; internal set; }
+
+        /// <summary>
+        /// Where the book's open renderer is, on the Scroll scale: the reading location that goes
+        /// to the cloud.
+        /// </summary>
+        internal double ReadingPosition { get; set; }
 
         /// <summary>
         /// The library that holds the entry; null while it is in none.
@@ -222,6 +234,28 @@ namespace Dalrifen.BookEngine
             if (Uri.TryCreate(pathOrFileUrl, UriKind.Absolute, out uri) && uri.IsFile)
                 return uri.LocalPath;
             return System.IO.Path.GetFullPath(pathOrFileUrl);
+        }
+
+        /// <summary>
+        /// A book given by its http URL is downloaded into the library folder first; a download
+        /// that fails leaves no file, so opening it fails.
+        /// </summary>
+        private static string Download(Uri uri)
+        {
+            string name = System.IO.Path.GetFileName(uri.LocalPath);
+            string file = System.IO.Path.Combine(EngineState.LibraryFolder, name);
+            for (int i = 1; File.Exists(file); i++)
+                file = System.IO.Path.Combine(EngineState.LibraryFolder, System.IO.Path.GetFileNameWithoutExtension(name) + "-" + i + System.IO.Path.GetExtension(name));
+            try
+            {
+                using (var client = new System.Net.WebClient())
+                    client.DownloadFile(uri, file);
+            }
+            catch (System.Net.WebException)
+            {
+                File.Delete(file);
+            }
+            return file;
         }
 
         private static string KeyOfPath(string fullPath)
