@@ -6,8 +6,9 @@ using System.Xml;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// The answer comes from the licence server, and there is none to ask: a voucher that can be
-    /// read is refused with CANT_CONNECT; one that cannot gives CANNOT_GET_INFO_FROM_ACSM.
+    /// A voucher that an account join sends back holds the join's response; any other voucher,
+    /// or one that cannot be read, gives CANNOT_GET_INFO_FROM_ACSM. The answer to a response comes
+    /// from the licence server, and there is none to ask: it is refused with CANT_CONNECT.
     /// </summary>
     public class DRMCheckJoiningResultRequestClass : DRMRequestClass, IDRMCheckJoiningResultRequest, DRMCheckJoiningResultRequest, IDisposable
     {
@@ -20,15 +21,16 @@ namespace Dalrifen.BookEngine
 
         internal override Errors Run()
         {
+            var voucher = new XmlDocument();
             try
             {
-                new XmlDocument().LoadXml(this.acsmContent);
+                voucher.LoadXml(this.acsmContent);
             }
             catch (XmlException)
             {
                 return Errors.CANNOT_GET_INFO_FROM_ACSM;
             }
-            return Errors.CANT_CONNECT;
+            return voucher.GetElementsByTagName("response").Count == 0 ? Errors.CANNOT_GET_INFO_FROM_ACSM : Errors.CANT_CONNECT;
         }
     }
 }

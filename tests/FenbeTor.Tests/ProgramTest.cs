@@ -19,6 +19,12 @@ namespace FenbeTor.Tests
     public abstract class ProgramTest : IDisposable
     {
         internal readonly string Folder = Path.Combine(Path.GetTempPath(), "FenbeTor.Tests", Guid.NewGuid().ToString("N"));
+
+        /// <summary>
+        /// Where the program keeps the library: the folder that the engine is given.
+        /// </summary>
+        internal static readonly string LibraryFolder = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.Personal), FenbeTorApplication.GetProductName(), "library");
         internal Views Views = new Views();
         internal Configuration Configuration = new Configuration { EulaAccepted = true };
         internal FenbeTorApplication App;

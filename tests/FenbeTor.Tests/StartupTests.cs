@@ -70,8 +70,7 @@ namespace FenbeTor.Tests
             AddBooks(BookFiles.Pdf(Folder, "alpha.pdf", "Alpha", "Zed", "one"));
             App.Deinit();
             App = null;
-            string library = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), FenbeTorApplication.GetProductName(), "library");
-            foreach (string file in Directory.GetFiles(library))
+            foreach (string file in Directory.GetFiles(LibraryFolder))
             {
                 File.WriteAllText(file, "not a library");
             }
