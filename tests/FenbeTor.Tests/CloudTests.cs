@@ -167,6 +167,37 @@ namespace FenbeTor.Tests
         }
 
         [Fact]
+        public void RemovingADownloadedBookFromTheComputerKeepsItInTheCloud()
+        {
+            StartWithABookInTheCloud();
+            App.LibraryPresenter.SelectBook(Book("Alpha"));
+            Assert.False(App.LibraryPresenter.CanDeleteSelectedBooks());
+            Assert.True(App.LibraryPresenter.CanRemoveSelectedBooksFromComputer());
+
+            App.LibraryPresenter.RemoveSelectedBooks();
+
+            Assert.True(Book("Alpha").IsDownloadable);
+            Assert.False(Book("Alpha").CanRemoveFromComputer);
+        }
+
+        [Fact]
+        public void AFileAddedAgainSelectsItsOwnBookAfterAReplacedOneMovedInTheList()
+        {
+            Start();
+            string beta = BookFiles.Pdf(Folder, "beta.pdf", "Beta", "Young", "one");
+            AddBooks(BookFiles.Pdf(Folder, "alpha.pdf", "Alpha", "Zed", "one"), beta);
+            SignIn();
+            Pump();
+            App.LibraryPresenter.ResetSelection();
+            App.LibraryPresenter.SelectBook(Book("Alpha"));
+            App.LibraryPresenter.RemoveSelectedBooks();
+
+            AddBooks(Book("Beta").Path);
+
+            Assert.Equal("Beta", Views.Selected.Single().ShownTitle);
+        }
+
+        [Fact]
         public void SigningOutTakesTheBooksThatAreOnlyInTheCloudOutOfTheLibrary()
         {
             StartWithABookInTheCloud();
