@@ -69,8 +69,7 @@ namespace FenbeTor.Views
 
         private void Find_Click(object sender, RoutedEventArgs e)
         {
-            var inner = this.viewModel.Inner;
-            this.Presenter.StartSearch(inner.SearchText, inner.CaseSensitive, inner.WholeWordsOnly);
+            this.Presenter.StartSearch(this.viewModel.Inner.SearchText);
         }
 
         private void Stop_Click(object sender, RoutedEventArgs e)
