@@ -53,11 +53,11 @@ namespace FenbeTor.Presentation.Interfaces
         }
 
         /// <summary>
-        /// Get or set current page. 1-based.
+        /// Get or set current page. 0-based: the view adds 1 where it shows the number.
         /// </summary>
         int Page
         {
-            // The page is 1-based, so values run from 1 to PageCount.
+            // The page is 0-based, so values run from 0 to PageCount - 1.
             set;
         }
 
