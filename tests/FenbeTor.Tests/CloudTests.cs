@@ -218,11 +218,15 @@ namespace FenbeTor.Tests
             Start();
             SignIn();
             Pump();
+            string cover = Path.Combine(Folder, "cover.png");
+            new System.Drawing.Bitmap(7, 9).Save(cover, System.Drawing.Imaging.ImageFormat.Png);
             string voucher = Path.Combine(Folder, "bought.acsm");
-            File.WriteAllText(voucher, "<fulfillmentToken xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><resourceItemInfo><metadata><dc:title>Bought</dc:title><dc:creator>Seller</dc:creator></metadata></resourceItemInfo></fulfillmentToken>");
+            File.WriteAllText(voucher, "<fulfillmentToken xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><resourceItemInfo><metadata><dc:title>Bought</dc:title><dc:creator>Seller</dc:creator><thumbnailURL>"
+                + Serve("image/png", File.ReadAllBytes(cover)) + "cover.png</thumbnailURL></metadata></resourceItemInfo></fulfillmentToken>");
 
             AddBooks(voucher);
             Assert.Equal("Seller", Book("Bought").ShownAuthor);
+            Assert.Equal(7, Book("Bought").Thumbnail.Width);
             App.LibraryPresenter.ReadSelectedBook();
 
             Assert.Contains(Errors.CANT_CONNECT, Views.Messages);
