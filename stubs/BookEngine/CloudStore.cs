@@ -45,9 +45,10 @@ namespace Dalrifen.BookEngine
                 case CloudBookInfo.Media:
                     return Copy(entry.Path, Path.Combine(folder, (string)metadata.Attribute("File")));
                 default:
-                    var locations = Locations(entry).Where(location => (string)location.Attribute("Device") != EngineState.DeviceId).ToList();
+                    string device = EngineState.DeviceId;
+                    var locations = Locations(entry).Where(location => (string)location.Attribute("Device") != device).ToList();
                     locations.Add(new XElement("Location",
-                        new XAttribute("Device", EngineState.DeviceId),
+                        new XAttribute("Device", device),
                         new XAttribute("Time", DateTime.Now.ToString("o", CultureInfo.InvariantCulture)),
                         new XAttribute("Page", entry.ReadingPosition.ToString(CultureInfo.InvariantCulture))));
                     new XElement("Locations", locations).Save(Path.Combine(folder, LocationsFile));
@@ -149,10 +150,11 @@ namespace Dalrifen.BookEngine
 
         internal static IList<CloudReadingLocationClass> ReadingLocations(LibraryEntry entry)
         {
+            string device = EngineState.DeviceId;
             return Locations(entry).Select(location => new CloudReadingLocationClass(
                 (DateTime)location.Attribute("Time"),
                 (double)location.Attribute("Page"),
-                (string)location.Attribute("Device") == EngineState.DeviceId)).ToList();
+                (string)location.Attribute("Device") == device)).ToList();
         }
 
         private static string UserFolder
