@@ -10,7 +10,8 @@ namespace Dalrifen.BookEngine
     /// Shows a book's pages on a surface. Positions are in pages: Scroll runs from 0 to
     /// PageCount - ScreenExtent, and CurrentPage is its whole part. RenderScreen paints the
     /// surface with the background colour only (there are no page images here); a left-button drag
-    /// selects text of the current page in proportion to the drag over the surface.
+    /// selects text of the current page in proportion to the drag over the surface, and a click
+    /// on a link's text follows the link.
     ///
     /// OnScreenChanged tells that what the screen shows has changed (scroll, layout, colours,
     /// selection, marks), so the client calls RenderScreen; RenderScreen itself raises nothing.
@@ -45,15 +46,7 @@ namespace Dalrifen.BookEngine
         public event _IRendererEvents_OnPageChangedEventHandler OnPageChanged;
         public event _IRendererEvents_OnFitChangedEventHandler OnFitChanged;
         public event _IRendererEvents_OnSelectionChangedEventHandler OnSelectionChanged;
-
-        /// <summary>
-        /// The pages hold no links.
-        /// </summary>
-        public event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested
-        {
-            add { }
-            remove { }
-        }
+        public event _IRendererEvents_OnLinkRequestedEventHandler OnLinkRequested;
 
         internal BookClass Book { get; private set; }
         internal BookContent Content { get; private set; }
@@ -123,7 +116,7 @@ namespace Dalrifen.BookEngine
 
         public void UpdateScreenSize()
         {
-            LayoutChanged(CurrentPage);
+            throw new NotSupportedException();
         }
 
         /// <summary>
@@ -167,7 +160,8 @@ namespace Dalrifen.BookEngine
 
         /// <summary>
         /// A left-button press starts a selection, a move with the left button pressed extends it,
-        /// the release ends it. The cursor is Text while selecting, Default otherwise.
+        /// the release ends it; a release where the press was, on a link's text, follows the link.
+        /// The cursor is Text while selecting, Default otherwise.
         /// </summary>
         public void OnMouseEvent(MouseEvent evt)
         {
@@ -197,8 +191,12 @@ namespace Dalrifen.BookEngine
                 case MouseEventType.Up:
                     if (this.dragAnchor >= 0)
                     {
-                        Select(this.dragAnchor, OffsetAt(mouse.X, mouse.Y));
+                        int offset = OffsetAt(mouse.X, mouse.Y);
+                        bool click = offset == this.dragAnchor;
+                        Select(this.dragAnchor, offset);
                         this.dragAnchor = -1;
+                        if (click)
+                            FollowLink(Content.LinkAt(offset));
                     }
                     break;
             }
@@ -228,24 +226,16 @@ namespace Dalrifen.BookEngine
 
         public bool IsObjectVisible(IVisualObject obj)
         {
-            var location = obj as IPageLocation;
-            return location != null && IsInView(location);
+            throw new NotSupportedException();
         }
 
         /// <summary>
-        /// A bookmark of the current page (BookmarkSign), a highlight or the selection under the
-        /// point (HighlightBox, SelectionBox); null when none is there.
+        /// A highlight or the selection under the point (HighlightBox, SelectionBox); null when
+        /// none is there.
         /// </summary>
         public IVisualObject GetVisualObject(int x, int y, VisualObjectTypes types)
         {
-            int page = CurrentPage;
             int offset = OffsetAt(x, y);
-            if ((types & VisualObjectTypes.BookmarkSign) != 0)
-            {
-                var bookmark = Book.Bookmarks.FirstOrDefault(b => b.IsBookmark && b.PageIndex == page);
-                if (bookmark != null)
-                    return bookmark;
-            }
             if ((types & VisualObjectTypes.HighlightBox) != 0)
             {
                 var highlight = Book.Bookmarks.FirstOrDefault(b => b.IsHighlight && b.Offset <= offset && offset <= b.End);
@@ -262,17 +252,14 @@ namespace Dalrifen.BookEngine
 
         /// <summary>
         /// Merges a selection or a highlight into a highlight (lhs) on the same page when their
-        /// texts overlap or touch; lhs then covers both. Two bookmarks of one page can be merged,
-        /// and nothing changes.
+        /// texts overlap or touch; lhs then covers both.
         /// </summary>
         public bool TryMerge(IVisualObject lhs, IVisualObject rhs)
         {
             var target = lhs as BookmarkItem;
-            if (target == null)
+            if (target == null || target.IsBookmark)
                 return false;
             var otherBookmark = rhs as BookmarkItem;
-            if (target.IsBookmark)
-                return otherBookmark != null && otherBookmark.IsBookmark && otherBookmark.PageIndex == target.PageIndex;
 
             int start, end;
             var otherSelection = rhs as TextSelection;
@@ -442,6 +429,24 @@ namespace Dalrifen.BookEngine
                 fraction = (line * width + column) / (width * height);
             }
             return Content.PageStart(page) + (int)Math.Round(fraction * Content.PageLength(page));
+        }
+
+        /// <summary>
+        /// A web link goes to the client through OnLinkRequested; a link inside the book goes to
+        /// the page its section starts on.
+        /// </summary>
+        private void FollowLink(BookContent.Link link)
+        {
+            if (link == null)
+                return;
+            if (link.Url == null)
+            {
+                MoveTo(Content.PageOf(Content.SectionStart(link.Section)));
+                return;
+            }
+            var handler = OnLinkRequested;
+            if (handler != null)
+                handler(link.Url);
         }
 
         private void RaiseScrollChanged()

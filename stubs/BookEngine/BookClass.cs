@@ -207,7 +207,7 @@ namespace Dalrifen.BookEngine
 
         public Bookmark GetBookmark(int index)
         {
-            return this.bookmarks[index];
+            throw new NotSupportedException();
         }
 
         /// <summary>

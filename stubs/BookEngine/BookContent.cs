@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -28,11 +29,17 @@ namespace Dalrifen.BookEngine
         /// </summary>
         private const int CharsPerPageAt12 = 1800;
 
+        /// <summary>
+        /// Where an EPUB's documents are taken to lie, to resolve the links between them.
+        /// </summary>
+        private static readonly Uri PackageRoot = new Uri("http://package.invalid/");
+
         private readonly StringBuilder text = new StringBuilder();
         private readonly List<int> sectionStarts = new List<int>();
         private readonly List<int> sectionEnds = new List<int>();
         private readonly List<int> pageStarts = new List<int>();
         private readonly List<int> pageEnds = new List<int>();
+        private readonly List<Link> links = new List<Link>();
         private string allText;
 
         private BookContent(BookTypes type)
@@ -94,6 +101,12 @@ namespace Dalrifen.BookEngine
                     case BookTypes.Pdf:
                         return ReadPdf(path, password);
                     case BookTypes.Epub:
+                        if (IsProtected(path))
+                        {
+                            // the licence server is never reached, so a signed-in user gets no licence
+                            error = EngineState.CurrentActivation.IsValid ? Errors.ADEPT_CORE_NO_LICENSE : Errors.DRM_USER_NOT_LINKED;
+                            return null;
+                        }
                         return ReadEpub(path);
                     default:
                         error = Errors.ADEPT_DOCUMENT_TYPE_UNKNOWN;
@@ -162,6 +175,14 @@ namespace Dalrifen.BookEngine
             return Math.Max(0, Math.Min(index, PageCount - 1));
         }
 
+        /// <summary>
+        /// The link whose text holds the offset; null when there is none.
+        /// </summary>
+        internal Link LinkAt(int offset)
+        {
+            return this.links.FirstOrDefault(link => link.Start <= offset && offset < link.End);
+        }
+
         internal int SectionStart(int section)
         {
             return this.sectionStarts[Math.Max(0, Math.Min(section, this.sectionStarts.Count - 1))];
@@ -210,13 +231,18 @@ namespace Dalrifen.BookEngine
             }
         }
 
-        private void AddSection(string sectionText)
+        /// <summary>
+        /// Adds a section with its links, whose spans are counted from the section's start.
+        /// </summary>
+        private void AddSection(string sectionText, IEnumerable<Link> sectionLinks)
         {
             if (this.text.Length > 0)
                 this.text.Append('\n');
-            this.sectionStarts.Add(this.text.Length);
+            int start = this.text.Length;
+            this.sectionStarts.Add(start);
             this.text.Append(sectionText);
             this.sectionEnds.Add(this.text.Length);
+            this.links.AddRange(sectionLinks.Select(link => new Link { Start = start + link.Start, End = start + link.End, Url = link.Url, Section = link.Section }));
         }
 
         /// <summary>
@@ -226,7 +252,7 @@ namespace Dalrifen.BookEngine
         private void Complete()
         {
             if (this.sectionStarts.Count == 0)
-                AddSection(string.Empty);
+                AddSection(string.Empty, new Link[0]);
             this.allText = this.text.ToString();
             if (Type == BookTypes.Pdf)
             {
@@ -262,7 +288,10 @@ namespace Dalrifen.BookEngine
                         content.PageWidth = page.Width;
                         content.PageHeight = page.Height;
                     }
-                    content.AddSection(ContentOrderTextExtractor.GetText(page));
+                    string pageText = ContentOrderTextExtractor.GetText(page);
+                    content.AddSection(pageText, page.GetHyperlinks()
+                        .Where(link => IsWebAddress(link.Uri) && link.Text.Length > 0 && pageText.Contains(link.Text))
+                        .Select(link => new Link { Start = pageText.IndexOf(link.Text), End = pageText.IndexOf(link.Text) + link.Text.Length, Url = link.Uri }));
                 }
                 content.Complete();
 
@@ -298,7 +327,20 @@ namespace Dalrifen.BookEngine
                 : PageProgressionDirection.LeftToRight;
 
             foreach (var document in book.ReadingOrder)
-                content.AddSection(PlainText(document.Content));
+            {
+                var links = new List<Link>();
+                string sectionText = PlainText(document.Content, links);
+                foreach (var link in links)
+                {
+                    // a link inside the book goes to the reading-order document it names
+                    Uri target;
+                    if (!Uri.TryCreate(new Uri(PackageRoot, document.Key), link.Url, out target) || target.Host != PackageRoot.Host)
+                        continue;
+                    link.Section = book.ReadingOrder.FindIndex(other => new Uri(PackageRoot, other.Key).AbsolutePath == target.AbsolutePath);
+                    link.Url = null;
+                }
+                content.AddSection(sectionText, links.Where(link => link.Url != null ? IsWebAddress(link.Url) : link.Section >= 0));
+            }
             content.Complete();
 
             var top = (book.Navigation ?? new List<EpubNavigationItem>()).Select(item => EpubTOCNode(content, book, item)).ToList();
@@ -319,19 +361,80 @@ namespace Dalrifen.BookEngine
         }
 
         /// <summary>
-        /// The text of an XHTML document: what stands in its body without the tags, blocks on
-        /// lines of their own.
+        /// Whether an EPUB is encrypted or holds rights (META-INF/encryption.xml or rights.xml):
+        /// only a licence of the DRM opens it.
         /// </summary>
-        private static string PlainText(string html)
+        private static bool IsProtected(string path)
+        {
+            using (var zip = new ZipArchive(File.OpenRead(path)))
+                return zip.GetEntry("META-INF/encryption.xml") != null || zip.GetEntry("META-INF/rights.xml") != null;
+        }
+
+        private static bool IsWebAddress(string url)
+        {
+            Uri uri;
+            return Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+        }
+
+        /// <summary>
+        /// The text of an XHTML document: what stands in its body without the tags, blocks on
+        /// lines of their own. Its links (a elements with an href) are added to links, each with
+        /// the span of its text and its href.
+        /// </summary>
+        private static string PlainText(string html, IList<Link> links)
         {
             if (string.IsNullOrEmpty(html))
                 return string.Empty;
+            var targets = new Queue<string>();
             string body = Regex.Replace(html, @"<(head|script|style)\b.*?</\1\s*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             body = Regex.Replace(body, @"\s+", " ");
+            // a link's start and end become marks that outlast the tags
+            body = Regex.Replace(body, @"<a\b[^>]*?\bhref\s*=\s*(""|')(.*?)\1[^>]*>", match =>
+            {
+                targets.Enqueue(WebUtility.HtmlDecode(match.Groups[2].Value));
+                return "\u0001";
+            }, RegexOptions.IgnoreCase);
+            body = Regex.Replace(body, @"</a\s*>", "\u0002", RegexOptions.IgnoreCase);
             body = Regex.Replace(body, @"<(br|/p|/div|/h[1-6]|/li|/tr)\b[^>]*>", "\n", RegexOptions.IgnoreCase);
             body = Regex.Replace(body, @"<[^>]*>", string.Empty);
             body = WebUtility.HtmlDecode(body);
-            return Regex.Replace(body, @" *\n\s*", "\n").Trim();
+            body = Regex.Replace(body, @" *\n\s*", "\n").Trim();
+
+            var plain = new StringBuilder();
+            Link open = null;
+            foreach (char c in body)
+            {
+                if (c == '\u0001')
+                {
+                    open = new Link { Start = plain.Length, Url = targets.Dequeue() };
+                }
+                else if (c == '\u0002')
+                {
+                    if (open != null)
+                    {
+                        open.End = plain.Length;
+                        links.Add(open);
+                    }
+                    open = null;
+                }
+                else
+                {
+                    plain.Append(c);
+                }
+            }
+            return plain.ToString();
+        }
+
+        /// <summary>
+        /// A link: the span of its text, and the web address it goes to or, for a link inside the
+        /// book (Url null), the section it goes to.
+        /// </summary>
+        internal sealed class Link
+        {
+            internal int Start;
+            internal int End;
+            internal string Url;
+            internal int Section;
         }
     }
 }

@@ -24,7 +24,14 @@ namespace Dalrifen.BookEngine
             this.canceled = true;
         }
 
-        public event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress;
+        /// <summary>
+        /// A request completes inside one pump, so there is no progress to tell.
+        /// </summary>
+        public event _ICloudRequestEvents_OnRequestProgressEventHandler OnRequestProgress
+        {
+            add { }
+            remove { }
+        }
 
         public event _ICloudRequestEvents_OnRequestCompleteEventHandler OnRequestComplete;
 
@@ -38,9 +45,6 @@ namespace Dalrifen.BookEngine
         internal void Complete()
         {
             ErrorCode = this.canceled ? Errors.USER_BREAK : Run();
-            var progress = OnRequestProgress;
-            if (progress != null && !HasErrors)
-                progress(this, ProgressInfoType.Downloading, 1.0);
             var complete = OnRequestComplete;
             if (complete != null)
                 complete(this, ErrorCode);

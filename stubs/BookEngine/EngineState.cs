@@ -16,15 +16,6 @@ namespace Dalrifen.BookEngine
         internal static string LibraryPath;
 
         /// <summary>
-        /// The values the client gave to Initialize before Init.
-        /// </summary>
-        internal static BookTypes BookTypes;
-        internal static string Product = string.Empty;
-        internal static string ClientVersion = string.Empty;
-        internal static string ClientOS = string.Empty;
-        internal static string ClientLocale = string.Empty;
-
-        /// <summary>
         /// The library of LibraryPath; Init makes a new one when the path changes.
         /// </summary>
         internal static LibraryClass Library;

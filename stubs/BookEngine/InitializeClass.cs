@@ -5,41 +5,19 @@ using System.IO;
 namespace Dalrifen.BookEngine
 {
     /// <summary>
-    /// Holds the settings until Init hands them to the shared engine state.
+    /// Holds the library folder until Init hands it to the shared engine state; the other
+    /// settings are taken and not used, as the stand-in tells no server who its client is.
     /// </summary>
     public class InitializeClass : IInitialize, Initialize, IDisposable
     {
-        private string product = string.Empty;
-        private string clientVersion = string.Empty;
-        private string clientOS = string.Empty;
-        private string clientLocale = string.Empty;
         private string libraryPath = string.Empty;
 
         public BookTypes BookTypes { get; set; }
 
-        public string Product
-        {
-            get { return this.product; }
-            set { this.product = value ?? string.Empty; }
-        }
-
-        public string ClientVersion
-        {
-            get { return this.clientVersion; }
-            set { this.clientVersion = value ?? string.Empty; }
-        }
-
-        public string ClientOS
-        {
-            get { return this.clientOS; }
-            set { this.clientOS = value ?? string.Empty; }
-        }
-
-        public string ClientLocale
-        {
-            get { return this.clientLocale; }
-            set { this.clientLocale = value ?? string.Empty; }
-        }
+        public string Product { get; set; }
+        public string ClientVersion { get; set; }
+        public string ClientOS { get; set; }
+        public string ClientLocale { get; set; }
 
         /// <summary>
         /// The folder that keeps the library file, the bookmarks and the thumbnails.
@@ -70,11 +48,6 @@ namespace Dalrifen.BookEngine
                 return false;
             }
 
-            EngineState.BookTypes = this.BookTypes;
-            EngineState.Product = this.product;
-            EngineState.ClientVersion = this.clientVersion;
-            EngineState.ClientOS = this.clientOS;
-            EngineState.ClientLocale = this.clientLocale;
             if (EngineState.Library == null || EngineState.LibraryPath != folder)
             {
                 EngineState.LibraryPath = folder;

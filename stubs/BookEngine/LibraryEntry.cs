@@ -152,20 +152,17 @@ namespace Dalrifen.BookEngine
 
         public string GuessTitle()
         {
-            if (this.title.Length > 0)
-                return this.title;
-            return Path.Length > 0 ? System.IO.Path.GetFileNameWithoutExtension(Path) : string.Empty;
+            throw new NotSupportedException();
         }
 
         public string GuessAuthor()
         {
-            return this.author;
+            throw new NotSupportedException();
         }
 
         public string GetIdString()
         {
-            string guessedAuthor = GuessAuthor();
-            return guessedAuthor.Length > 0 ? guessedAuthor + " - " + GuessTitle() : GuessTitle();
+            throw new NotSupportedException();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Security;
 using Dalrifen.BookEngine;
@@ -91,6 +92,27 @@ namespace FenbeTor.Tests
             Assert.Equal(User, Views.AccountUserName);
             Restart();
             Assert.True(App.Activation.IsActivated);
+        }
+
+        [Fact]
+        public void AProtectedBookAsksToSignInAndIsRefusedALicence()
+        {
+            Start();
+            string path = BookFiles.Epub(Folder, "locked.epub", "Locked", "Young", "Secret text.");
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Update))
+            {
+                zip.CreateEntry("META-INF/encryption.xml");
+            }
+            AddBooks(path);
+
+            Open(Views.Books.Single().ShownTitle);
+            Assert.Contains(MessageDialogs.NeedActivation, Views.Messages);
+            Assert.NotEqual(ApplicationViewType.Book, Views.ViewType);
+
+            SignIn();
+            Open(Views.Books.Single().ShownTitle);
+            Assert.Contains(Errors.ADEPT_CORE_NO_LICENSE, Views.Messages);
+            Assert.NotEqual(ApplicationViewType.Book, Views.ViewType);
         }
 
         [Fact]

@@ -160,6 +160,20 @@ namespace FenbeTor.Tests
         }
 
         [Fact]
+        public void ALinkInTheBookIsOpened()
+        {
+            Start();
+            AddBooks(BookFiles.Epub(Folder, "links.epub", "Links", "Young", "See <a href=\"https://books.example/x.html\">a link</a> here."));
+            Open("Links");
+
+            // the text's seventh of sixteen characters, "l" of "link"
+            App.BookReaderPresenter.OnMouseDown(0, 24);
+            App.BookReaderPresenter.OnMouseUp(0, 24);
+
+            Assert.Contains("https://books.example/x.html", Views.Messages);
+        }
+
+        [Fact]
         public void ClosingTheBookReturnsToTheLibrary()
         {
             StartWithBooks();

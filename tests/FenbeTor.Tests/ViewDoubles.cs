@@ -102,7 +102,7 @@ namespace FenbeTor.Tests
         public IProgressDialog GetWaitDialog(ProgressDialogs type) { return new ProgressDialog(this, type); }
         public IProgressDialog GetDownloadDialog() { return new ProgressDialog(this, "download"); }
         public IBookPropertiesDialog GetBookPropertiesDialog() { return new PropertiesDialog(this); }
-        public bool GetUrlRequestedDialog(string url) { return false; }
+        public bool GetUrlRequestedDialog(string url) { return true; }
         public void OpenUrl(string url, bool tryOpenInExternal) { Messages.Add(url); }
         public void ShowSplash(int duration = 0) { Messages.Add("splash"); }
         public void CloseSplash() { }
