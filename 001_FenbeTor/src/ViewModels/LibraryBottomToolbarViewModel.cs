@@ -213,6 +213,10 @@ namespace FenbeTor.ViewModels
 					return;
 				}
 				isActivated = value;
+				if ( !isActivated )
+				{
+					AccountUserName = null;
+				}
 				RaisePropertyChanged( "IsActivated" );
 			}
 		}
@@ -282,6 +286,7 @@ namespace FenbeTor.ViewModels
 
 				syncState = value;
 				RaisePropertyChanged( "SyncState" );
+				CommandManager.InvalidateRequerySuggested();
 			}
 		}
 

@@ -39,6 +39,14 @@ namespace FenbeTor.ViewModels
             }
         }
 
+        public ICommand AddBookFromUrlCommand
+        {
+            get
+            {
+                return addBookFromUrlCommand ?? (addBookFromUrlCommand = new RelayCommand(a => presenter.AddBook(true), a => true));
+            }
+        }
+
         public LibraryViewType ViewType
         {
             get { return mainWindow.LibraryViewType; }
@@ -97,6 +105,7 @@ namespace FenbeTor.ViewModels
 
         #region Private Data
         private RelayCommand addBookCommand;
+        private RelayCommand addBookFromUrlCommand;
         private RelayCommand gotoStoreViewCommand;
         private BookSortProperty sortProperty;
         #endregion

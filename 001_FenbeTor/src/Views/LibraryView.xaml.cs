@@ -113,6 +113,8 @@ namespace FenbeTor.Views
             {
                 viewModel.RemoveSelectionCommand.Execute(item);
             }
+
+            bookInformation.Book = (bookList.SelectedItem as BookItem)?.BookPresentation;
         }
 
         // This method is used dynamically

@@ -139,7 +139,7 @@ namespace FenbeTor.Views
         /// </summary>
         public bool DragAndDropEnabled
         {
-            set { this.AllowDrop = value; }
+            set { this.AllowDrop = this.libraryView.AllowDrop = value; }
         }
 
         /// <summary>

@@ -49,8 +49,9 @@ namespace FenbeTor.Views
         #endregion
 
         /// <summary>
-        /// A link the store downloads as a book is not shown. A link that cannot be reached is
-        /// left to the browser, which shows the failure.
+        /// An http(s) link is first offered to the store; one the store takes as a download is not
+        /// shown, whether or not the download starts. A link that cannot be reached makes the store
+        /// throw a WebException, which is caught here so the browser goes on and shows the failure.
         /// </summary>
         private void OnNavigating(object sender, NavigatingCancelEventArgs e)
         {
