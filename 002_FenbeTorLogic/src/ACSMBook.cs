@@ -166,16 +166,16 @@ namespace FenbeTor.Logic
         /// </summary>
         private string FulfillBook()
         {
-            this.fulfillmentRequest = new DRMFulfillmentRequestClass();
-            var events = (_IDRMRequestEvents_Event)this.fulfillmentRequest;
+            fulfillmentRequest = new DRMFulfillmentRequestClass();
+            var events = (_IDRMRequestEvents_Event)fulfillmentRequest;
             events.OnRequestProgress += OnRequestProgress;
             try
             {
-                this.fulfillmentRequest.Init(ReadAcsmFile(path) ?? String.Empty);
-                DRMRequest request = this.fulfillmentRequest as DRMRequest;
+                fulfillmentRequest.Init(ReadAcsmFile(path) ?? String.Empty);
+                DRMRequest request = fulfillmentRequest as DRMRequest;
                 ProcessRequest(request);
                 UpdateErrorFromRequest(request);
-                return request.HasErrors || this.canceled ? null : this.fulfillmentRequest.FulfilledBookUrl;
+                return request.HasErrors || canceled ? null : fulfillmentRequest.FulfilledBookUrl;
             }
             finally
             {

@@ -117,7 +117,6 @@ namespace FenbeTor.Logic
             IntPtr hBitmap = thumbnailBitmap.GetHbitmap();
             try
             {
-                // The handle is narrowed to 32 bits for the engine call.
                 return Description.Thumbnail.Set(hBitmap);
             }
             finally

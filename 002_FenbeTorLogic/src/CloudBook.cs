@@ -108,12 +108,12 @@ namespace FenbeTor.Logic
 
         private void DownloadAndSetThumbnail()
         {
-            this.cloudThumbnailRequest = ScheduleGetRequest(CloudBookInfo.Thumbnail, OnThumbnailRequestComplete);
+            cloudThumbnailRequest = ScheduleGetRequest(CloudBookInfo.Thumbnail, OnThumbnailRequestComplete);
         }
 
         private void DownloadBookMedia()
         {
-            this.cloudMediaRequest = ScheduleGetRequest(CloudBookInfo.Media, OnMediaRequestComplete);
+            cloudMediaRequest = ScheduleGetRequest(CloudBookInfo.Media, OnMediaRequestComplete);
         }
 
         private CloudGetBookDataRequest ScheduleGetRequest(CloudBookInfo info, _ICloudRequestEvents_OnRequestCompleteEventHandler onComplete)
@@ -154,7 +154,12 @@ namespace FenbeTor.Logic
             bool downloaded = !request.HasErrors && !canceled;
             State = downloaded ? BookState.RemoteAvailable : BookState.RemoteFailed;
             RaiseErrorReport();
-            RaiseLoadReport(downloaded ? BookLoadState.Succeeded : (canceled ? BookLoadState.Canceled : BookLoadState.Failed));
+            if (downloaded)
+                RaiseLoadReport(BookLoadState.Succeeded);
+            else if (canceled)
+                RaiseLoadReport(BookLoadState.Canceled);
+            else
+                RaiseLoadReport(BookLoadState.Failed);
             canceled = false;
             if (downloaded && library != null)
                 library.ReplaceBook(this, description.Url);

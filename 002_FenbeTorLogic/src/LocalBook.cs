@@ -306,8 +306,13 @@ namespace FenbeTor.Logic
         /// </summary>
         private void SchedulePutBookRequest()
         {
-            CloudBookInfo info = UploadState == UploadToCloudState.UploadBookThumbnail ? CloudBookInfo.Thumbnail
-                : UploadState == UploadToCloudState.UploadBookMedia ? CloudBookInfo.Media : CloudBookInfo.Metadata;
+            CloudBookInfo info;
+            if (UploadState == UploadToCloudState.UploadBookThumbnail)
+                info = CloudBookInfo.Thumbnail;
+            else if (UploadState == UploadToCloudState.UploadBookMedia)
+                info = CloudBookInfo.Media;
+            else
+                info = CloudBookInfo.Metadata;
             Logger.LogInfo(this, "SchedulePutBookRequest: UploadState={0}; Info={1}", UploadState, info);
             State = BookState.Uploading;
             this.putBookRequest = new CloudPutBookDataRequestClass();

@@ -81,6 +81,7 @@ namespace FenbeTor.Presentation
                 }
                 Configuration.BookFontSize = newSize;
                 OnFontSizeChanged(newSize);
+                OnRendererDocumentSizeChanged(Renderer.PageCount);
             }
         }
 

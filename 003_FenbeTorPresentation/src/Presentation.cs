@@ -548,7 +548,7 @@ namespace FenbeTor.Presentation
 			bool isDistributorsRequest = request == getDistributorsRequest;
 			if (request.HasErrors)
 			{
-				Logger.LogWarn(this, "OnSyncRequestComplete: request failed. ErrorCode=" + request.ErrorCode);
+				Logger.LogWarn(this, "OnSyncRequestComplete: request failed. ErrorCode={0}", request.ErrorCode);
 				SyncState = CloudSyncState.Error;
 				if (isDistributorsRequest)
 				{

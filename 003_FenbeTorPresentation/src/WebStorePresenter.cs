@@ -78,11 +78,6 @@ namespace FenbeTor.Presentation
             {
                 result = DownloadAttemptResult.DownloadFail;
             }
-            catch (WebException)
-            {
-                result = DownloadAttemptResult.DownloadFail;
-                application.View.Dialogs.MessageDialog(MessageDialogs.InternetProblem);
-            }
             return result;
         }
 
@@ -133,8 +128,8 @@ namespace FenbeTor.Presentation
         }
 
         /// <summary>
-        /// Picks the final name, moves the temporary file there and opens it; this runs even when
-        /// the download was cancelled or failed, since the event arguments are not checked.
+        /// Picks the final name, moves the temporary file there and opens it; a download that was
+        /// cancelled or failed is reported instead.
         /// </summary>
         private void OnDownloadCompleted(object sender, AsyncCompletedEventArgs args)
         {

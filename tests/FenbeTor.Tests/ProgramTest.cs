@@ -25,18 +25,34 @@ namespace FenbeTor.Tests
         /// </summary>
         internal static readonly string LibraryFolder = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.Personal), FenbeTorApplication.GetProductName(), "library");
+
+        /// <summary>
+        /// The program's folder for every user of the machine: installer script, logs.
+        /// </summary>
+        internal static readonly string MachineFolder = Path.Combine(
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), FenbeTorApplication.GetProductName());
         internal Views Views = new Views();
         internal Configuration Configuration = new Configuration { EulaAccepted = true };
         internal FenbeTorApplication App;
 
+        /// <summary>
+        /// Each test is a new machine: its user's first start follows the installer's run (/reg),
+        /// which writes the installation script that the first start replays.
+        /// </summary>
         protected ProgramTest()
         {
             Directory.CreateDirectory(Folder);
             string appFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), FenbeTorApplication.GetProductName());
-            if (Directory.Exists(appFolder))
+            foreach (string folder in new[] { appFolder, MachineFolder })
             {
-                Directory.Delete(appFolder, true);
+                if (Directory.Exists(folder))
+                {
+                    Directory.Delete(folder, true);
+                }
             }
+            var installer = new FenbeTorApplication(new Configuration { EulaAccepted = true }) { Defaults = new Defaults(), View = new Views() };
+            installer.ProcessArguments(new[] { "/reg" });
+            installer.Deinit();
         }
 
         /// <summary>

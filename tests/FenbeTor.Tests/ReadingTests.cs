@@ -13,7 +13,7 @@ namespace FenbeTor.Tests
         {
             Start();
             AddBooks(BookFiles.Pdf(Folder, "alpha.pdf", "Alpha", "Zed", "The first page.", "A needle on page two.", "Page three has a needle and another needle."),
-                     BookFiles.Epub(Folder, "beta.epub", "Beta", "Young", "Chapter one text.", "Chapter two text."));
+                     BookFiles.Epub(Folder, "beta.epub", "Beta", "Young", string.Join(" ", Enumerable.Repeat("Chapter one text.", 60)), "Chapter two text."));
         }
 
         /// <summary>
@@ -28,6 +28,7 @@ namespace FenbeTor.Tests
         [Fact]
         public void AnOpenedBookIsShownInTheReader()
         {
+            Configuration.BackgroundColor = 0x336699;
             StartWithBooks();
 
             Open("Alpha");
@@ -36,7 +37,7 @@ namespace FenbeTor.Tests
             Assert.Equal("Alpha", Views.BookTitle);
             Assert.Equal("Zed", Views.BookAuthor);
             Assert.Equal(3, Views.PageCount);
-            Assert.Equal(Configuration.BackgroundColor & 0xFFFFFF, (int)(Views.PaintedPixel & 0xFFFFFF));
+            Assert.Equal(0x336699u, Views.PaintedPixel & 0xFFFFFF);
         }
 
         [Fact]
@@ -73,6 +74,7 @@ namespace FenbeTor.Tests
             Open("Beta");
             App.BookReaderPresenter.ChangeFontSize(20);
             Assert.Equal(20, Views.BookFontSize);
+            Assert.Equal(3, Views.PageCount);
             Assert.Equal(20, Configuration.BookFontSize);
         }
 
@@ -143,7 +145,7 @@ namespace FenbeTor.Tests
             Open("Alpha");
 
             App.SearchPresenter.StartSearch("needle");
-            while (App.SearchPresenter.IsInSearch)
+            for (int i = 0; i < 10 && App.SearchPresenter.IsInSearch; i++)
             {
                 App.ProcessRequests();
             }
@@ -154,9 +156,13 @@ namespace FenbeTor.Tests
 
             App.SearchPresenter.StartSearch("page");
             App.SearchPresenter.StopSearch();
-            App.ProcessRequests();
+            int found = Views.Results.Count;
+            for (int i = 0; i < 5; i++)
+            {
+                App.ProcessRequests();
+            }
             Assert.False(App.SearchPresenter.IsInSearch);
-            Assert.True(Views.Results.Count < 3);
+            Assert.Equal(found, Views.Results.Count);
         }
 
         [Fact]

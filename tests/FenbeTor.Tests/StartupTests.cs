@@ -11,20 +11,11 @@ namespace FenbeTor.Tests
 {
     public class StartupTests : ProgramTest
     {
-        /// <summary>
-        /// The program's folder for every user of the machine: installer script, logs.
-        /// </summary>
-        private static readonly string MachineFolder = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), FenbeTorApplication.GetProductName());
-
         public StartupTests()
         {
             FileAssociation.SupportedFileTypes = new[] { "pdf", "epub", "acsm" };
             FileAssociation.FileTypesToRegister = new[] { "acsm" };
-            if (Directory.Exists(MachineFolder))
-            {
-                Directory.Delete(MachineFolder, true);
-            }
+            Directory.Delete(Path.Combine(MachineFolder, "Logs"), true);
         }
 
         /// <summary>

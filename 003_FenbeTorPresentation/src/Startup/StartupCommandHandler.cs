@@ -292,9 +292,9 @@ namespace FenbeTor.Presentation.Startup
 
         private void ProcessOrdinalUsing(List<StartupCommand> ordinalCommands)
         {
-            // The first normal run for this user replays the installation script, if one was
-            // written, before opening anything.
-            if (!File.Exists(this.userTokenPath) && File.Exists(this.scriptPath))
+            // The first normal run for this user replays the installation script before opening
+            // anything.
+            if (!File.Exists(this.userTokenPath))
             {
                 List<StartupCommand> installationCommands;
 
