@@ -289,9 +289,14 @@ namespace Dalrifen.BookEngine
                         content.PageHeight = page.Height;
                     }
                     string pageText = ContentOrderTextExtractor.GetText(page);
-                    content.AddSection(pageText, page.GetHyperlinks()
-                        .Where(link => IsWebAddress(link.Uri) && link.Text.Length > 0 && pageText.Contains(link.Text))
-                        .Select(link => new Link { Start = pageText.IndexOf(link.Text), End = pageText.IndexOf(link.Text) + link.Text.Length, Url = link.Uri }));
+                    var links = new List<Link>();
+                    foreach (var hyperlink in page.GetHyperlinks())
+                    {
+                        int at = hyperlink.Text.Length > 0 ? pageText.IndexOf(hyperlink.Text, StringComparison.Ordinal) : -1;
+                        if (at >= 0 && IsWebAddress(hyperlink.Uri))
+                            links.Add(new Link { Start = at, End = at + hyperlink.Text.Length, Url = hyperlink.Uri });
+                    }
+                    content.AddSection(pageText, links);
                 }
                 content.Complete();
 
@@ -370,7 +375,10 @@ namespace Dalrifen.BookEngine
                 return zip.GetEntry("META-INF/encryption.xml") != null || zip.GetEntry("META-INF/rights.xml") != null;
         }
 
-        private static bool IsWebAddress(string url)
+        /// <summary>
+        /// Whether the address is an absolute http or https URL.
+        /// </summary>
+        internal static bool IsWebAddress(string url)
         {
             Uri uri;
             return Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);

@@ -31,9 +31,9 @@ namespace Dalrifen.BookEngine
         /// </summary>
         internal static LibraryEntry ForFile(string pathOrFileUrl)
         {
-            Uri uri;
-            if (Uri.TryCreate(pathOrFileUrl, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            if (BookContent.IsWebAddress(pathOrFileUrl))
             {
+                var uri = new Uri(pathOrFileUrl);
                 string downloaded = Download(uri);
                 return new LibraryEntry(KeyOfPath(downloaded), downloaded, uri.AbsoluteUri, BookStorageType.Local);
             }
