@@ -126,9 +126,10 @@ namespace FenbeTor.Logic
 
         public void CancelFulfillment()
         {
-            // Throws if no fulfilment request has been created yet.
-            fulfillmentRequest.Cancel();
+            // Set before the request is cancelled, so a Load that the cancel ends reads it. Throws
+            // if no fulfilment request has been created yet.
             canceled = true;
+            fulfillmentRequest.Cancel();
         }
 
         /// <summary>

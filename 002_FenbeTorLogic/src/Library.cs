@@ -255,7 +255,7 @@ namespace FenbeTor.Logic
 
                 Logger.LogInfo(this, "RemoveBook: Deleting remote book(LocalBook->CloudBook)");
                 // Cloud entries are removed without raising BookRemoved, because a replacement may
-                // be announced instead below.
+                // be announced instead below; BookRemoved follows when there is none.
                 if (!RemoveBookInternal(book))
                     return false;
                 
@@ -267,6 +267,8 @@ namespace FenbeTor.Logic
                 // wrapper replaces the removed one.
                 if (cbm.IsValid && cbm.IsMediaUploaded)
                     ReplaceBook(book, book.Description.Url);
+                else
+                    OnRemoveBook(book);
             }
             else if (!RemoveBookInternal(book))
                 return false;
@@ -478,13 +480,15 @@ namespace FenbeTor.Logic
 
         private void OnAddBook(BookBase book)
         {
-            if (this.bookAdded != null)
-                this.bookAdded(book);
+            var handlers = this.bookAdded;
+            if (handlers != null)
+                handlers(book);
         }
         private void OnRemoveBook(BookBase book)
         {
-            if (this.bookRemoved != null)
-                this.bookRemoved(book);
+            var handlers = this.bookRemoved;
+            if (handlers != null)
+                handlers(book);
         }
         private void OnReplaceBook(BookBase oldBook, BookBase newBook)
         {

@@ -200,7 +200,7 @@ namespace FenbeTor.Logic
 
         public PageProgressionDirection PageProgressionDirection
         {
-            get { return this.bookInternal.ProgressionDirection; }
+            get { return !HasBookInternal ? PageProgressionDirection.NotSpecified : BookInternal.ProgressionDirection; }
         }
 
         public void LoadBookmarks()

@@ -40,13 +40,14 @@ namespace FenbeTor.Presentation
         }
 
         /// <summary>
-        /// Final teardown. It marks the instance as deinitializing and then runs the same release
-        /// path as Deactivate.
+        /// Final teardown. It marks the instance as deinitializing, runs the same release path as
+        /// Deactivate and stops listening to the book.
         /// </summary>
         internal void Deinit()
         {
             deinitializing = true;
             Deactivate();
+            this.book.ProgressNotification -= ProgressNotification;
         }
 
         /// <summary>

@@ -599,13 +599,13 @@ namespace FenbeTor.Presentation
 				if (localBook != null && !booksUploadingToCloudInProgress.Contains(localBook))
 				{
 					Logger.LogInfo(this, "UploadLocalBooksToCloud: Found book with local storage type({0}). Pushing it to the cloud", localBook.Description.Title);
-                    // The handler is attached before UploadToCloud so a completion raised during
-                    // the call is not missed. If the call returns false, CleanupBookUploadResource
-                    // detaches it again.
+                    // The handler is attached and the book listed before UploadToCloud, so a
+                    // completion raised during the call is not missed and takes the book off the
+                    // list. If the call returns false, CleanupBookUploadResource undoes both.
                     localBook.UploadToCloudProcessComplete += this.OnBookUploadToCloudProcessComplete;
+                    booksUploadingToCloudInProgress.Add(localBook);
 					if (localBook.UploadToCloud())
 					{
-                        booksUploadingToCloudInProgress.Add(localBook);
 						booksAreUploading = true;
 					}
                     else

@@ -17,10 +17,10 @@ namespace FenbeTor.Presentation
     {
         private IApplication application;
         /// <summary>
-        /// Maps each accepted content type to the extension given to the downloaded file when the
-        /// server sends no usable file name.
+        /// Maps each accepted content type, in any letter case, to the extension given to the
+        /// downloaded file when the server sends no usable file name.
         /// </summary>
-        private SortedList<string, string> allowedMimeTypes = new SortedList<string, string> 
+        private SortedList<string, string> allowedMimeTypes = new SortedList<string, string>(StringComparer.OrdinalIgnoreCase) 
                                                                   {
                                                                       {"application/vnd.adobe.adept+xml", ".acsm"},
                                                                       {"application/pdf", ".pdf"},
@@ -28,8 +28,8 @@ namespace FenbeTor.Presentation
                                                                   };
 
         /// <summary>
-        /// Holds the state of the single download in flight; a second download replaces it, so only
-        /// one download at a time is tracked.
+        /// Holds the state of the single download in flight; no other download starts until it
+        /// has ended.
         /// </summary>
         private WebStorePresenter.DownloadingState downloadingState;
         private IProgressDialog dialog;
@@ -70,7 +70,7 @@ namespace FenbeTor.Presentation
 
                 // A missing content type is still treated as a download, so servers that omit the
                 // header are not rejected.
-                if (string.IsNullOrEmpty(mimeType) || mimeType.StartsWith("application"))
+                if (string.IsNullOrEmpty(mimeType) || mimeType.StartsWith("application", StringComparison.OrdinalIgnoreCase))
                     result = AddBookAndOpen(url, client, response) ? DownloadAttemptResult.Success : DownloadAttemptResult.DownloadFail;
             }
             }
@@ -95,6 +95,11 @@ namespace FenbeTor.Presentation
             var contentDisposition = response.Headers["content-disposition"];
             var mimeType = response.Headers["content-type"];
             bool success = true;
+            // The shared client runs one download at a time; the one in flight keeps its state.
+            if (client.IsBusy)
+            {
+                return false;
+            }
             try
             {
                 var tmpFileName = Guid.NewGuid().ToString();
@@ -116,7 +121,7 @@ namespace FenbeTor.Presentation
             {
                 success = false;
 
-                dialog.Close();
+                dialog?.Close();
                 application.View.Dialogs.MessageDialog(MessageDialogs.BookTypeWrong);
             }
             return success;
@@ -142,11 +147,23 @@ namespace FenbeTor.Presentation
             }
 
             var fileName = String.Empty;
-            // Only the file-name part of the disposition name is kept, so path parts sent by the
-            // server cannot move the file out of the library folder.
-            var suggestedName = downloadingState.emptyFileName
+            string suggestedName = null;
+            try
+            {
+                // Only the file-name part of the disposition name is kept, so path parts sent by
+                // the server cannot move the file out of the library folder.
+                suggestedName = downloadingState.emptyFileName
                                     ? null
                                     : Path.GetFileName(new ContentDisposition(downloadingState.contentDisposition).FileName);
+            }
+            catch (FormatException)
+            {
+                // A disposition that cannot be read gives no name.
+            }
+            catch (ArgumentException)
+            {
+                // Nor does a name with characters a path cannot hold.
+            }
             // A name made only of dots counts as no name.
             if (!string.IsNullOrEmpty(suggestedName) && suggestedName.Trim('.').Length > 0)
             {
@@ -156,10 +173,9 @@ namespace FenbeTor.Presentation
                 var i = 1;
                 while (File.Exists(newFileName))
                 {
-                    // Adds "-1", "-2" and so on before the last dot until no file has that name,
-                    // so "book.epub" becomes "book-1.epub". Without a dot in the name, LastIndexOf
-                    // returns -1 and Insert throws.
-                    newFileName = fileName.Insert(fileName.LastIndexOf("."), "-" + i);
+                    // Adds "-1", "-2" and so on before the extension until no file has that name,
+                    // so "book.epub" becomes "book-1.epub" and "book" becomes "book-1".
+                    newFileName = fileName.Insert(fileName.Length - Path.GetExtension(fileName).Length, "-" + i);
                     i++;
                 }
                 fileName = newFileName;
@@ -167,10 +183,10 @@ namespace FenbeTor.Presentation
             else
             {
                 string extension = null;
-                var result = downloadingState.contentType != null && allowedMimeTypes.TryGetValue(downloadingState.contentType, out extension);
+                var result = downloadingState.contentType != null && allowedMimeTypes.TryGetValue(downloadingState.contentType.Split(';')[0].Trim(), out extension);
                 // Falls back to ".acsm" for unknown or missing types, e.g. the temporary GUID name
-                // plus ".pdf" for "application/pdf". The match is exact, so a type with parameters
-                // such as a charset also falls back.
+                // plus ".pdf" for "application/pdf". Parameters such as a charset are left out of
+                // the match.
                 fileName = downloadingState.currentTmpFileName + (result ? extension : ".acsm");
             }
             File.Move(downloadingState.currentTmpFileName, fileName);

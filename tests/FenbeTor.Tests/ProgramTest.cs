@@ -96,21 +96,41 @@ namespace FenbeTor.Tests
             App.LibraryPresenter.ReadSelectedBook();
         }
 
+        private static readonly Random Ports = new Random();
+
         /// <summary>
         /// Serves each body in turn, one request each, on this machine.
         /// </summary>
         internal static string Serve(string contentType, params byte[][] bodies)
         {
+            return Serve(contentType, null, null, bodies);
+        }
+
+        /// <summary>
+        /// As Serve, with the disposition header when one is given; the last body waits for
+        /// release, when one is given.
+        /// </summary>
+        internal static string Serve(string contentType, string disposition, WaitHandle release, params byte[][] bodies)
+        {
             var server = new HttpListener();
-            string prefix = "http://127.0.0.1:" + new Random().Next(20000, 40000) + "/";
+            string prefix = "http://127.0.0.1:" + Ports.Next(20000, 40000) + "/";
             server.Prefixes.Add(prefix);
             server.Start();
             new Thread(() =>
             {
-                foreach (byte[] body in bodies)
+                for (int i = 0; i < bodies.Length; i++)
                 {
+                    byte[] body = bodies[i];
                     var context = server.GetContext();
+                    if (release != null && i == bodies.Length - 1)
+                    {
+                        release.WaitOne();
+                    }
                     context.Response.ContentType = contentType;
+                    if (disposition != null)
+                    {
+                        context.Response.AddHeader("Content-Disposition", disposition);
+                    }
                     context.Response.StatusCode = body == null ? 404 : 200;
                     if (body != null)
                     {

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using FenbeTor.Presentation;
 using FenbeTor.Presentation.Associations;
 using FenbeTor.Presentation.Interfaces;
@@ -164,7 +165,7 @@ namespace FenbeTor.Tests
         public void ABookFromTheStoreIsDownloadedAddedAndOpened()
         {
             byte[] pdf = File.ReadAllBytes(BookFiles.Pdf(Folder, "sold.pdf", "Sold", "Shop", "page"));
-            string store = Serve("application/pdf", pdf, pdf);
+            string store = Serve("Application/PDF; charset=binary", pdf, pdf);
             Configuration.BookStoreUrl = store;
             Start();
             Assert.Equal(store, App.WebStore.HomePage);
@@ -174,6 +175,39 @@ namespace FenbeTor.Tests
             WaitFor(() => Views.BookTitle == "Sold");
             Assert.Contains("download", Views.Messages);
             Assert.Equal(ApplicationViewType.Book, Views.ViewType);
+        }
+
+        [Fact]
+        public void AStoreDownloadIsKeptUnderANameOfItsOwn()
+        {
+            byte[] pdf = File.ReadAllBytes(BookFiles.Pdf(Folder, "sold.pdf", "Sold", "Shop", "page"));
+            string unparsable = Serve("application/pdf", "attachment; filename=sold copy.pdf", null, pdf, pdf);
+            string taken = Serve("application/pdf", "attachment; filename=sold", null, pdf, pdf);
+            Start();
+
+            App.WebStore.DownloadAttempt(unparsable + "sold.pdf");
+            WaitFor(() => Views.BookTitle == "Sold");
+
+            File.WriteAllText(Path.Combine(LibraryFolder, "sold"), "taken");
+            App.WebStore.DownloadAttempt(taken + "sold");
+            WaitFor(() => Views.Messages.Contains(MessageDialogs.BookTypeWrong));
+            Assert.Equal(pdf, File.ReadAllBytes(Path.Combine(LibraryFolder, "sold-1")));
+        }
+
+        [Fact]
+        public void AStoreDownloadStartedWhileAnotherRunsIsRefused()
+        {
+            byte[] pdf = File.ReadAllBytes(BookFiles.Pdf(Folder, "sold.pdf", "Sold", "Shop", "page"));
+            var release = new ManualResetEvent(false);
+            string first = Serve("application/pdf", null, release, pdf, pdf);
+            string second = Serve("application/pdf", pdf, pdf);
+            Start();
+
+            Assert.Equal(DownloadAttemptResult.Success, App.WebStore.DownloadAttempt(first + "sold.pdf"));
+            Assert.Equal(DownloadAttemptResult.DownloadFail, App.WebStore.DownloadAttempt(second + "other.pdf"));
+            release.Set();
+
+            WaitFor(() => Views.BookTitle == "Sold");
         }
 
         [Fact]

@@ -147,7 +147,7 @@ namespace FenbeTor.Views
             if (document != null)
             {
                 PropertyInfo titleProperty = document.GetType().GetProperty("title");
-                PageTitle = titleProperty.GetValue(document, null) as string ?? string.Empty;
+                PageTitle = titleProperty?.GetValue(document, null) as string ?? string.Empty;
             }
 
             // Raised even when no document was found, so the toolbar title binding is refreshed

@@ -126,6 +126,7 @@ namespace FenbeTor.Presentation.Books
                 var oldView = Impl != null ? Impl.View : null;
                 if (Impl != null)
                 {
+                    Impl.Book.PropertiesChanged -= OnPropertiesChanged;
                     Impl.Deactivate();
                 }
 
@@ -144,7 +145,7 @@ namespace FenbeTor.Presentation.Books
                     Impl = new LocalBookPresentationImpl((LocalBook)value, application);
                 }
 
-                // The handler is added to each new book and never taken off the old one.
+                // The handler is added to each new book; the old book's was taken off above.
                 Impl.Book.PropertiesChanged += OnPropertiesChanged;
 
                 if (Impl != null)
@@ -189,7 +190,7 @@ namespace FenbeTor.Presentation.Books
         { 
             get
             {
-                return Impl.View;
+                return Impl != null ? Impl.View : null;
             }
             set
             {

@@ -184,8 +184,9 @@ namespace FenbeTor.Presentation.Books
 
         protected string CleanProperty(string property)
         {
-            // Line breaks are trimmed from the ends first, then whitespace.
-            return property.Trim(Environment.NewLine.ToCharArray()).Trim();
+            // Line breaks are trimmed from the ends first, then whitespace; a missing property is
+            // empty.
+            return (property ?? string.Empty).Trim(Environment.NewLine.ToCharArray()).Trim();
         }
 
         protected abstract void OnLoad(BookBase book, BookLoadState state);

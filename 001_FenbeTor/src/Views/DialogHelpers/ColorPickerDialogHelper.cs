@@ -18,14 +18,14 @@ namespace FenbeTor.Views.DialogHelpers
         private struct CHOOSECOLOR
         {
             public Int32 lStructSize;
-            public Int32 hwndOwner;
-            public Int32 hInstance;
+            public IntPtr hwndOwner;
+            public IntPtr hInstance;
             public Int32 rgbResult;
             public IntPtr lpCustColors;
             public Int32 Flags;
-            public Int32 lCustData;
-            public Int32 lpfnHook;
-            public Int32 lpTemplateName;
+            public IntPtr lCustData;
+            public IntPtr lpfnHook;
+            public IntPtr lpTemplateName;
         }
       
        [DllImport("comdlg32.dll")]
@@ -41,16 +41,17 @@ namespace FenbeTor.Views.DialogHelpers
             {
                 // The native call reads the structure size from this field.
                 cc.lStructSize = Marshal.SizeOf(cc);
-                cc.hwndOwner = hWnd.ToInt32();
-                cc.rgbResult = Color.ToArgb();
+                cc.hwndOwner = hWnd;
+                // The native colour value holds red in its low byte.
+                cc.rgbResult = ColorTranslator.ToWin32(Color);
                 cc.Flags = 0x00000100 | 0x00000001; //  CC_RGBINIT | CC_FULLOPEN;
                 // 64 bytes hold 16 custom color slots of 4 bytes each.
                 cc.lpCustColors = Marshal.AllocCoTaskMem(4 * 16);
                 byte[] custColors = new byte[64];
-                // The first slot is the current color, stored in B, G, R, A byte order.
-                custColors[2] = Color.R;
+                // The first slot is the current color, stored in R, G, B, A byte order.
+                custColors[0] = Color.R;
                 custColors[1] = Color.G;
-                custColors[0] = Color.B;
+                custColors[2] = Color.B;
                 custColors[3] = Color.A;
                 for (int i = 4; i < 64; i++)
                 {
@@ -62,7 +63,7 @@ namespace FenbeTor.Views.DialogHelpers
                 this.Result = ChooseColorA(ref cc) != 0;
                 if (this.Result)
                 {
-                    this.Color = Color.FromArgb ( cc.rgbResult );
+                    this.Color = ColorTranslator.FromWin32 ( cc.rgbResult );
                 }
             }
             finally

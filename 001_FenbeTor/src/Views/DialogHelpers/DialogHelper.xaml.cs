@@ -32,7 +32,8 @@ namespace FenbeTor.Views.DialogHelpers
         {
             modalityHelper.ShowModal(this);
             Close();
-            Owner.Activate();
+            // Owner is not set when the owner window was not loaded yet.
+            Owner?.Activate();
         }
     }
 }

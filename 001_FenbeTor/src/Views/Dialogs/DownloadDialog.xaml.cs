@@ -52,8 +52,9 @@ namespace FenbeTor.Views.Dialogs
         public new void Close()
         {
             closingIsAllowed = true;
-            base.Close();
+            // The owner is re-enabled before the window closes, so that activation returns to it.
             Owner.IsEnabled = true;
+            base.Close();
         }
 
         private void CancelButton_Click(object sender, RoutedEventArgs e)

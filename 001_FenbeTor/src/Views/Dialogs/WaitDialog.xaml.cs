@@ -50,9 +50,9 @@ namespace FenbeTor.Views.Dialogs
         public new void Close()
         {
             closingIsAllowed = true;
-            // The owner is re-enabled only after the window has closed.
-            base.Close();
+            // The owner is re-enabled before the window closes, so that activation returns to it.
             Owner.IsEnabled = true;
+            base.Close();
         }
 
         protected override void OnClosing(CancelEventArgs e)

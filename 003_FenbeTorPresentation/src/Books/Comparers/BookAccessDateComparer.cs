@@ -21,7 +21,7 @@ namespace FenbeTor.Presentation.Books.Comparers
             // On a tie, the book with a real open date sorts after the one using its added date.
             if (result == 0 && hasAccessDateX != hasAccessDateY)
             {
-                result = hasAccessDateY ? 1 : -1;
+                result = hasAccessDateY ? -1 : 1;
             }
 
             return result;
