@@ -108,7 +108,7 @@ namespace FenbeTor.Tests
 
         /// <summary>
         /// As Serve, with the disposition header when one is given; the last body waits for
-        /// release, when one is given.
+        /// release, when one is given. Each connection closes after its response.
         /// </summary>
         internal static string Serve(string contentType, string disposition, WaitHandle release, params byte[][] bodies)
         {
@@ -126,6 +126,7 @@ namespace FenbeTor.Tests
                     {
                         release.WaitOne();
                     }
+                    context.Response.KeepAlive = false;
                     context.Response.ContentType = contentType;
                     if (disposition != null)
                     {
