@@ -99,7 +99,8 @@ namespace FenbeTor.Tests
         private static readonly Random Ports = new Random();
 
         /// <summary>
-        /// Serves each body in turn, one request each, on this machine.
+        /// Serves each body in turn, one request each, on this machine; each connection closes
+        /// after its response.
         /// </summary>
         internal static string Serve(string contentType, params byte[][] bodies)
         {
@@ -108,7 +109,7 @@ namespace FenbeTor.Tests
 
         /// <summary>
         /// As Serve, with the disposition header when one is given; the last body waits for
-        /// release, when one is given. Each connection closes after its response.
+        /// release, when one is given.
         /// </summary>
         internal static string Serve(string contentType, string disposition, WaitHandle release, params byte[][] bodies)
         {

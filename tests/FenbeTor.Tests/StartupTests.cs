@@ -200,7 +200,7 @@ namespace FenbeTor.Tests
             byte[] pdf = File.ReadAllBytes(BookFiles.Pdf(Folder, "sold.pdf", "Sold", "Shop", "page"));
             var release = new ManualResetEvent(false);
             string first = Serve("application/pdf", null, release, pdf, pdf);
-            string second = Serve("application/pdf", pdf, pdf);
+            string second = Serve("application/pdf", pdf);
             Start();
 
             Assert.Equal(DownloadAttemptResult.Success, App.WebStore.DownloadAttempt(first + "sold.pdf"));
