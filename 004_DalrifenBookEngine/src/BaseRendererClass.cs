@@ -38,7 +38,7 @@ namespace Dalrifen.BookEngine
         /// can be a destination.
         /// </summary>
         [System.Runtime.InteropServices.DispIdAttribute(9)]
-        public virtual extern void NavigateTo([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] INavigatable _navigatable);
+        public virtual extern void NavigateTo([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] INavigatable navigatable);
         
         [System.Runtime.InteropServices.DispIdAttribute(10)]
         public virtual extern void OnMouseEvent([System.Runtime.InteropServices.In()] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Interface)] MouseEvent evt);

@@ -180,7 +180,7 @@ namespace Dalrifen.BookEngine {
         public virtual extern int CurrentPage { [DispId(8)] get; }
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(9)]
-        public virtual extern void NavigateTo([In, MarshalAs(UnmanagedType.Interface)]  INavigatable _navigatable);
+        public virtual extern void NavigateTo([In, MarshalAs(UnmanagedType.Interface)]  INavigatable navigatable);
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(10)]
         public virtual extern void OnMouseEvent([In, MarshalAs(UnmanagedType.Interface)]  MouseEvent evt);

@@ -567,7 +567,7 @@ namespace Dalrifen.BookEngine
 		/// The target usually comes from ICloudReadingLocation.AsNavigatable.
 		/// </summary>
 		[DispId(9)]
-		new void NavigateTo([In, MarshalAs(UnmanagedType.Interface)] INavigatable _navigatable);
+		new void NavigateTo([In, MarshalAs(UnmanagedType.Interface)] INavigatable navigatable);
 		/// <summary>
 		/// The event must be set up with IMouseEvent.Init before it is passed in.
 		/// </summary>

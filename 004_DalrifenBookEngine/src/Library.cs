@@ -36,7 +36,7 @@ namespace Dalrifen.BookEngine
 	/// </summary>
 	[ComVisible(false)]
 	public delegate void _ILibraryEvents_AsyncLoadCompletedEventHandler(
-		[In, MarshalAs(UnmanagedType.Interface)] Library _Library);
+		[In, MarshalAs(UnmanagedType.Interface)] Library library);
 
 	/// <summary>
 	/// BookBox interface: static helper function class to construct and occasionally operate

@@ -53,11 +53,11 @@ namespace Dalrifen.BookEngine
 		/// the renderer will do its best to join the internal navigatable
 		/// location after a change of any kind.
 		/// </summary>
-		/// <param name="_navigatable">
+		/// <param name="navigatable">
 		/// A navigatable location.
 		/// </param>
 		[DispId(9)]
-		public virtual extern void NavigateTo([In, MarshalAs(UnmanagedType.Interface)]INavigatable _navigatable);
+		public virtual extern void NavigateTo([In, MarshalAs(UnmanagedType.Interface)]INavigatable navigatable);
 
 		/// <summary>
 		/// Handle a mouse event.  The renderer determines what kind of mouse event

@@ -150,11 +150,11 @@ namespace Dalrifen.BookEngine
         /// <summary>
         /// Goes to the page of a TOC node, bookmark, search result or navigatable location.
         /// </summary>
-        public void NavigateTo(INavigatable _navigatable)
+        public void NavigateTo(INavigatable navigatable)
         {
-            var location = _navigatable as IPageLocation;
+            var location = navigatable as IPageLocation;
             if (location == null)
-                throw new ArgumentException("Not a place of this engine's books.", "_navigatable");
+                throw new ArgumentException("Not a place of this engine's books.", "navigatable");
             MoveTo(location.PagePosition);
         }
 
