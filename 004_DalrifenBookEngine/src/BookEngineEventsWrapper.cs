@@ -70,7 +70,7 @@ namespace Dalrifen.BookEngine {
             // connection point for it, FindConnectionPoint throws and the fields stay null.
             Guid g = new Guid(new byte[] { 30, 223, 155, 50, 74, 50, 242, 77, 131, 72, 133, 85, 47, 183, 42, 12 });
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pcp);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pcp;
+            m_ConnectionPoint = pcp;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
@@ -265,7 +265,7 @@ namespace Dalrifen.BookEngine {
             // the container has no such point.
             Guid g = new Guid(new byte[] { 117, 212, 107, 255, 168, 102, 104, 70, 182, 66, 180, 115, 174, 166, 220, 127 });
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pcp);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pcp;
+            m_ConnectionPoint = pcp;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 
@@ -512,7 +512,7 @@ namespace Dalrifen.BookEngine {
             // the container has no such point.
             Guid g = new Guid(new byte[] { 59, 223, 8, 178, 107, 188, 148, 70, 132, 114, 49, 247, 221, 181, 253, 61 });
             m_ConnectionPointContainer.FindConnectionPoint(ref g, out pcp);
-            m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)pcp;
+            m_ConnectionPoint = pcp;
             m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
 

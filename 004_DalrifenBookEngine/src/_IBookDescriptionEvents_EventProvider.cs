@@ -55,7 +55,7 @@ namespace Dalrifen.BookEngine
                 0xb4, 0x5b, 0x7c, 0xd2, 0xa9, 0x16, 0xcc, 0x58
             });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         public void add_OnPropertiesChange(_IBookDescriptionEvents_OnPropertiesChangeEventHandler handler)

@@ -89,7 +89,7 @@ namespace Dalrifen.BookEngine
                 0xac, 0xdb, 0x3e, 0x89, 0x86, 0xdf, 0xc5, 0x43
             });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         /// <summary>

@@ -33,7 +33,7 @@ namespace Dalrifen.BookEngine
                 0x92, 0x29, 0x99, 0x5f, 0x57, 0x86, 0x96, 0xed
             });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         public void add_OnRequestProgress(_ICloudRequestEvents_OnRequestProgressEventHandler handler)

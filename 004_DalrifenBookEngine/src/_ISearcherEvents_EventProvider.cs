@@ -51,7 +51,7 @@ namespace Dalrifen.BookEngine
                 0x80, 0x7a, 0x52, 0x0e, 0x15, 0x74, 0xe1, 0x44
             });
             m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
         /// <summary>
