@@ -42,8 +42,8 @@ namespace FenbeTor.Logic
                     // Combine on a snapshot and CompareExchange retry until no other thread
                     // changed the field in between, so concurrent subscribers are never lost
                     // without taking a lock.
-                    BookDelegate value2 = (BookDelegate)System.Delegate.Combine(bookDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookAdded, value2, bookDelegate);
+                    BookDelegate combined = (BookDelegate)System.Delegate.Combine(bookDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookAdded, combined, bookDelegate);
 				}
 				while (comparand != bookDelegate);
             }
@@ -56,8 +56,8 @@ namespace FenbeTor.Logic
 					bookDelegate = comparand;
                     // Same lock-free retry as add; removing a handler that was never added leaves
                     // the list unchanged.
-                    BookDelegate value2 = (BookDelegate)System.Delegate.Remove(bookDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookAdded, value2, bookDelegate);
+                    BookDelegate remaining = (BookDelegate)System.Delegate.Remove(bookDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookAdded, remaining, bookDelegate);
 				}
 				while (comparand != bookDelegate);
             }
@@ -72,8 +72,8 @@ namespace FenbeTor.Logic
 				do
 				{
 					bookDelegate = comparand;
-                    BookDelegate value2 = (BookDelegate)System.Delegate.Combine(bookDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookRemoved, value2, bookDelegate);
+                    BookDelegate combined = (BookDelegate)System.Delegate.Combine(bookDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookRemoved, combined, bookDelegate);
 				}
 				while (comparand != bookDelegate);
             }
@@ -84,8 +84,8 @@ namespace FenbeTor.Logic
 				do
 				{
 					bookDelegate = comparand;
-                    BookDelegate value2 = (BookDelegate)System.Delegate.Remove(bookDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookRemoved, value2, bookDelegate);
+                    BookDelegate remaining = (BookDelegate)System.Delegate.Remove(bookDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookDelegate>(ref this.bookRemoved, remaining, bookDelegate);
 				}
 				while (comparand != bookDelegate);
             }
@@ -100,8 +100,8 @@ namespace FenbeTor.Logic
 				do
 				{
 					bookReplaceDelegate = comparand;
-                    BookReplaceDelegate value2 = (BookReplaceDelegate)System.Delegate.Combine(bookReplaceDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookReplaceDelegate>(ref this.bookReplaced, value2, bookReplaceDelegate);
+                    BookReplaceDelegate combined = (BookReplaceDelegate)System.Delegate.Combine(bookReplaceDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookReplaceDelegate>(ref this.bookReplaced, combined, bookReplaceDelegate);
 				}
 				while (comparand != bookReplaceDelegate);
             }
@@ -112,8 +112,8 @@ namespace FenbeTor.Logic
 				do
 				{
 					bookReplaceDelegate = comparand;
-                    BookReplaceDelegate value2 = (BookReplaceDelegate)System.Delegate.Remove(bookReplaceDelegate, value);
-                    comparand = System.Threading.Interlocked.CompareExchange<BookReplaceDelegate>(ref this.bookReplaced, value2, bookReplaceDelegate);
+                    BookReplaceDelegate remaining = (BookReplaceDelegate)System.Delegate.Remove(bookReplaceDelegate, value);
+                    comparand = System.Threading.Interlocked.CompareExchange<BookReplaceDelegate>(ref this.bookReplaced, remaining, bookReplaceDelegate);
 				}
 				while (comparand != bookReplaceDelegate);
             }
