@@ -43,7 +43,7 @@ namespace FenbeTor.Logic
             get
             {
                 if (!HasBookInternal)
-                    return new BookError((Errors)(-1), ErrorSeverity.Error, string.Empty);
+                    return new BookError(Errors.UNKNOWN_ERROR, ErrorSeverity.Error, string.Empty);
 
                 var error = BookInternal.Error;
                 try
