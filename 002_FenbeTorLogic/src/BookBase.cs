@@ -32,9 +32,7 @@ namespace FenbeTor.Logic
             get
             {
                 BookError err = Error;
-                // Severities are compared as ints, so the two enums only need to share the numeric
-                // value of Warning.
-                return ((int)err.Severity != (int)ErrorSeverity.Warning &&
+                return (err.Severity != ErrorSeverity.Warning &&
                         !(err.Code == Errors.NO_ERRORS));
             }
         }
@@ -90,7 +88,7 @@ namespace FenbeTor.Logic
         /// </summary>
         public Bitmap LoadRealThumbnail()
         {
-            IntPtr thumbPtr = (IntPtr)Description.Thumbnail.Load();
+            IntPtr thumbPtr = Description.Thumbnail.Load();
             try
             {
                 // Image.FromHbitmap copies the pixels into a new Bitmap, so the returned image

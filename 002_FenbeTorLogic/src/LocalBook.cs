@@ -118,7 +118,7 @@ namespace FenbeTor.Logic
         public INavigatable CreateNavigatable(CloudReadingLocation location)
         {
             // Uses the raw field, so a book that was never loaded or was closed passes null.
-            return ((ICloudReadingLocation) location).AsNavigatable(this.bookInternal);
+            return location.AsNavigatable(this.bookInternal);
         }
 
         public override void Close()
