@@ -43,7 +43,7 @@ namespace FenbeTor.Logic
             get
             {
                 if (!HasBookInternal)
-                    return new BookError((Errors)(-1), ErrorSeverity.Error, string.Empty);
+                    return new BookError(Errors.UNKNOWN_ERROR, ErrorSeverity.Error, string.Empty);
 
                 var error = BookInternal.Error;
                 try
@@ -118,7 +118,7 @@ namespace FenbeTor.Logic
         public INavigatable CreateNavigatable(CloudReadingLocation location)
         {
             // Uses the raw field, so a book that was never loaded or was closed passes null.
-            return ((ICloudReadingLocation) location).AsNavigatable(this.bookInternal);
+            return location.AsNavigatable(this.bookInternal);
         }
 
         public override void Close()
