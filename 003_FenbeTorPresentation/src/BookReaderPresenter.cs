@@ -62,9 +62,9 @@ namespace FenbeTor.Presentation
                 var pdf = Renderer as PdfRenderer;
                 pdf.Fit = FitTypesToEngine(fitType);
                 // get the fit since the fit may be adjusted by the renderer
-                FitTypes fitType2 = FitTypesToPresenter(pdf.Fit);
-                Configuration.BookFitType = fitType2;
-                BookReaderView.Fit = fitType2;
+                FitTypes adjustedFitType = FitTypesToPresenter(pdf.Fit);
+                Configuration.BookFitType = adjustedFitType;
+                BookReaderView.Fit = adjustedFitType;
             }
         }
 

@@ -261,8 +261,8 @@ namespace FenbeTor.Presentation
 
         private static string PrepareAppFolderInCommonApplicationData()
         {
-            var docFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            return PrepareAppFolder(docFolder);
+            var commonDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            return PrepareAppFolder(commonDataFolder);
         }
 
         private static string PrepareLogsFolder(string appFolder)

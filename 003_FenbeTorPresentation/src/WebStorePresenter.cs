@@ -183,11 +183,11 @@ namespace FenbeTor.Presentation
             else
             {
                 string extension = null;
-                var result = downloadingState.contentType != null && allowedMimeTypes.TryGetValue(downloadingState.contentType.Split(';')[0].Trim(), out extension);
+                var isKnownType = downloadingState.contentType != null && allowedMimeTypes.TryGetValue(downloadingState.contentType.Split(';')[0].Trim(), out extension);
                 // Falls back to ".acsm" for unknown or missing types, e.g. the temporary GUID name
                 // plus ".pdf" for "application/pdf". Parameters such as a charset are left out of
                 // the match.
-                fileName = downloadingState.currentTmpFileName + (result ? extension : ".acsm");
+                fileName = downloadingState.currentTmpFileName + (isKnownType ? extension : ".acsm");
             }
             File.Move(downloadingState.currentTmpFileName, fileName);
             application.Library.AddBookAndOpen(fileName);

@@ -56,8 +56,8 @@ namespace FenbeTor.Presentation.Books
                     // With no title, the last URL segment is unescaped and used, e.g.
                     // ".../My%20Book.epub" gives "My Book.epub".
                     var uri = new Uri(book.Description.Url);
-                    var @string = uri.Segments[uri.Segments.Length - 1];
-                    title = Uri.UnescapeDataString(@string);
+                    var lastSegment = uri.Segments[uri.Segments.Length - 1];
+                    title = Uri.UnescapeDataString(lastSegment);
                 }
                 return title;
             }

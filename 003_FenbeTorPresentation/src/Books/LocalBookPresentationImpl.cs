@@ -228,13 +228,13 @@ namespace FenbeTor.Presentation.Books
 
         private CloudReadingLocation getNewestLocation(BookDescription descr)
         {
-            CloudBookMetadata book = new CloudBookMetadataClass();
-            book.Init(descr);
+            CloudBookMetadata metadata = new CloudBookMetadataClass();
+            metadata.Init(descr);
 
             CloudReadingLocation newest = null;
-            for (int i = 0, count = book.ReadingLocationCount; i < count; i++)
+            for (int i = 0, count = metadata.ReadingLocationCount; i < count; i++)
             {
-                CloudReadingLocation current = book.GetReadingLocation(i);
+                CloudReadingLocation current = metadata.GetReadingLocation(i);
                 if (newest == null || current.LastReadTime > newest.LastReadTime)
                 {
                     newest = current;

@@ -23,8 +23,8 @@ namespace FenbeTor.Presentation.Extensions
                 return null;
             }
 
-            var result = index == list.Count - 1 ? index - 1 : index + 1;
-            return list[result];
+            var neighbourIndex = index == list.Count - 1 ? index - 1 : index + 1;
+            return list[neighbourIndex];
         }
     }
 }

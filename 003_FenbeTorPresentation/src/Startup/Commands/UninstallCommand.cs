@@ -27,8 +27,8 @@ namespace FenbeTor.Presentation.Startup.Commands
         {
             // The library log's output file is cleared before the folder is deleted, so the log
             // does not keep a file open inside it.
-            LibraryLog ll = new LibraryLog();
-            ll.OutputFile = null;
+            LibraryLog libraryLog = new LibraryLog();
+            libraryLog.OutputFile = null;
 
             // Deletes the whole base folder recursively, including the library, the install
             // script, the user tokens and the config.
