@@ -294,7 +294,7 @@ namespace FenbeTor.Presentation
             OnRendererDocumentSizeChanged(Renderer.PageCount);
             SetFit(Configuration.BookFitType);
             ChangeFontSize(Configuration.BookFontSize);
-            SetPageProgressionDirection(BookRenderer.PageProgressinDirection);
+            SetPageProgressionDirection(BookRenderer.PageProgressionDirection);
             OnRendererPageChanged(Renderer.CurrentPage);
             UpdateSize();
         }

@@ -84,7 +84,7 @@ namespace FenbeTor.Presentation
         }
 
         internal IRenderer Renderer { get; private set; }
-        internal PageProgressionDirection PageProgressinDirection
+        internal PageProgressionDirection PageProgressionDirection
         {
             get { return book.PageProgressionDirection; }
         }
