@@ -459,8 +459,7 @@ namespace FenbeTor.Presentation
 
         private bool AcceptEvents()
         {
-            var result = HasRenderer && acceptsEvents;
-            return result;
+            return HasRenderer && acceptsEvents;
         }
 
         private void OnEnabledStateChanged(bool isEnabled)
@@ -497,9 +496,8 @@ namespace FenbeTor.Presentation
 
         private FitTypes FitTypesToPresenter(Fit type)
         {
-            var value = (int)type;
             // Maps by position in the enum, not by numeric value.
-            return (FitTypes)Enum.GetValues(typeof(FitTypes)).GetValue(value);
+            return (FitTypes)Enum.GetValues(typeof(FitTypes)).GetValue((int)type);
         }
 
         private Fit FitTypesToEngine(FitTypes type)
@@ -517,8 +515,7 @@ namespace FenbeTor.Presentation
             int value = color.ToArgb();
             // Swaps the red and blue bytes and drops alpha; for example red 0x00FF0000 becomes
             // 0x000000FF.
-            UInt32 result = (UInt32)(((value & 0x00FF0000) >> 16) | (value & 0x0000FF00) | ((value & 0x000000FF) << 16));
-            return result;
+            return (UInt32)(((value & 0x00FF0000) >> 16) | (value & 0x0000FF00) | ((value & 0x000000FF) << 16));
         }
 
         private Color ColorrefToColor(UInt32 colorref)
@@ -527,8 +524,7 @@ namespace FenbeTor.Presentation
             //      0x00BBGGRR : 0x00RRGGBB  0x00BBGGRR : 0x00RRGGBB
             //      0x000000FF : 0x00FF0000  0x00FF0000 : 0x000000FF
 
-            Color color = Color.FromArgb((int)colorref & 0x000000FF, ((int)colorref >> 8) & 0x000000FF, ((int)colorref >> 16) & 0x000000FF);
-            return color;
+            return Color.FromArgb((int)colorref & 0x000000FF, ((int)colorref >> 8) & 0x000000FF, ((int)colorref >> 16) & 0x000000FF);
         }
 
         private void SetPageProgressionDirection(Dalrifen.BookEngine.PageProgressionDirection progressionDirection)

@@ -146,8 +146,7 @@ namespace FenbeTor.Presentation
         internal BookmarkPresentation AsBookmarkPresentation(Bookmark bookmark)
         {
             // Matched by reference, so only the exact engine object is found.
-            var bookmarkPres = bookmarks.Find(oneBookmark => ReferenceEquals(oneBookmark.Bookmark, bookmark));
-            return bookmarkPres;
+            return bookmarks.Find(oneBookmark => ReferenceEquals(oneBookmark.Bookmark, bookmark));
         }
 
         private BookmarkPresentation GetBookmarkFromPage(int pageIndex)

@@ -206,8 +206,7 @@ namespace FenbeTor.Presentation.Startup
                         // book to open.
                         if (File.Exists(arg) || lowerArg.StartsWith("http://"))
                         {
-                            string filePath = arg;
-                            command = this.CreateCommand(StartupAction.OpenBook, filePath);
+                            command = this.CreateCommand(StartupAction.OpenBook, arg);
                         }
                         else
                         {
