@@ -74,7 +74,7 @@ namespace FenbeTor.Presentation
 
             CloudPutBookDataRequest request = new CloudPutBookDataRequestClass();
             request.Init(book.Description, CloudBookInfo.ReadingLocations);
-            ((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => postReadLocationsInProgress.Remove(sender);
+            request.OnRequestComplete += (sender, error) => postReadLocationsInProgress.Remove(sender);
             postReadLocationsInProgress.Add((CloudRequest)request);
             cloudScheduler.ScheduleRequest((CloudRequest)request);
             if (deinitializing)

@@ -69,7 +69,7 @@ namespace FenbeTor.Presentation
 
         public void NavigateToBookmark(BookmarkPresentation bookmark)
         {
-            renderer.NavigateTo(bookmark.Bookmark as INavigatable);
+            renderer.NavigateTo(bookmark.Bookmark);
         }
 
         public BookmarkPresentation AddBookmark()

@@ -538,7 +538,7 @@ namespace FenbeTor.Presentation
 		private void ScheduleSyncRequest(CloudRequest request, bool silent)
 		{
 			syncRequestsInProgress.Add(request);
-			((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => OnSyncRequestComplete(sender, silent);
+			request.OnRequestComplete += (sender, error) => OnSyncRequestComplete(sender, silent);
 			new Engine().CloudScheduler.ScheduleRequest(request);
 		}
 
@@ -580,7 +580,7 @@ namespace FenbeTor.Presentation
 			CloudAdjustBooksRequest request = new CloudAdjustBooksRequestClass();
 			request.Init();
 			adjustBooksRequestsInProgress.Add((CloudRequest)request);
-			((_ICloudRequestEvents_Event)request).OnRequestComplete += (sender, error) => adjustBooksRequestsInProgress.Remove(sender);
+			request.OnRequestComplete += (sender, error) => adjustBooksRequestsInProgress.Remove(sender);
 			new Engine().CloudScheduler.ScheduleRequest((CloudRequest)request);
 		}
 

@@ -83,7 +83,7 @@ namespace FenbeTor.Presentation
         {
             ReleaseSearcher();
             this.searcher = this.searchableBook.CreateSearcher();
-            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress += OnReportSearchProgress;
+            this.searcher.OnReportSearchProgress += OnReportSearchProgress;
             this.inSearch = true;
             this.nearestSelected = false;
             this.view.Reset();
@@ -120,7 +120,7 @@ namespace FenbeTor.Presentation
                 this.inSearch = false;
             }
 
-            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress -= OnReportSearchProgress;
+            this.searcher.OnReportSearchProgress -= OnReportSearchProgress;
             ((IDisposable)this.searcher).Dispose();
             this.searcher = null;
         }

@@ -164,7 +164,7 @@ namespace FenbeTor.Presentation.Books
             {
                 CloudGetBookDataRequest request = new CloudGetBookDataRequestClass();
                 request.Init(book.Description, CloudBookInfo.ReadingLocations);
-                ((_ICloudRequestEvents_Event)request).OnRequestComplete += OnReadingLocationsReceived;
+                request.OnRequestComplete += OnReadingLocationsReceived;
                 getReadingLocationRequests.Add((CloudRequest)request);
                 new Engine().CloudScheduler.ScheduleRequest((CloudRequest)request);
             }
