@@ -155,7 +155,7 @@ namespace FenbeTor.Presentation
             // Selecting nearest search result if need.
             if (shouldUpdateVisibleResults)
             {
-                SearchFlags options = 0;
+                SearchFlags options = SearchFlags.HighlightErase;
                 SearchResult result = null;
 
                 // The first batch to arrive selects its first result, so the nearest hit is chosen
