@@ -83,7 +83,7 @@ namespace FenbeTor.Presentation
         {
             ReleaseSearcher();
             this.searcher = this.searchableBook.CreateSearcher();
-            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress += OnReportSearchProgress;
+            this.searcher.OnReportSearchProgress += OnReportSearchProgress;
             this.inSearch = true;
             this.nearestSelected = false;
             this.view.Reset();
@@ -120,7 +120,7 @@ namespace FenbeTor.Presentation
                 this.inSearch = false;
             }
 
-            ((_ISearcherEvents_Event)this.searcher).OnReportSearchProgress -= OnReportSearchProgress;
+            this.searcher.OnReportSearchProgress -= OnReportSearchProgress;
             ((IDisposable)this.searcher).Dispose();
             this.searcher = null;
         }
@@ -155,7 +155,7 @@ namespace FenbeTor.Presentation
             // Selecting nearest search result if need.
             if (shouldUpdateVisibleResults)
             {
-                SearchFlags options = 0;
+                SearchFlags options = SearchFlags.HighlightErase;
                 SearchResult result = null;
 
                 // The first batch to arrive selects its first result, so the nearest hit is chosen
