@@ -1,7 +1,7 @@
 namespace FenbeTor.Views
 {
     /// <summary>
-    /// Interaction logic for BookNavigatorControl.xaml
+    /// Interaction logic for BookNavigator.xaml
     /// </summary>
     public partial class BookNavigator : System.Windows.Controls.UserControl
     {

@@ -5,7 +5,7 @@ using System.Windows.Controls;
 namespace FenbeTor.Views
 {
 	/// <summary>
-	/// Interaction logic for BookToolbarControl.xaml
+	/// Interaction logic for BookToolbar.xaml
 	/// </summary>
 	public partial class BookToolbar : System.Windows.Controls.UserControl
 	{
