@@ -36,7 +36,7 @@ namespace FenbeTor.ViewModels
 		RelayCommand mouseUpCommand;
 		RelayCommand nextLineCommand;
 		RelayCommand previousLineCommand;
-		BookReaderBottomToolbarViewModel bookToolbarViewModel;
+		BookReaderBottomToolbarViewModel bottomToolbarViewModel;
 		PageProgressionDirection pageProgressionDirection = PageProgressionDirection.LeftToRight;
 
 		public BookReaderViewModel( BookReaderPresenter presenter )
@@ -275,13 +275,13 @@ namespace FenbeTor.ViewModels
 		{
 			get
 			{
-				return bookToolbarViewModel;
+				return bottomToolbarViewModel;
 			}
 			set
 			{
-				bookToolbarViewModel = value;
+				bottomToolbarViewModel = value;
 				// The toolbar shares this view model's scroll state, and a null value throws here.
-				bookToolbarViewModel.ScrollViewModel = scrollBarViewModel;
+				bottomToolbarViewModel.ScrollViewModel = scrollBarViewModel;
 			}
 		}
 

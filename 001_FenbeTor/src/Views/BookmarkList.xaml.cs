@@ -143,9 +143,9 @@ namespace FenbeTor.Views
         {
             // The item is selected first because the menu commands act on the selection, then its
             // own menu opens.
-            var menu = (ListBoxItem)sender;
-            menu.IsSelected = true;
-            menu.ContextMenu.IsOpen = true;
+            var item = (ListBoxItem)sender;
+            item.IsSelected = true;
+            item.ContextMenu.IsOpen = true;
         }
 
         private void DeleteBookmarkItemClick(object sender, RoutedEventArgs e)

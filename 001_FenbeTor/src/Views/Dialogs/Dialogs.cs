@@ -136,8 +136,8 @@ namespace FenbeTor.Views.Dialogs
 
             var errorMessage = Localizer.GetTranslation(translationKey) ?? Localizer.GetTranslation("general_error");
 
-            var message = Localizer.GetTranslation("app_name");
-            var dialogHelper = new MessageBoxHelper(errorMessage, message, MessageBoxButton.OK, warning ? MessageBoxImage.Warning : MessageBoxImage.Error);
+            var caption = Localizer.GetTranslation("app_name");
+            var dialogHelper = new MessageBoxHelper(errorMessage, caption, MessageBoxButton.OK, warning ? MessageBoxImage.Warning : MessageBoxImage.Error);
 
             DialogHelper.Show(parent, dialogHelper);
         }
