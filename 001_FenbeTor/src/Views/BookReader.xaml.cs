@@ -101,7 +101,7 @@ namespace FenbeTor.Views
         {
             // Every wheel notch moves 0.1, whatever the size of Delta. Scrolling up (positive
             // Delta) lowers the value: 3.0 becomes 2.9.
-            this.BookReaderViewModel.SetScrollCommand.Execute(this.scrollBar.Value - 0.1 * Math.Sign(e.Delta));
+            this.BookReaderViewModel.SetScrollCommand.Execute(this.scrollBar.Value - BookReaderViewModel.ScrollLineChange * Math.Sign(e.Delta));
 
             this.image.Focus();
         }
@@ -151,7 +151,7 @@ namespace FenbeTor.Views
                 case Key.Up:
                     {
                         scrollType = ScrollEventType.SmallDecrement;
-                        newValue = this.scrollBar.Value - 0.1;
+                        newValue = this.scrollBar.Value - BookReaderViewModel.ScrollLineChange;
                         break;
                     }
 
@@ -175,7 +175,7 @@ namespace FenbeTor.Views
                 case Key.Down:
                     {
                         scrollType = ScrollEventType.SmallIncrement;
-                        newValue = this.scrollBar.Value + 0.1;
+                        newValue = this.scrollBar.Value + BookReaderViewModel.ScrollLineChange;
                         break;
                     }
 
