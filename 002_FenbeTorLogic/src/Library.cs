@@ -297,7 +297,7 @@ namespace FenbeTor.Logic
             try
             {
                 // A missing extension becomes an empty string, which is not a key and so maps to
-                // btUnknown.
+                // BookTypes.None.
                 string ext = (System.IO.Path.GetExtension(path) ?? String.Empty).ToLower();
                 type = Library.bookTypes[ext];
             }
@@ -434,7 +434,7 @@ namespace FenbeTor.Logic
                 return false;
 
             // Cloud books raise no removal event; local books do.
-            RemoveBookItem(book, BookStorageType.Remote == book.Description.StorageType ? false : true);
+            RemoveBookItem(book, BookStorageType.Remote != book.Description.StorageType);
             // Managed lists are updated before the engine delete, so engine callbacks fired by the
             // delete see them already changed.
             this.libraryInternal.DeleteBook(index);

@@ -18,7 +18,7 @@ namespace FenbeTor.Logic
 		/// <param name="type">Type.</param>
         public StandaloneBook(string path, BookTypes type)
 		{
-			// btNone is rejected because CustomLoad passes the type straight to OpenStandalone.
+			// BookTypes.None is rejected because CustomLoad passes the type straight to OpenStandalone.
 			// The path is not checked here, so a bad path only shows up when loading.
 			if (type == BookTypes.None)
 				throw new ArgumentException("Book type can not be None.");
