@@ -44,7 +44,7 @@ namespace FenbeTor.Views.DialogHelpers
                 cc.hwndOwner = hWnd;
                 // The native colour value holds red in its low byte.
                 cc.rgbResult = ColorTranslator.ToWin32(Color);
-                cc.Flags = 0x00000100 | 0x00000001; //  CC_RGBINIT | CC_FULLOPEN;
+                cc.Flags = 0x00000100 | 0x00000001; //  CC_ANYCOLOR | CC_RGBINIT;
                 // 64 bytes hold 16 custom color slots of 4 bytes each.
                 cc.lpCustColors = Marshal.AllocCoTaskMem(4 * 16);
                 byte[] custColors = new byte[64];
