@@ -33,7 +33,7 @@ namespace FenbeTor.Logic
             {
                 BookError err = Error;
                 return (err.Severity != ErrorSeverity.Warning &&
-                        !(err.Code == Errors.NO_ERRORS));
+                        err.Code != Errors.NO_ERRORS);
             }
         }
 
