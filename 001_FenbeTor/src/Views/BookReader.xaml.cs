@@ -256,7 +256,7 @@ namespace FenbeTor.Views
 
             var position = this.GetMousePosition(e);
             // Only the left button is reported while moving. Mouse up sends no modifiers at all.
-            var modifiers = e.LeftButton == MouseButtonState.Pressed ? MouseEventModifiers.LeftButtonPressed : default(MouseEventModifiers);
+            var modifiers = e.LeftButton == MouseButtonState.Pressed ? MouseEventModifiers.LeftButtonPressed : MouseEventModifiers.None;
             this.BookReaderViewModel.MoveMouseCommand.Execute(new MouseEventArguments
             {
                 Position = position,
