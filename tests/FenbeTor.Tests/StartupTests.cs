@@ -260,10 +260,14 @@ namespace FenbeTor.Tests
         public void TheVendorListComesFromTheConfiguredServer()
         {
             byte[] list = System.Text.Encoding.UTF8.GetBytes("<signInMethods><signInMethod method=\"Shop\">Shop account</signInMethod><signInMethod method=\"Library\">Library card</signInMethod></signInMethods>");
-            Configuration.VendorIdListUrl = Serve("text/xml", list) + "signin";
+            // The list is held until the request returns: the program subscribes to the
+            // provider's event only after the download has started.
+            var release = new ManualResetEvent(false);
+            Configuration.VendorIdListUrl = Serve("text/xml", null, release, list) + "signin";
             Start();
 
             App.Activation.RequestVendorIdListAsync();
+            release.Set();
 
             WaitFor(() => Views.VendorList != null);
             Assert.Equal(new[] { "Shop account", "Library card" }, Views.VendorList.Select(vendor => vendor.Name));
